@@ -1,0 +1,286 @@
+using System;
+
+namespace M3DCLI
+{
+    /// <summary>
+    /// Wraps a native model view by pointer. Every native call is skipped while the pointer is
+    /// null, which is the case after the parameterless constructor or Delete. Getters then return
+    /// 0, false or VIEW_USAGE_UNKNOWN.
+    /// </summary>
+    public class SModelView
+    {
+        private unsafe M3D.ModelView* nativeModelView;
+        private Viewer cliViewer;
+        private string m_previewImage;
+        public unsafe SModelView(M3D.ModelView* nativeModelView)
+        {
+            this.nativeModelView = nativeModelView;
+            this.m_previewImage = null;
+        }
+
+        /// <summary>
+        /// Leaves nativeModelView null, so this instance only stores the preview image path.
+        /// </summary>
+        public SModelView()
+        {
+            this.m_previewImage = null;
+        }
+
+        public void SetViewer(Viewer cliViewer)
+        {
+            this.cliViewer = cliViewer;
+        }
+        public unsafe M3D.ModelView* GetModelView()
+        {
+            return this.nativeModelView;
+        }
+
+        /// <summary>
+        /// Boxes the pointer as IntPtr so callers without unsafe code can hold it.
+        /// </summary>
+        public unsafe System.ValueType GetModelViewPtr()
+        {
+            return (System.IntPtr)this.nativeModelView;
+        }
+
+        public unsafe void SetID(int id)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.ibp(nativeModelView, id);
+            }
+        }
+
+        public unsafe int GetID()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            int result;
+            if (nativeModelView != null)
+            {
+                result = M3DCLI.Module1.ibx(nativeModelView);
+            }
+            else
+            {
+                // 0 when there is no view, which callers cannot tell apart from a real id of 0.
+                result = 0;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Detaches the view from the viewer's top model by its id, then drops the pointer. Always
+        /// returns true, including when no pointer was held.
+        /// </summary>
+        public unsafe bool Delete()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                if (this.cliViewer != null)
+                {
+                    // The id must be read here, before the pointer is cleared below. Once it is
+                    // null there is nothing to read it from.
+                    this.cliViewer.GetTopModel().RemoveModelView(M3DCLI.Module1.ibx(nativeModelView));
+                }
+                // Without a viewer only the pointer is dropped, and the top model is not told.
+                this.nativeModelView = (M3D.ModelView*)((void*)0);
+            }
+            return 1 != 0;
+        }
+
+        public void SetPreviewImagePath(string previewImagePath)
+        {
+            this.m_previewImage = previewImagePath;
+        }
+
+        public string GetPreviewImagePath()
+        {
+            return this.m_previewImage;
+        }
+
+        public unsafe void SetViewType(int type)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                // The int is cast to ViewTypeEnum without a range check, so values outside the
+                // enum pass through to the native side.
+                M3DCLI.Module1.iav(nativeModelView, (M3D.ModelView.ViewTypeEnum)type);
+            }
+        }
+
+        public unsafe int GetViewType()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            int result;
+            if (nativeModelView != null)
+            {
+                result = (int)M3DCLI.Module1.iaw(nativeModelView);
+            }
+            else
+            {
+                result = 0;
+            }
+            return result;
+        }
+
+        public unsafe void SetSvlUseType(SModelViewSvlUseType type)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.iax(nativeModelView, (int)type);
+            }
+        }
+
+        public unsafe SModelViewSvlUseType GetSvlUseType()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            SModelViewSvlUseType result;
+            if (nativeModelView != null)
+            {
+                result = (SModelViewSvlUseType)M3DCLI.Module1.iay(nativeModelView);
+            }
+            else
+            {
+                // Reports unknown rather than throwing, so callers must treat this value as "no
+                // view".
+                result = SModelViewSvlUseType.VIEW_USAGE_UNKNOWN;
+            }
+            return result;
+        }
+
+        public unsafe void AddNoteId(int id)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.ibu(nativeModelView, id);
+            }
+        }
+
+        public unsafe void AddPMIId(int id)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.ibs(nativeModelView, id);
+            }
+        }
+
+        /// <summary>
+        /// Returns 0 when iar returns true and 1 otherwise. A missing view also yields 0, so 0
+        /// alone does not show that a view exists.
+        /// </summary>
+        public unsafe int GetCameraProjectionType()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            int result = 0;
+            if (nativeModelView != null)
+            {
+                int num;
+                if (M3DCLI.Module1.iar(M3DCLI.Module1.ibz(nativeModelView)))
+                {
+                    num = 0;
+                }
+                else
+                {
+                    num = 1;
+                }
+                result = num;
+            }
+            return result;
+        }
+
+        public unsafe void SetIsInitView(bool bInit)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.iaz(nativeModelView, bInit);
+            }
+        }
+
+        public unsafe bool IsInitView()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            bool result;
+            if (nativeModelView != null)
+            {
+                result = M3DCLI.Module1.iba(nativeModelView);
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public unsafe bool GetUpDataModelState()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            bool result;
+            if (nativeModelView != null)
+            {
+                result = M3DCLI.Module1.ice(nativeModelView);
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public unsafe void SetUpDataModel(bool state)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.icd(nativeModelView, state);
+            }
+        }
+
+        public unsafe void SetUpCamera(bool state)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.icb(nativeModelView, state);
+            }
+        }
+
+        public unsafe bool GetUpDataCameraState()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            bool result;
+            if (nativeModelView != null)
+            {
+                result = M3DCLI.Module1.icc(nativeModelView);
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public unsafe void AddSignId(int id)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.ibv(nativeModelView, id);
+            }
+        }
+
+        public unsafe void AddSectionPlaneId(int id)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3DCLI.Module1.ibv(nativeModelView, id);
+            }
+        }
+    }
+}

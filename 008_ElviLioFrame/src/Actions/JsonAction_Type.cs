@@ -1,0 +1,28 @@
+using MIROVIA.Framework.UControls;
+using M3D.Spin.Models;
+using M3D.Spin.Controls;
+using M3D.Spin.Engine;
+using M3D.Spin.Geometry;
+using M3D.Spin.Kernel;
+using M3D.Spin.Kernel.SceneEntities;
+using M3D.Spin.Threading;
+using Newtonsoft.Json.Linq;
+using System.Windows;
+
+namespace ElviLio.Frame.Actions
+{
+    /// <summary>
+    /// NULL is first, so it takes the value 0 and is the default of any unset field of this type;
+    /// inserting members renumbers the ones after.
+    /// </summary>
+    public enum JsonAction_Type
+    {
+        JsonActionType_NULL,
+        JsonActionType_Play,
+        JsonActionType_Pause,
+        JsonActionType_Stop,
+        JsonActionType_Continue,
+        JsonActionType_MoveAnimation,
+        JsonActionType_RotationAnimation,
+    }
+}

@@ -1,0 +1,40 @@
+using M3DCLI;
+using SyriNex;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Ribbon;
+
+namespace ElviLio.Frame.Actions
+{
+    public class ResetShapeColorAction : ActionsJson
+    {
+        public string PlcPath { set; get; }
+
+        public ResetShapeColorAction(SViewFrame sviewFrame)
+            : base(sviewFrame)
+        {
+
+        }
+
+        public override bool ExecuteAction()
+        {
+            if (sviewFrame == null)
+                return false;
+            return ResetShapeColor();
+        }
+
+        /// <summary>
+        /// 重置图元颜色
+        /// </summary>
+        /// <returns></returns>
+        private bool ResetShapeColor()
+        {
+            // The cast on the next line expects the path to name an SModel.
+            SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
+            SModel model = (SModel)shape;
+            // RestoreColor undoes colors set by SetShapeColorAction on this model.
+            model.RestoreColor();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SView
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElviLio.SViewUser.Utils
+{
+    /// <summary>
+    /// Callback with no arguments.
+    /// </summary>
+    public delegate void UpdateState();
+}
