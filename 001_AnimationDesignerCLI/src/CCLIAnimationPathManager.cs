@@ -18,6 +18,11 @@ namespace AnimationDesignerCLI
         {
             m_arrPath = new System.Collections.ArrayList();
         }
+        // 构造函数（绑定原生路径存储）
+        public unsafe CCLIAnimationPathManager(CAniPathManager* pPathManager) : this()
+        {
+            m_pPathManager = pPathManager;
+        }
 
         // 添加路径
         [return: MarshalAs(UnmanagedType.U1)]

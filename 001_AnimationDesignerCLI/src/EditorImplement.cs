@@ -53,6 +53,67 @@ namespace AnimationDesignerCLI
 			: base( pAnimation )
 		{
 		}
+
+		/// <summary>
+		/// ID of the path the animation follows; -1 when no animation is wrapped, as for
+		/// GetReverse, GetSpan and GetOffset.
+		/// </summary>
+		public unsafe int GetPathID()
+		{
+			if (m_pSAnimation == null)
+				return -1;
+			return m_pSAnimation->GetPathID();
+		}
+
+		/// <summary>
+		/// 1 when the path is followed from its end to its start.
+		/// </summary>
+		public unsafe int GetReverse()
+		{
+			if (m_pSAnimation == null)
+				return -1;
+			return m_pSAnimation->GetReverse();
+		}
+
+		public unsafe int GetSpan()
+		{
+			if (m_pSAnimation == null)
+				return -1;
+			return m_pSAnimation->GetSpan();
+		}
+
+		public unsafe int GetOffset()
+		{
+			if (m_pSAnimation == null)
+				return -1;
+			return m_pSAnimation->GetOffset();
+		}
+
+		/// <summary>
+		/// The up direction along the path; all zero when none is set or no animation is wrapped.
+		/// </summary>
+		public unsafe CLIAniPoint GetUpDirection()
+		{
+			CLIAniPoint up = new CLIAniPoint();
+			if (m_pSAnimation != null)
+			{
+				AniPoint direction = m_pSAnimation->GetUpDirection();
+				up.X = direction.x;
+				up.Y = direction.y;
+				up.Z = direction.z;
+			}
+			return up;
+		}
+
+		/// <summary>
+		/// The animation that carries the key frames executing this path animation.
+		/// </summary>
+		public unsafe CLISAnimation GetExecuteAnimation()
+		{
+			if (m_pSAnimation == null)
+				return null;
+			return new CLISAnimation( m_pSAnimation->GetExecuteAnimation() );
+		}
 	}
 
 	public class CCLIChildAnimationProcessManager : CCLIProcessManager

@@ -18,8 +18,8 @@ namespace AnimationDesignerCLI
         public unsafe CCLIAnimationPath()
         {
             m_pPath         = null;
-            m_passingPoint  = null;
-            m_knotPoint     = null;
+            m_passingPoint  = new CCLIPathPassingPoint();
+            m_knotPoint     = new CCLIPathKnotPoint();
         }
 
         public unsafe void AddPoint( CLIAniPoint pos )
@@ -50,6 +50,32 @@ namespace AnimationDesignerCLI
             return m_pPath;
         }
 
+        /// <summary>
+        /// Binds the wrapper to a native path and loads that path's passing and knot points into
+        /// the point lists.
+        /// </summary>
+        public unsafe void SetPath( NS_SimulationAnimation.CAniPath* pPath )
+        {
+            m_pPath = pPath;
+            m_passingPoint.ClearData();
+            m_knotPoint.ClearData();
+            if (m_pPath == null)
+                return;
+            for (int i = 0; i < m_pPath->GetPointCount(); i++)
+                m_passingPoint.AddPoint( ToCLIAniPoint( m_pPath->GetPoint( i ) ) );
+            for (int i = 0; i < m_pPath->GetKnotPointCount(); i++)
+                m_knotPoint.AddPoint( ToCLIAniPoint( m_pPath->GetKnotPoint( i ) ) );
+        }
+
+        private static unsafe CLIAniPoint ToCLIAniPoint( AniPoint* point )
+        {
+            CLIAniPoint pos = new CLIAniPoint();
+            pos.X = point->x;
+            pos.Y = point->y;
+            pos.Z = point->z;
+            return pos;
+        }
+
         public unsafe void SetID( int id )
         {
             if (m_pPath != null)
@@ -71,6 +97,17 @@ namespace AnimationDesignerCLI
             if (m_pPath != null)
             {
                 m_pPath->SetLineType( iLineType );
+            }
+        }
+
+        public unsafe void SetName( string name )
+        {
+            if (m_pPath != null)
+            {
+                fixed (char* pName = name)
+                {
+                    m_pPath->SetName( pName );
+                }
             }
         }
 
@@ -108,7 +145,6 @@ namespace AnimationDesignerCLI
 
             // Only forgets the pointer; nothing here frees the native path or its points.
             m_pPath = null;
-            // Either point list may be null, so each one is checked before clearing.
             if (m_passingPoint != null)
             {
                 m_passingPoint.ClearData();
@@ -154,7 +190,7 @@ namespace AnimationDesignerCLI
                 return false;
             // The key is the count before adding, so after three adds the keys are 0, 1 and 2.
             m_points.Add( m_points.Count, pos );
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -209,7 +245,7 @@ namespace AnimationDesignerCLI
                 return false;
             // Uses the same counting keys as CCLIPathPassingPoint.
             m_points.Add( m_points.Count, pos );
-            return false;
+            return true;
         }
 
         public SortedList GetPoints()
