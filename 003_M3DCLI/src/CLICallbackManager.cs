@@ -515,7 +515,7 @@ namespace M3DCLI
         {
             if (this.m_geometryAttributeLoadedEvent != null)
             {
-                this.m_geometryAttributeLoadedEvent(this, "", iState);
+                this.m_geometryAttributeLoadedEvent(this, geometryAttributeData, iState);
             }
         }
 
@@ -547,7 +547,7 @@ namespace M3DCLI
         {
             if (this.m_instanceNameLoadedEvent != null)
             {
-                this.m_instanceNameLoadedEvent(this, "", iState);
+                this.m_instanceNameLoadedEvent(this, instanceNameData, iState);
             }
         }
 
@@ -567,7 +567,7 @@ namespace M3DCLI
             ModelAttributeLoadedEventHandler modelAttributeLoadedEvent = this.m_modelAttributeLoadedEvent;
             if (modelAttributeLoadedEvent != null)
             {
-                modelAttributeLoadedEvent(this, "", iState);
+                modelAttributeLoadedEvent(this, modelAttributeData, iState);
             }
         }
 
@@ -612,7 +612,7 @@ namespace M3DCLI
             GeometryAttributeLoadedEventHandler geometryAttributeLoadedEvent = this.m_geometryAttributeLoadedEvent;
             if (geometryAttributeLoadedEvent != null)
             {
-                geometryAttributeLoadedEvent(this, "", iState);
+                geometryAttributeLoadedEvent(this, ToText(bufferData, bufferSize), iState);
             }
         }
 
@@ -624,7 +624,7 @@ namespace M3DCLI
             InstanceNameLoadedEventHandler instanceNameLoadedEvent = this.m_instanceNameLoadedEvent;
             if (instanceNameLoadedEvent != null)
             {
-                instanceNameLoadedEvent(this, "", iState);
+                instanceNameLoadedEvent(this, ToText(bufferData, bufferSize), iState);
             }
         }
 
@@ -636,7 +636,7 @@ namespace M3DCLI
             ModelAttributeLoadedEventHandler modelAttributeLoadedEvent = this.m_modelAttributeLoadedEvent;
             if (modelAttributeLoadedEvent != null)
             {
-                modelAttributeLoadedEvent(this, "", iState);
+                modelAttributeLoadedEvent(this, ToText(bufferData, bufferSize), iState);
             }
         }
 

@@ -157,6 +157,27 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// A new scan body over a new native model; it joins the geometry group only through
+        /// AddScanBody.
+        /// </summary>
+        unsafe public ScanBody CreateScanBody()
+        {
+            return new ScanBody(NativeMethods.model_create());
+        }
+
+        /// <summary>
+        /// Rebuilds the scan body's draw data from its current shape.
+        /// </summary>
+        unsafe public void MakePipe(ScanBody body)
+        {
+            M3D.Model* pM = body.GetNativeModel();
+            if ((void*)pM != null)
+            {
+                M3DCLI.Module1.hzq(pM);
+            }
+        }
+
+        /// <summary>
         /// Only the scan-body list is cleared here; points, lines and curves are left alone.
         /// </summary>
         unsafe public void ClearnScanBody()

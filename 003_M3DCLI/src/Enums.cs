@@ -51,6 +51,19 @@ namespace M3DCLI
         VIEW_USAGE_PROE_USER_VIEW = 7,
         VIEW_USAGE_DEFAULT_VIEW = 8,
         VIEW_USAGE_USER_CLIPPLANE = 9,
+        /// <summary>
+        /// Names the view list uses. The default view is VIEW_USAGE_DEFAULT_VIEW; the others are
+        /// usages of their own.
+        /// </summary>
+        SModelViewSvlUseDefault = VIEW_USAGE_DEFAULT_VIEW,
+        SModelViewSvlUseSvl = 10,
+        SModelViewSvlUseToday = 11,
+        SModelViewSvlUseUpload = 12,
+        SModelViewSvlUseEmpty = 13,
+        SModelViewSvlUseSave = 14,
+        SVUT_FULL = 15,
+        SVUT_ASSEMBLIES = 16,
+        SVST_TEAM = 17,
     }
 
     /// <summary>
@@ -62,6 +75,14 @@ namespace M3DCLI
         DefaultView = 0,
         OrignalView = 1,
         UserView = 2,
+        /// <summary>
+        /// Names the view commands use: the same user and undefined kinds, and two kinds of their
+        /// own.
+        /// </summary>
+        SMODEL_VIEW_TYPE_USER = UserView,
+        MOVT_UNKNOW = Undefine,
+        MODEL_VIEW = 3,
+        ModelViewTypePerspective = 4,
     }
 
     /// <summary>
@@ -111,5 +132,12 @@ namespace M3DCLI
         VIRTUAL_GROUP = 501,
         SHAPE_SCANNINGBODY = 502,
         SHAPE_BASE = 1000,
+        /// <summary>
+        /// Names the geometry manager uses for the kinds of sketch geometry.
+        /// </summary>
+        SHAPETYPE_POINT = SHAPE_POINT,
+        SHAPETYPE_LINE = CURVE_LINE,
+        SHAPETYPE_CURVE = CURVE_POLYLINE,
+        SHAPETYPE_NURBS = CURVE_NURBSCURVE,
     }
 }

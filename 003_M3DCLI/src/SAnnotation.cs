@@ -290,7 +290,7 @@ namespace M3DCLI
             {
                 unsafe
                 {
-                    float rdata = HMP12((IntPtr)m_annotationObj, data, HBP45(m_viewer.GetView()));
+                    float rdata = HMP12((IntPtr)m_annotationObj, data, HBP45((IntPtr)m_viewer.GetView()));
                     HBP42((IntPtr)m_annotationObj, rdata);
                 }
             }
@@ -399,7 +399,7 @@ namespace M3DCLI
                 }
                 // The view removal runs even when the native note pointer was already null.
                 unsafe
-                { HBP27(m_viewer.GetView(), id); }
+                { HBP27((IntPtr)m_viewer.GetView(), id); }
             }
 
             return true;
@@ -424,7 +424,7 @@ namespace M3DCLI
                     }
                 }
                 unsafe
-                { HBP27(m_viewer.GetView(), id); }
+                { HBP27((IntPtr)m_viewer.GetView(), id); }
             }
 
             return false;
@@ -482,12 +482,13 @@ namespace M3DCLI
             return (M3D.Note*)(m_nativeNote);
         }
         /// <summary>
-        /// Sets only m_nativeNote. m_annotationObj, which the leader line, frame, stub, fixed and
-        /// gap members use, is not changed here.
+        /// Sets m_nativeNote and m_annotationObj, which the leader line, frame, stub, fixed and
+        /// gap members use, to the same native annotation.
         /// </summary>
         public void SetNativeNoteObj(M3D.Annotation* note)
         {
             m_nativeNote = note;
+            m_annotationObj = note;
         }
 
         #region 绘制编辑函数
@@ -595,7 +596,7 @@ namespace M3DCLI
         /// </summary>
         protected unsafe UInt32 CreatePoint(M3D.Vector2* pos, UInt32 ShapeId)
         {
-            return (UInt32)HBP48(pos, (int)ShapeId, HBP45(m_viewer.GetView()));
+            return (UInt32)HBP48(pos, (int)ShapeId, HBP45((IntPtr)m_viewer.GetView()));
         }
         #endregion
 

@@ -159,7 +159,102 @@ namespace M3DCLI
         {
             return null;
         }
+
+        /// <summary>
+        /// Gets the ID; 0 without a native body.
+        /// </summary>
+        public virtual unsafe ulong GetID()
+        {
+            if (this.nativeBody != null)
+            {
+                return NativeMethods.shape_getid((M3D.Shape*)this.nativeBody);
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Gets the SVL ID; -1 without a native body.
+        /// </summary>
+        public virtual unsafe int GetSVLId()
+        {
+            if (this.nativeBody != null)
+            {
+                return NativeMethods.shape_getsvlid((M3D.Shape*)this.nativeBody);
+            }
+            return -1;
+        }
+
+        public virtual unsafe void SetVisible(bool visible)
+        {
+            if (this.nativeBody != null)
+            {
+                NativeMethods.shape_setvisible((M3D.Shape*)this.nativeBody, visible);
+            }
+        }
+
+        public virtual unsafe void SetSelected(bool selected)
+        {
+            if (this.nativeBody != null)
+            {
+                NativeMethods.shape_setselected((M3D.Shape*)this.nativeBody, selected);
+            }
+        }
+
+        public virtual unsafe bool IsSelected()
+        {
+            if (this.nativeBody != null)
+            {
+                return NativeMethods.shape_isselected((M3D.Shape*)this.nativeBody);
+            }
+            return false;
+        }
         #endregion
+
+        /// <summary>
+        /// Gets the faces, built on first request; null without a native body.
+        /// </summary>
+        public unsafe ArrayList GetFaces()
+        {
+            if (this.faces == null && this.nativeBody != null)
+            {
+                this.faces = new ArrayList();
+                int count = NativeMethods.body_getfacecount(this.nativeBody);
+                for (int i = 0; i < count; i++)
+                {
+                    this.faces.Add(new SFace(NativeMethods.body_getface(this.nativeBody, i)));
+                }
+            }
+            return this.faces;
+        }
+
+        /// <summary>
+        /// Gets the edges, built on first request; null without a native body.
+        /// </summary>
+        public unsafe ArrayList GetEdges()
+        {
+            if (this.edges == null && this.nativeBody != null)
+            {
+                this.edges = new ArrayList();
+                int count = NativeMethods.body_getedgecount(this.nativeBody);
+                for (int i = 0; i < count; i++)
+                {
+                    this.edges.Add(new SEdge(NativeMethods.body_getedge(this.nativeBody, i)));
+                }
+            }
+            return this.edges;
+        }
+
+        /// <summary>
+        /// Gets the ID of the model the body belongs to; -1 without a native body.
+        /// </summary>
+        public unsafe int GetModelId()
+        {
+            if (this.nativeBody != null)
+            {
+                return NativeMethods.body_getmodelid(this.nativeBody);
+            }
+            return -1;
+        }
 
         /// <summary>
         /// Init the specified nativeBody.

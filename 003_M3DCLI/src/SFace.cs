@@ -165,7 +165,60 @@ namespace M3DCLI
         {
             return null;
         }
+
+        /// <summary>
+        /// Gets the ID; 0 without a native face.
+        /// </summary>
+        public virtual unsafe ulong GetID()
+        {
+            if (this.nativeFace != null)
+            {
+                return NativeMethods.shape_getid((M3D.Shape*)this.nativeFace);
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Gets the SVL ID; -1 without a native face.
+        /// </summary>
+        public virtual unsafe int GetSVLId()
+        {
+            if (this.nativeFace != null)
+            {
+                return NativeMethods.shape_getsvlid((M3D.Shape*)this.nativeFace);
+            }
+            return -1;
+        }
+
+        public virtual unsafe void SetSelected(bool selected)
+        {
+            if (this.nativeFace != null)
+            {
+                NativeMethods.shape_setselected((M3D.Shape*)this.nativeFace, selected);
+            }
+        }
+
+        public virtual unsafe bool IsSelected()
+        {
+            if (this.nativeFace != null)
+            {
+                return NativeMethods.shape_isselected((M3D.Shape*)this.nativeFace);
+            }
+            return false;
+        }
         #endregion
+
+        /// <summary>
+        /// Gets the ID of the body the face belongs to; -1 without a native face.
+        /// </summary>
+        public unsafe int GetBodyId()
+        {
+            if (this.nativeFace != null)
+            {
+                return NativeMethods.face_getbodyid(this.nativeFace);
+            }
+            return -1;
+        }
 
         /// <summary>
         /// Gets the type of the face.

@@ -12,6 +12,40 @@ namespace M3DCLI
     /// </summary>
     public class SLine : SBaseGeoData, IDisposable
     {
+        /// <summary>
+        /// Binds the native line and takes its end points, colour and width.
+        /// </summary>
+        public unsafe SLine(M3D.Line3D* line)
+        {
+            nativeLine = line;
+            Init(ShapeType.CURVE_LINE);
+            if (line != null)
+            {
+                M3D.Vector3 start = NativeMethods.line_getstartpoint(line);
+                M3D.Vector3 end = NativeMethods.line_getendpoint(line);
+                M3D.Color color = NativeMethods.shape_getcolor((M3D.Shape*)line);
+                m_startPoint = new Vector3(start.m_x, start.m_y, start.m_z);
+                m_endPoint = new Vector3(end.m_x, end.m_y, end.m_z);
+                m_color = new Color(color.m_r, color.m_g, color.m_b, color.m_a);
+                m_size = NativeMethods.line_getwidth(line);
+            }
+        }
+
+        protected override unsafe M3D.Shape* GetNativeShape()
+        {
+            return (M3D.Shape*)nativeLine;
+        }
+
+        public Vector3 GetStartPoint()
+        {
+            return m_startPoint;
+        }
+
+        public Vector3 GetEndPoint()
+        {
+            return m_endPoint;
+        }
+
         public override ShapeType GetType()
         {
             return ShapeType.CURVE_LINE;
@@ -141,6 +175,11 @@ namespace M3DCLI
         public unsafe M3D.Curve* GetCurve()
         {
             return m_pCurve;
+        }
+
+        protected override unsafe M3D.Shape* GetNativeShape()
+        {
+            return (M3D.Shape*)m_pCurve;
         }
 
         /// <summary>
@@ -316,7 +355,6 @@ namespace M3DCLI
 
         //这个类的成员对象
         private ArrayList children;//属于这个Group的物体列表
-        private ShapeType m_type;  //类型
         private String m_name;//这个组名称
     }
 }

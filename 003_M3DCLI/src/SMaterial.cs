@@ -133,6 +133,136 @@ namespace M3DCLI{
         }
 
         /// <summary>
+        /// Binds the wrapper to a native material made by the resource manager.
+        /// </summary>
+        internal unsafe void SetNative(M3D.BaseMaterial* native)
+        {
+            this.m_native = native;
+        }
+
+        /// <summary>
+        /// Takes over the type, display name, resource manager and every native setting and map
+        /// of smaterial. A wrapper without a native material gets a new one first; a wrapper
+        /// without a name takes smaterial's.
+        /// </summary>
+        /// <param name="smaterial">Smaterial.</param>
+        public unsafe void clone(SMaterial smaterial)
+        {
+            // smaterial must not be null.
+            this.m_materialType = smaterial.m_materialType;
+            this.m_displayName = smaterial.m_displayName;
+            this.m_cliResourceManager = smaterial.m_cliResourceManager;
+            if (this.m_name == null)
+            {
+                this.m_name = smaterial.m_name;
+            }
+            if (this.m_native == null)
+            {
+                this.m_native = NativeMethods.material_create(this.m_materialType);
+            }
+            if (smaterial.m_native != null)
+            {
+                NativeMethods.material_copy(this.m_native, smaterial.m_native);
+            }
+        }
+
+        /// <summary>
+        /// Sets the diffuse color; ignored without a native material.
+        /// </summary>
+        public unsafe void SetDiffuseColor(Color color)
+        {
+            if (this.m_native != null && color != null)
+            {
+                NativeMethods.material_setdiffusecolor(this.m_native, color.Address());
+            }
+        }
+
+        /// <summary>
+        /// The color getters return null without a native material.
+        /// </summary>
+        public unsafe Color GetDiffuseColor()
+        {
+            Color color = null;
+            if (this.m_native != null)
+            {
+                M3D.Color c = NativeMethods.material_getdiffusecolor(this.m_native);
+                color = new Color(c.m_r, c.m_g, c.m_b, c.m_a);
+            }
+            return color;
+        }
+
+        public unsafe Color GetAmbientColor()
+        {
+            Color color = null;
+            if (this.m_native != null)
+            {
+                M3D.Color c = NativeMethods.material_getambientcolor(this.m_native);
+                color = new Color(c.m_r, c.m_g, c.m_b, c.m_a);
+            }
+            return color;
+        }
+
+        public unsafe Color GetSpecularColor()
+        {
+            Color color = null;
+            if (this.m_native != null)
+            {
+                M3D.Color c = NativeMethods.material_getspecularcolor(this.m_native);
+                color = new Color(c.m_r, c.m_g, c.m_b, c.m_a);
+            }
+            return color;
+        }
+
+        public unsafe Color GetEmissiveColor()
+        {
+            Color color = null;
+            if (this.m_native != null)
+            {
+                M3D.Color c = NativeMethods.material_getemissivecolor(this.m_native);
+                color = new Color(c.m_r, c.m_g, c.m_b, c.m_a);
+            }
+            return color;
+        }
+
+        /// <summary>
+        /// Returns 0 without a native material.
+        /// </summary>
+        public unsafe float GetNormalMapScale()
+        {
+            float result = 0f;
+            if (this.m_native != null)
+            {
+                result = NativeMethods.material_getnormalmapscale(this.m_native);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The UV getters return null without a native material.
+        /// </summary>
+        public unsafe Vector2 GetUvTranslate()
+        {
+            Vector2 result = null;
+            if (this.m_native != null)
+            {
+                M3D.Vector2 v = NativeMethods.material_getuvtranslate(this.m_native);
+                result = new Vector2(v.m_x, v.m_y);
+            }
+            return result;
+        }
+
+        public unsafe Vector2 GetUvScale()
+        {
+            Vector2 result = null;
+            if (this.m_native != null)
+            {
+                M3D.Vector2 v = NativeMethods.material_getuvscale(this.m_native);
+                result = new Vector2(v.m_x, v.m_y);
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Compare the specified smaterial.
         /// </summary>
         /// <param name="smaterial">Smaterial.</param>

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 
 namespace M3DCLI
 {
@@ -12,6 +14,7 @@ namespace M3DCLI
         private unsafe M3D.ModelView* nativeModelView;
         private Viewer cliViewer;
         private string m_previewImage;
+        private Dictionary<int, SInstanceAttribute> m_instanceAttributes;
         public unsafe SModelView(M3D.ModelView* nativeModelView)
         {
             this.nativeModelView = nativeModelView;
@@ -24,6 +27,124 @@ namespace M3DCLI
         public SModelView()
         {
             this.m_previewImage = null;
+        }
+
+        /// <summary>
+        /// Makes a new native view of the given type and name. Its ID is a new one from the engine.
+        /// </summary>
+        public unsafe SModelView(int type, string name)
+        {
+            this.nativeModelView = NativeMethods.modelview_create();
+            this.m_previewImage = null;
+            this.SetViewType(type);
+            this.SetName(name);
+        }
+
+        public unsafe void SetName(string name)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                NativeMethods.modelview_setname(nativeModelView, name);
+            }
+        }
+
+        /// <summary>
+        /// Null when there is no view.
+        /// </summary>
+        public unsafe string GetName()
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            string result = null;
+            if (nativeModelView != null)
+            {
+                result = NativeMethods.modelview_getname(nativeModelView);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Stores the camera settings (name to value) on the view's camera.
+        /// </summary>
+        public unsafe void SetCamera(Dictionary<string, string> camera)
+        {
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null && camera != null)
+            {
+                M3D.Model* cameraNode = (M3D.Model*)M3DCLI.Module1.ibz(nativeModelView);
+                foreach (KeyValuePair<string, string> pair in camera)
+                {
+                    NativeMethods.model_setproperty(cameraNode, pair.Key, pair.Value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Records how one model instance looks in this view. The entry is keyed by the instance's
+        /// plcPathID when that is a number, and replaces an earlier entry with that key.
+        /// </summary>
+        public void AddInstanceAttribute(Dictionary<string, string> attribute)
+        {
+            if (attribute == null)
+            {
+                return;
+            }
+            if (this.m_instanceAttributes == null)
+            {
+                this.m_instanceAttributes = new Dictionary<int, SInstanceAttribute>();
+            }
+            SInstanceAttribute instanceAttribute = new SInstanceAttribute(attribute);
+            int key;
+            string plcPathId;
+            if (!attribute.TryGetValue("plcPathID", out plcPathId) || !int.TryParse(plcPathId, out key))
+            {
+                key = this.m_instanceAttributes.Count;
+            }
+            this.m_instanceAttributes[key] = instanceAttribute;
+        }
+
+        /// <summary>
+        /// Null until an instance attribute is added. The live dictionary is returned.
+        /// </summary>
+        public Dictionary<int, SInstanceAttribute> GetInstanceAttributeDictionary()
+        {
+            return this.m_instanceAttributes;
+        }
+
+        /// <summary>
+        /// The IDs of the notes shown in this view; empty when there is no view.
+        /// </summary>
+        public unsafe ArrayList GetNoteList()
+        {
+            ArrayList list = new ArrayList();
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                list.AddRange(NativeMethods.modelview_getnoteids(nativeModelView));
+            }
+            return list;
+        }
+
+        public unsafe ArrayList GetPMIList()
+        {
+            ArrayList list = new ArrayList();
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                list.AddRange(NativeMethods.modelview_getpmiids(nativeModelView));
+            }
+            return list;
+        }
+
+        public unsafe ArrayList GetSectionList()
+        {
+            ArrayList list = new ArrayList();
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                list.AddRange(NativeMethods.modelview_getsectionids(nativeModelView));
+            }
+            return list;
         }
 
         public void SetViewer(Viewer cliViewer)
@@ -279,7 +400,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.ibv(nativeModelView, id);
+                NativeMethods.modelview_addsectionid(nativeModelView, id);
             }
         }
     }

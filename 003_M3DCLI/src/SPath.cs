@@ -53,7 +53,7 @@ namespace M3DCLI
         }
         public void AddMakeCurveLineCB(CLIPathMakeCurveLineCB makeCurveLineCB)
         {
-            if (UpdateSelectedPointCBList != null)
+            if (MakeCurveLineCBList != null)
             {
                 MakeCurveLineCBList.Add(makeCurveLineCB);
             }
@@ -86,7 +86,7 @@ namespace M3DCLI
         }
         public void RemoveMakeCurveLineCB(CLIPathMakeCurveLineCB makeCurveLineCB)
         {
-            if (UpdateSelectedPointCBList != null)
+            if (MakeCurveLineCBList != null)
             {
                 MakeCurveLineCBList.Remove(makeCurveLineCB);
             }

@@ -74,6 +74,71 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// Gets the ID; 0 when no native plane is attached.
+        /// </summary>
+        unsafe public virtual UInt64 GetID()
+        {
+            M3D.SectionPlane * pPlane=sectionPlane;
+            if((void*)pPlane!=null)
+            {
+                return NativeMethods.shape_getid((M3D.Shape*)pPlane);
+            }
+            return 0;
+        }
+
+        unsafe public virtual string GetName()
+        {
+            M3D.SectionPlane * pPlane=sectionPlane;
+            if((void*)pPlane!=null)
+            {
+                return NativeMethods.shape_getname((M3D.Shape*)pPlane);
+            }
+            return null;
+        }
+
+        unsafe public virtual void SetName(string name)
+        {
+            M3D.SectionPlane * pPlane=sectionPlane;
+            if((void*)pPlane!=null)
+            {
+                NativeMethods.shape_setname((M3D.Shape*)pPlane, name);
+            }
+        }
+
+        /// <summary>
+        /// Returns null when no native plane is attached.
+        /// </summary>
+        unsafe public virtual SyriNex.Color GetColor()
+        {
+            M3D.SectionPlane * pPlane=sectionPlane;
+            if((void*)pPlane!=null)
+            {
+                M3D.Color color = NativeMethods.shape_getcolor((M3D.Shape*)pPlane);
+                return new SyriNex.Color(color.m_r, color.m_g, color.m_b, color.m_a);
+            }
+            return null;
+        }
+
+        unsafe public virtual void SetSelected([MarshalAs(UnmanagedType.I1)] bool selected)
+        {
+            M3D.SectionPlane * pPlane=sectionPlane;
+            if((void*)pPlane!=null)
+            {
+                NativeMethods.shape_setselected((M3D.Shape*)pPlane, selected);
+            }
+        }
+
+        unsafe public virtual bool IsSelected()
+        {
+            M3D.SectionPlane * pPlane=sectionPlane;
+            if((void*)pPlane!=null)
+            {
+                return NativeMethods.shape_isselected((M3D.Shape*)pPlane);
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Base versions of these shape members do nothing and return null, 0 or false.
         /// </summary>
         public virtual string GetPropertyByKey(string key)

@@ -78,6 +78,64 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// Sets which axis of the model points up; a null viewer does nothing.
+        /// </summary>
+        unsafe public static void SetUpDirection(Viewer viewer, int upDirection)
+        {
+            if (viewer != null)
+            {
+                SVIEW.TouchHandler.TouchHandler_SetUpDirection(M3D.View.View_GetTouchHandler(viewer.GetView()), upDirection);
+            }
+        }
+
+        unsafe public static void SetCameraFov(Viewer viewer, float fov)
+        {
+            if (viewer != null)
+            {
+                SVIEW.TouchHandler.TouchHandler_SetCameraFov(M3D.View.View_GetTouchHandler(viewer.GetView()), fov);
+            }
+        }
+
+        /// <summary>
+        /// Returns 0 for a null viewer.
+        /// </summary>
+        unsafe public static float GetCameraFov(Viewer viewer)
+        {
+            if (viewer == null)
+            {
+                return 0f;
+            }
+            return SVIEW.TouchHandler.TouchHandler_GetCameraFov(M3D.View.View_GetTouchHandler(viewer.GetView()));
+        }
+
+        /// <summary>
+        /// The three moves walk the camera forward, sideways or up by speed (negative goes back).
+        /// </summary>
+        unsafe public static void MoveStraight(Viewer viewer, float speed)
+        {
+            if (viewer != null)
+            {
+                SVIEW.TouchHandler.TouchHandler_Move(M3D.View.View_GetTouchHandler(viewer.GetView()), 0, speed);
+            }
+        }
+
+        unsafe public static void MoveSideways(Viewer viewer, float speed)
+        {
+            if (viewer != null)
+            {
+                SVIEW.TouchHandler.TouchHandler_Move(M3D.View.View_GetTouchHandler(viewer.GetView()), 1, speed);
+            }
+        }
+
+        unsafe public static void MoveUpAndDown(Viewer viewer, float speed)
+        {
+            if (viewer != null)
+            {
+                SVIEW.TouchHandler.TouchHandler_Move(M3D.View.View_GetTouchHandler(viewer.GetView()), 2, speed);
+            }
+        }
+
+        /// <summary>
         /// Uses the model rotate start and stop calls, not StartAnimation; fristShapeId is not used
         /// here.
         /// </summary>

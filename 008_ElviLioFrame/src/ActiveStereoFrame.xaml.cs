@@ -11,7 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using UnDoCLI;
-using SViewExtension.Attribute;
+using ElviLio.SViewExtension.UserDefinedAttribute;
 using ElviLio.Base.Interface;
 using Ionic.Zip;
 using Newtonsoft.Json.Linq;

@@ -90,7 +90,7 @@ namespace TeamWorkCLI
             bool bReceived = false;
             if (cMacro != null)
             {
-                bReceived = Module1.IsAnimationLooping((TeamWork.CAnimationMacro*)cMacro);
+                bReceived = Module1.HasAnimationDuration((TeamWork.CAnimationMacro*)cMacro);
             }
             return bReceived;
         }
@@ -113,7 +113,7 @@ namespace TeamWorkCLI
             bool bLoop = false;
             if (cMacro != null)
             {
-                bLoop = Module1.IsAnimationPlaying((TeamWork.CAnimationMacro*)cMacro);
+                bLoop = Module1.IsAnimationLooping((TeamWork.CAnimationMacro*)cMacro);
             }
             return bLoop;
         }
@@ -125,7 +125,7 @@ namespace TeamWorkCLI
             bool bReceive = false;
             if (cMacro != null)
             {
-                bReceive = Module1.IsAnimationPaused((TeamWork.CAnimationMacro*)cMacro);
+                bReceive = Module1.HasAnimationLooping((TeamWork.CAnimationMacro*)cMacro);
             }
             return bReceive;
         }
@@ -160,7 +160,7 @@ namespace TeamWorkCLI
             bool bWorked = false;
             if (cMacro != null)
             {
-                bWorked = Module1.IsAnimationReversed((TeamWork.CAnimationMacro*)cMacro);
+                bWorked = Module1.HasAnimationSpeed((TeamWork.CAnimationMacro*)cMacro);
             }
             return bWorked;
         }
@@ -183,7 +183,7 @@ namespace TeamWorkCLI
             bool bPlayCamera = false;
             if (cMacro != null)
             {
-                bPlayCamera = Module1.IsAnimationVisible((TeamWork.CAnimationMacro*)cMacro);
+                bPlayCamera = Module1.IsAnimationReversed((TeamWork.CAnimationMacro*)cMacro);
             }
             return bPlayCamera;
         }
@@ -195,7 +195,7 @@ namespace TeamWorkCLI
             bool bPlayC = false;
             if (cMacro != null)
             {
-                bPlayC = Module1.IsAnimationEnabled((TeamWork.CAnimationMacro*)cMacro);
+                bPlayC = Module1.HasAnimationReversed((TeamWork.CAnimationMacro*)cMacro);
             }
             return bPlayC;
         }
@@ -207,7 +207,7 @@ namespace TeamWorkCLI
 
             if (cMacro != null)
             {
-                Module1.DestroyAnimationMacro((TeamWork.CAnimationMacro*)cMacro);
+                Module1.UpdateAnimationMacroParameters((TeamWork.CAnimationMacro*)cMacro);
             }
         }
 

@@ -115,5 +115,30 @@ namespace TeamWorkCLI
             opResult.SetMacro((CMacro*)TeamWorkStub.CreateGestureNoteMacro());
             return opResult;
         }
+
+        /// <summary>
+        /// Adds the gesture note described by xmlValue; bShowSpacePoint is what GetIsShowSpacePoint
+        /// returns.
+        /// </summary>
+        public static CLICGestureNoteMacro CreateAddGestureNote(string xmlValue, bool bShowSpacePoint)
+        {
+            CLICGestureNoteMacro opResult = new CLICGestureNoteMacro();
+            opResult.SetOperation("AddGestureNote");
+            opResult.SetValue("Xml", xmlValue);
+            CGestureNoteMacro* pMacro = (CGestureNoteMacro*)opResult.m_pMacro;
+            if (pMacro != null)
+            {
+                TeamWorkStub.SetGestureNoteVisible(pMacro, bShowSpacePoint);
+            }
+            return opResult;
+        }
+
+        public static CLICGestureNoteMacro CreateDeleteGestureNote(string strGuid)
+        {
+            CLICGestureNoteMacro opResult = new CLICGestureNoteMacro();
+            opResult.SetOperation("DeleteGestureNote");
+            opResult.SetValue("Guid", strGuid);
+            return opResult;
+        }
     }
 }

@@ -54,6 +54,56 @@ namespace TeamWorkCLI
             return resultMacro;
         }
 
+        /// <summary>
+        /// Wraps a copy of the native macro at pMacro (as handed to a receive callback) in the
+        /// wrapper class of its kind, so callers can test the type and read it after the callback.
+        /// Returns null for a null pointer or a pointer that is no macro.
+        /// </summary>
+        public static unsafe CLICMacro CreateByCMacro(IntPtr pMacro)
+        {
+            TeamWork.CMacro* pSource = (TeamWork.CMacro*)pMacro.ToPointer();
+            if (pSource == null)
+            {
+                return null;
+            }
+            CLICMacro resultMacro;
+            switch (Module1.GetMacroType(pSource))
+            {
+                case TeamWork.MacroType.Macro: resultMacro = new CLICMacro(); break;
+                case TeamWork.MacroType.Camera: resultMacro = new CLICameraMacro(false); break;
+                case TeamWork.MacroType.View: resultMacro = new CLICViewMacro(); break;
+                case TeamWork.MacroType.Scene: resultMacro = new CLICSceneMacro(); break;
+                case TeamWork.MacroType.Group: resultMacro = new CLIGroupMacro(); break;
+                case TeamWork.MacroType.GestureNote: resultMacro = new CLICGestureNoteMacro(); break;
+                case TeamWork.MacroType.Section: resultMacro = new CLICSectionMacro(); break;
+                case TeamWork.MacroType.TextNote: resultMacro = new CLICTextNoteMacro(); break;
+                case TeamWork.MacroType.SequenceNote: resultMacro = new CLISequenceNoteMacro(); break;
+                case TeamWork.MacroType.MeasureDistance: resultMacro = new CLIMeasureDistanceMacro(); break;
+                case TeamWork.MacroType.Mark: resultMacro = new CLIMarkMacro(); break;
+                case TeamWork.MacroType.MeasureAngle: resultMacro = new CLIMeasureAngleMacro(); break;
+                case TeamWork.MacroType.SetRenderMode: resultMacro = new CLISetRenderModeMacro(); break;
+                case TeamWork.MacroType.Menu: resultMacro = new CLIMenuMacro(); break;
+                case TeamWork.MacroType.File: resultMacro = new CLIFileMacro(); break;
+                case TeamWork.MacroType.Explosion: resultMacro = new CLICExplosionMacro(); break;
+                case TeamWork.MacroType.Shape: resultMacro = new CLICShapeMacro(); break;
+                case TeamWork.MacroType.WalkThrough: resultMacro = new CLICWalkThoughMacro(); break;
+                case TeamWork.MacroType.Animation: resultMacro = new CLIAnimationMacro(); break;
+                default: return null;
+            }
+            // The wrapper's own native macro takes the content of the source; a wrapper built without
+            // one gets a copy.
+            TeamWork.CMacro* pOwnMacro = resultMacro.GetMacro();
+            if (pOwnMacro != null)
+            {
+                Module1.AssignMacro(pOwnMacro, pSource);
+            }
+            else
+            {
+                resultMacro.SetMacro(Module1.CopyMacro(pSource));
+            }
+            return resultMacro;
+        }
+
         protected virtual unsafe void Dispose(bool bDisposing)
         {
             // Finalization (bDisposing false) releases nothing here.

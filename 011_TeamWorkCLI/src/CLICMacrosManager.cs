@@ -44,7 +44,7 @@ namespace TeamWorkCLI
                 TeamWork.CMacrosManager* pMacrosManager = m_pMacrosManager;  
                 if (pMacrosManager != (TeamWork.CMacrosManager*)0)
                 {
-                    Module1.LoadMacrosManager(pMacrosManager);
+                    Module1.ClearSendMacros(pMacrosManager);
                 }
             }
         }
@@ -55,7 +55,7 @@ namespace TeamWorkCLI
                 TeamWork.CMacrosManager* pMacrosManager = m_pMacrosManager;
                 if (pMacrosManager != (TeamWork.CMacrosManager*)0)
                 {
-                    Module1.SaveMacrosManager(pMacrosManager);
+                    Module1.ClearSendMacrosExceptInit(pMacrosManager);
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace TeamWorkCLI
             {
                 if (m_pMacrosManager != (TeamWork.CMacrosManager*)0)
                 {
-                    Module1.AddMacro(m_pMacrosManager, pMacro.GetMacro());
+                    Module1.RemoveSendMacro(m_pMacrosManager, pMacro.GetMacro());
                 }
             }
 
@@ -75,7 +75,7 @@ namespace TeamWorkCLI
             unsafe
             {
                 // The pointer is passed without a null check, so call this only before Dispose.
-                return Module1.GetMacrosManagerCapacity(m_pMacrosManager);
+                return Module1.GetSendMacroCount(m_pMacrosManager);
             }
         }
         public bool Record(CLICMacro pMacro)
@@ -83,7 +83,7 @@ namespace TeamWorkCLI
             unsafe
             {
                 // The pointer is passed without a null check, so call this only before Dispose.
-                return Module1.RemoveMacro(m_pMacrosManager, pMacro.GetMacro());
+                return Module1.RecordMacro(m_pMacrosManager, pMacro.GetMacro());
             }
         }
         public bool IsRecord()
@@ -91,7 +91,7 @@ namespace TeamWorkCLI
             unsafe
             {
                 // The pointer is passed without a null check, so call this only before Dispose.
-                return Module1.IsMacrosManagerLoaded(m_pMacrosManager);
+                return Module1.IsMacrosManagerEnabled(m_pMacrosManager);
             }
         }
         public void SetRecord(bool bRecord)
@@ -108,7 +108,7 @@ namespace TeamWorkCLI
                 TeamWork.CMacrosManager* pMacrosManager = m_pMacrosManager;
                 if (pMacrosManager != (TeamWork.CMacrosManager*)0)
                 {
-                    Module1.ClearMacrosManager(pMacrosManager);
+                    Module1.ClearReceivedMacros(pMacrosManager);
                 }
             }
         }
@@ -117,7 +117,7 @@ namespace TeamWorkCLI
             unsafe
             {
                 // The pointer is passed without a null check, so call this only before Dispose.
-                return Module1.GetMacrosManagerSize(m_pMacrosManager);
+                return Module1.GetReceivedMacroCount(m_pMacrosManager);
             }
         }
         public bool AddReceive(CLICMacro pMacro)
@@ -126,7 +126,7 @@ namespace TeamWorkCLI
             {
                 if (m_pMacrosManager != (TeamWork.CMacrosManager*)0)
                 {
-                    Module1.ContainsMacro(m_pMacrosManager, pMacro.GetMacro());
+                    return Module1.AddReceivedMacro(m_pMacrosManager, pMacro.GetMacro());
                 }
             }
             return false;
@@ -140,10 +140,21 @@ namespace TeamWorkCLI
                 TeamWork.CMacrosManager* pMacrosManager = m_pMacrosManager;
                 if (pMacrosManager != (TeamWork.CMacrosManager*)0)
                 {
-                    flag = Module1.IsMacrosManagerEmpty(pMacrosManager);
+                    flag = Module1.ExecuteReceivedMacros(pMacrosManager);
                 }
             }
             return flag;
+        }
+        /// <summary>
+        /// Sends the recorded macros to the meeting and empties the send queue. Returns the number
+        /// sent, or a negative error (not in a meeting, or no native manager).
+        /// </summary>
+        public int SendMacros()
+        {
+            unsafe
+            {
+                return Module1.SendMacros(m_pMacrosManager);
+            }
         }
         /// <summary>
         /// Replaces the pointer without deleting the old one. The new manager is then owned here

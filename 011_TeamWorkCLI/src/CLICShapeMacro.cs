@@ -103,6 +103,56 @@ namespace TeamWorkCLI
             return pMacro;
         }
 
+        /// <summary>
+        /// Shows the model at the SVL path again.
+        /// </summary>
+        public static CLICShapeMacro CreateRestoreShape(string strSvlPath)
+        {
+            CLICShapeMacro pMacro = new CLICShapeMacro();
+            pMacro.SetOperation("RestoreShape");
+            pMacro.SetValue("SvlPath", strSvlPath);
+            return pMacro;
+        }
+
+        /// <summary>
+        /// Colours the model at the SVL path; strColor is "r;g;b;a".
+        /// </summary>
+        public static CLICShapeMacro CreateSetShapeColor(string strSvlPath, string strColor)
+        {
+            CLICShapeMacro pMacro = new CLICShapeMacro();
+            pMacro.SetOperation("SetShapeColor");
+            pMacro.SetValue("SvlPath", strSvlPath);
+            pMacro.SetValue("Color", strColor);
+            return pMacro;
+        }
+
+        /// <summary>
+        /// Moves the model at the SVL path.
+        /// </summary>
+        public static CLICShapeMacro CreateSetShapeTransform(string strSvlPath)
+        {
+            CLICShapeMacro pMacro = new CLICShapeMacro();
+            pMacro.SetOperation("SetShapeTransform");
+            pMacro.SetValue("SvlPath", strSvlPath);
+            return pMacro;
+        }
+
+        /// <summary>
+        /// Makes the model at the SVL path transparent or opaque; GetTransparentFlag reads the flag.
+        /// </summary>
+        public static unsafe CLICShapeMacro CreateSetShapeTransparent(string strSvlPath, bool bTransparent)
+        {
+            CLICShapeMacro pMacro = new CLICShapeMacro();
+            pMacro.SetOperation("SetShapeTransparent");
+            pMacro.SetValue("SvlPath", strSvlPath);
+            TeamWork.CMacro* cMacro = pMacro.GetMacro();
+            if (cMacro != null)
+            {
+                Module1.SetShapeMacroTransparent((TeamWork.CShapeMacro*)cMacro, bTransparent);
+            }
+            return pMacro;
+        }
+
         // 得到可见性标志
         public unsafe bool GetVisibleFlag()
         {
@@ -124,7 +174,7 @@ namespace TeamWorkCLI
             bool bTransparent = true;
             if (cMacro != null)
             {
-                bTransparent = Module1.IsShapeMacroClosed((TeamWork.CShapeMacro*)cMacro);
+                bTransparent = Module1.IsShapeMacroTransparent((TeamWork.CShapeMacro*)cMacro);
             }
             return bTransparent;
         }

@@ -116,6 +116,23 @@ namespace TeamWorkCLI
             }
             return fov;
         }
+        /// <summary>
+        /// The camera text ("Camera") of the parameters set with SetParameters; empty when there
+        /// is none.
+        /// </summary>
+        public string GetCameraState()
+        {
+            string state = "";
+            unsafe
+            {
+                TeamWork.CWalkThroughMacro* pMacro = (TeamWork.CWalkThroughMacro*)m_pMacro;
+                if (pMacro != ((TeamWork.CWalkThroughMacro*)0))
+                {
+                    state = CLIHelper.wstring2RefString(Module1.GetWalkThroughCameraState(pMacro));
+                }
+            }
+            return state;
+        }
         public bool GetIsSetParam()
         {
             unsafe

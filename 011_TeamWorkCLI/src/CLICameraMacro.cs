@@ -95,4 +95,12 @@ namespace TeamWorkCLI
             }
         }
     }
+
+    /// <summary>
+    /// Camera modes the view control reports (SViewControl.GetWalkThrough); 0 is walking through.
+    /// </summary>
+    public static class CCLICameraState
+    {
+        public const int E_CAMERA_WALKTHROUGH = 0;
+    }
 }

@@ -21,4 +21,11 @@ namespace TeamWorkCLI
         public UInt32 dwConfType;
         public UInt32 dwDuration;
     }
+
+    /// <summary>
+    /// Status of a meeting in CLIConfInfo; no file reads or sets a value of it.
+    /// </summary>
+    public enum CLIConfStatus
+    {
+    }
 }

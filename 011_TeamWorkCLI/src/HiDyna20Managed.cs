@@ -141,15 +141,15 @@ namespace TeamWorkCLI
             }
         }
         /// <summary>
-        /// This calls the native reset on the section macro rather than taking any parameters. It
-        /// does nothing when the native macro is null.
+        /// This writes the section macro's parameters from the values set on it, after the setters and
+        /// before recording. It does nothing when the native macro is null.
         /// </summary>
         unsafe public void SetSectionPara()
         {
             CSectionMacro* pMacro = (CSectionMacro*)m_pMacro;
             if (pMacro != null)
             {
-                Module1.ResetSectionMacro(pMacro);
+                Module1.UpdateSectionMacroParameters(pMacro);
             }
         }
         [return: MarshalAs(UnmanagedType.U1)]
@@ -189,6 +189,30 @@ namespace TeamWorkCLI
             {
                 Module1.SetSectionMacroEnabled(pMacro, bUseSelected);
             }
+        }
+        /// <summary>
+        /// Clip position on one axis ("X", "Y" or "Z") as text; GetPercentage returns it, empty
+        /// when it was never set.
+        /// </summary>
+        public void SetPercentage(string strAxis, string strPercentage)
+        {
+            SetValue("Percentage" + strAxis, strPercentage);
+        }
+        public string GetPercentage(string strAxis)
+        {
+            return GetValue("Percentage" + strAxis);
+        }
+        /// <summary>
+        /// Clip direction on one axis ("X", "Y" or "Z") as text; GetDirection returns it, empty
+        /// when it was never set.
+        /// </summary>
+        public void SetDirection(string strAxis, string strDirection)
+        {
+            SetValue("Direction" + strAxis, strDirection);
+        }
+        public string GetDirection(string strAxis)
+        {
+            return GetValue("Direction" + strAxis);
         }
     }
     /// <summary>
@@ -264,6 +288,34 @@ namespace TeamWorkCLI
             macro.SetMacro((CMacro*)Module1.CreateTextNoteMacro());
             return macro;
         }
+        /// <summary>
+        /// Adds the text note described by xmlValue.
+        /// </summary>
+        public static CLICTextNoteMacro CreateAddTextNote(string xmlValue)
+        {
+            CLICTextNoteMacro macro = new CLICTextNoteMacro();
+            macro.SetOperation("AddTextNote");
+            macro.SetValue("Xml", xmlValue);
+            return macro;
+        }
+        /// <summary>
+        /// Gives the text note with this GUID the text strText.
+        /// </summary>
+        public static CLICTextNoteMacro CreateEditTextNote(string strGuid, string strText)
+        {
+            CLICTextNoteMacro macro = new CLICTextNoteMacro();
+            macro.SetOperation("EditTextNote");
+            macro.SetValue("Guid", strGuid);
+            macro.SetValue("Text", strText);
+            return macro;
+        }
+        public static CLICTextNoteMacro CreateDeleteTextNote(string strGuid)
+        {
+            CLICTextNoteMacro macro = new CLICTextNoteMacro();
+            macro.SetOperation("DeleteTextNote");
+            macro.SetValue("Guid", strGuid);
+            return macro;
+        }
     }
     public class CLISequenceNoteMacro : CLICMacro
     {
@@ -331,6 +383,24 @@ namespace TeamWorkCLI
         {
             CLISequenceNoteMacro macro = new CLISequenceNoteMacro();
             macro.SetMacro((CMacro*)Module1.CreateSequenceNoteMacro());
+            return macro;
+        }
+        /// <summary>
+        /// Adds the sequence-number note described by xmlValue.
+        /// </summary>
+        public static CLISequenceNoteMacro CreateAddSequenceNote(string xmlValue)
+        {
+            CLISequenceNoteMacro macro = new CLISequenceNoteMacro();
+            macro.SetOperation("AddSequenceNote");
+            macro.SetValue("Xml", xmlValue);
+            return macro;
+        }
+        public static CLISequenceNoteMacro CreateEditSequenceNote(string strGuid, string strText)
+        {
+            CLISequenceNoteMacro macro = new CLISequenceNoteMacro();
+            macro.SetOperation("EditSequenceNote");
+            macro.SetValue("Guid", strGuid);
+            macro.SetValue("Text", strText);
             return macro;
         }
     }
@@ -402,10 +472,27 @@ namespace TeamWorkCLI
             macro.SetMacro((CMacro*)Module1.CreateDistanceMeasureMacro());
             return macro;
         }
+        /// <summary>
+        /// Adds the measure described by xmlValue (the callers use this kind for every measure).
+        /// </summary>
+        public static CLIMeasureDistanceMacro CreateAddMeasureDistance(string xmlValue)
+        {
+            CLIMeasureDistanceMacro macro = new CLIMeasureDistanceMacro();
+            macro.SetOperation("AddMeasureDistance");
+            macro.SetValue("Xml", xmlValue);
+            return macro;
+        }
+        public static CLIMeasureDistanceMacro CreateDeleteMeasureDistance(string strGuid)
+        {
+            CLIMeasureDistanceMacro macro = new CLIMeasureDistanceMacro();
+            macro.SetOperation("DeleteMeasureDistance");
+            macro.SetValue("Guid", strGuid);
+            return macro;
+        }
     }
     /// <summary>
-    /// This wraps a native mark macro. Apart from construction and disposal it offers only Create,
-    /// with no Open or Close factories.
+    /// This wraps a native mark macro. Besides Create it offers the add and hide factories, with no
+    /// Open or Close factories.
     /// </summary>
     public class CLIMarkMacro : CLICMacro
     {
@@ -455,6 +542,24 @@ namespace TeamWorkCLI
         public CLIMarkMacro Create()
         {
             return new CLIMarkMacro();
+        }
+        /// <summary>
+        /// Shows the pointer mark strUuid labelled with strUserName.
+        /// </summary>
+        public static CLIMarkMacro CreateAddMark(string strUuid, string strUserName)
+        {
+            CLIMarkMacro macro = new CLIMarkMacro();
+            macro.SetOperation("AddMark");
+            macro.SetValue("Uuid", strUuid);
+            macro.SetValue("UserName", strUserName);
+            return macro;
+        }
+        public static CLIMarkMacro CreateHideMark(string strUuid)
+        {
+            CLIMarkMacro macro = new CLIMarkMacro();
+            macro.SetOperation("HideMark");
+            macro.SetValue("Uuid", strUuid);
+            return macro;
         }
     }
 
@@ -606,8 +711,7 @@ namespace TeamWorkCLI
             return macro;
         }
         /// <summary>
-        /// bTriangleLine is handed over as the native visible flag. GetTriangleLineState reads a
-        /// wireframe flag, so a round trip depends on the native side linking the two.
+        /// bTriangleLine is handed over as the native visible flag, which GetTriangleLineState reads.
         /// </summary>
         unsafe public static CLISetRenderModeMacro CreateShowTriangleLine(int iMode, [MarshalAs(UnmanagedType.U1)] bool bTriangleLine)
         {
@@ -619,8 +723,7 @@ namespace TeamWorkCLI
             return macro;
         }
         /// <summary>
-        /// bBoxLine is handed over as the native enabled flag. GetBoxLineState reads a shaded flag,
-        /// so a round trip depends on the native side linking the two.
+        /// bBoxLine is handed over as the native enabled flag, which GetBoxLineState reads.
         /// </summary>
         unsafe public static CLISetRenderModeMacro CreateShowBoxLine(int iMode, [MarshalAs(UnmanagedType.U1)] bool bBoxLine)
         {
@@ -653,7 +756,7 @@ namespace TeamWorkCLI
             pMacro = m_pMacro;
             if (pMacro != null)
             {
-                returnValue = Module1.IsRenderModeWireframe((CSetRenderModeMacro*)pMacro);
+                returnValue = Module1.IsRenderModeVisible((CSetRenderModeMacro*)pMacro);
             }
             return returnValue;
         }
@@ -665,7 +768,7 @@ namespace TeamWorkCLI
             pMacro = m_pMacro;
             if (pMacro != null)
             {
-                returnValue = Module1.IsRenderModeShaded((CSetRenderModeMacro*)pMacro);
+                returnValue = Module1.IsRenderModeEnabled((CSetRenderModeMacro*)pMacro);
             }
             return returnValue;
         }

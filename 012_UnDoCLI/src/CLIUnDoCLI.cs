@@ -104,9 +104,42 @@ namespace UnDoCLI
         {
             DeleteObject(pObject, pParentObject, CLIObjectType.UnKnow, CLIObjectType.UnKnow);
         }
+        /// <summary>
+        /// 记录对象的修改，须在修改前调用；EndRecord时对象没有变化则不记录
+        /// </summary>
+        public unsafe void EditObject(object pObject, CLIObjectType ObjectType)
+        {
+            if (GetUnDoRecord()->IsRecording())
+            {
+                // Keys as in CreateObject. The pre-edit property values are mapped under their own
+                // key; at EndRecord they are replaced by the changed values.
+                void* pObjectGuid = (void*)(long)Guid.NewGuid().GetHashCode();
+                void* pPropertyValuesGuid = (void*)(long)Guid.NewGuid().GetHashCode();
+
+                CLIUnDoObject pCLIUnDoObject = pObject as CLIUnDoObject;
+                Dictionary<string, string> prePropertyValues = pCLIUnDoObject != null ? pCLIUnDoObject.UnDoRecordPrePropertyValues() : null;
+
+                GetUnDoRecord()->EditObject(pObjectGuid, (global::UnDo.ObjectType)ObjectType, pPropertyValuesGuid);
+
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectGuid, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pPropertyValuesGuid, prePropertyValues);
+            }
+        }
         public void EditObject(object pObject)
         {
             EditObject(pObject, CLIObjectType.UnKnow);
+        }
+
+        /// <summary>
+        /// 开始记录，到EndRecord为止的操作成为一步undo记录
+        /// </summary>
+        /// <param name="strName">undo记录名称</param>
+        public unsafe void BeginRecord(string strName)
+        {
+            fixed (char* pName = strName)
+            {
+                GetUnDoRecord()->BeginRecord(pName);
+            }
         }
         protected virtual void Dispose(bool disposing)
         {
@@ -160,6 +193,32 @@ namespace UnDoCLI
         private GCHandle m_endRecordHandle;
         private GCHandle m_restoreHandle;
         private GCHandle m_deleteOperationHandle;
+
+        public unsafe CLIUnDoManager()
+        {
+            m_dictionaryObject2CliObject = new Dictionary<long, object>();
+            m_dictionaryObject2CliObjectReferenceCount = new Dictionary<long, int>();
+
+            m_pUnDoManager = UnDoManager.Create();
+            m_pUnDoManager->SetSetDictionaryObject2CliObject(GCHandle.ToIntPtr(GCHandle.Alloc(m_dictionaryObject2CliObject)));
+
+            // 注册C++回调，Handle保证委托不被回收
+            CheckChangedPropertyValuesCallback checkChangedPropertyValues = new CheckChangedPropertyValuesCallback(CheckChangedPropertyValuesed);
+            m_checkChangedPropertyValuesHandle = GCHandle.Alloc(checkChangedPropertyValues);
+            m_pUnDoManager->SetCheckChangedPropertyValuesCallback(Marshal.GetFunctionPointerForDelegate(checkChangedPropertyValues));
+
+            EndRecordCallback endRecord = new EndRecordCallback(EndRecorded);
+            m_endRecordHandle = GCHandle.Alloc(endRecord);
+            m_pUnDoManager->SetEndRecordCallback(Marshal.GetFunctionPointerForDelegate(endRecord));
+
+            RestoreCallback restore = new RestoreCallback(Restored);
+            m_restoreHandle = GCHandle.Alloc(restore);
+            m_pUnDoManager->SetRestoreCallback(Marshal.GetFunctionPointerForDelegate(restore));
+
+            DeleteOperationCallback deleteOperation = new DeleteOperationCallback(DeleteOperationed);
+            m_deleteOperationHandle = GCHandle.Alloc(deleteOperation);
+            m_pUnDoManager->SetDeleteOperationCallback(Marshal.GetFunctionPointerForDelegate(deleteOperation));
+        }
 
         private unsafe void DisposeUnManagerResource()
         {
@@ -236,6 +295,22 @@ namespace UnDoCLI
         public unsafe int GetRedoCount()
         {
             return m_pUnDoManager->GetRedoCount();
+        }
+
+        /// <summary>
+        /// 获取第i步undo记录的名称，0为最早的记录
+        /// </summary>
+        public unsafe string GetUndoStepName(int i)
+        {
+            return new string(m_pUnDoManager->GetUndoStepName(i));
+        }
+
+        /// <summary>
+        /// 获取第i步redo记录的名称，0为最后被重做的记录
+        /// </summary>
+        public unsafe string GetRedoStepName(int i)
+        {
+            return new string(m_pUnDoManager->GetRedoStepName(i));
         }
 
         /// <summary>
@@ -387,6 +462,104 @@ namespace UnDoCLI
             }
         }
 
+        private unsafe void EditRestored(object cliObject, CLIObjectType eObjectType, void* pPropertyValues)
+        {
+            if (cliObject != null)
+            {
+                CLIUnDoObject pCLIUnDoObject = cliObject as CLIUnDoObject;
+                if (pCLIUnDoObject != null)
+                {
+                    // The object swaps the stored values with its current ones, so the same
+                    // values serve the next undo or redo.
+                    Dictionary<string, string> changedProperties = GetCliObject(pPropertyValues) as Dictionary<string, string>;
+                    pCLIUnDoObject.UnDoEditRestore(ref changedProperties);
+                    m_dictionaryObject2CliObject[(long)pPropertyValues] = changedProperties;
+                }
+            }
+        }
+
+        private unsafe object GetCliObject(void* pObject)
+        {
+            object cliObject = null;
+            m_dictionaryObject2CliObject.TryGetValue((long)pObject, out cliObject);
+            return cliObject;
+        }
+
+        /// <summary>
+        /// EndRecord时检查编辑操作的对象是否有变化，没有变化返回false（不记录）
+        /// </summary>
+        private unsafe bool CheckChangedPropertyValuesed(UnDoOperationBase* pOperation)
+        {
+            // Objects that can't compare their values count as changed.
+            CLIUnDoObject pCLIUnDoObject = GetCliObject(pOperation->m_pObject) as CLIUnDoObject;
+            if (pCLIUnDoObject == null)
+            {
+                return true;
+            }
+
+            void* pPropertyValues = ((UnDoOperationEdit*)pOperation)->m_pPropertyValues;
+            Dictionary<string, string> changedProperties = pCLIUnDoObject.UnDoCheckChangedPropertyValues(GetCliObject(pPropertyValues) as Dictionary<string, string>);
+            if (changedProperties == null || changedProperties.Count == 0)
+            {
+                return false;
+            }
+            m_dictionaryObject2CliObject[(long)pPropertyValues] = changedProperties;
+            return true;
+        }
+
+        /// <summary>
+        /// undo/redo一步记录：触发CLICHANGEVALUE_BEFORE，按顺序恢复各操作的对象，再触发CLICHANGEVALUE_AFTER和UndoAndRedo
+        /// </summary>
+        private unsafe void Restored(UnDoOperationBase** ppOperations, int nCount)
+        {
+            List<CLIRestoreOperationData> operationDataA = new List<CLIRestoreOperationData>();
+            List<CLIRestoreOperationData> undoAndRedoDataA = new List<CLIRestoreOperationData>();
+            for (int i = 0; i < nCount; i++)
+            {
+                UnDoOperationBase* pOperation = ppOperations[i];
+                CLIRestoreOperationData operationData = new CLIRestoreOperationData();
+                operationData.ObjectType = (CLIObjectType)pOperation->m_eObjectType;
+                operationData.SObject = GetCliObject(pOperation->m_pObject);
+                operationData.OperationType = CLIOperationType.CLICHANGEVALUE;
+                if (pOperation->GetOperationType() != OperationType.OperationEdit)
+                {
+                    operationData.ParentSObject = GetCliObject(((UnDoOperationCreate*)pOperation)->m_pParentObject);
+                    operationData.OperationType = pOperation->GetOperationType() == OperationType.OperationCreate ? CLIOperationType.CLIINSERT : CLIOperationType.CLIDELETE;
+                }
+                operationDataA.Add(operationData);
+
+                // For UndoAndRedo: restoring a create removes the object, restoring a delete adds it back.
+                CLIRestoreOperationData undoAndRedoData = new CLIRestoreOperationData();
+                undoAndRedoData.ObjectType = operationData.ObjectType;
+                undoAndRedoData.SObject = operationData.SObject;
+                undoAndRedoData.ParentSObject = operationData.ParentSObject;
+                undoAndRedoData.OperationType = operationData.OperationType == CLIOperationType.CLIINSERT ? CLIOperationType.Delete
+                    : operationData.OperationType == CLIOperationType.CLIDELETE ? CLIOperationType.Add : operationData.OperationType;
+                undoAndRedoDataA.Add(undoAndRedoData);
+            }
+
+            FireRestoreEvent(new RestoreEventArgs(CLIRestoreEvent.CLICHANGEVALUE_BEFORE, operationDataA));
+            for (int i = 0; i < nCount; i++)
+            {
+                UnDoOperationBase* pOperation = ppOperations[i];
+                CLIRestoreOperationData operationData = operationDataA[i];
+                switch (pOperation->GetOperationType())
+                {
+                    case OperationType.OperationCreate:
+                        CreateRestored(operationData.SObject, operationData.ObjectType, operationData.ParentSObject, (CLIObjectType)((UnDoOperationCreate*)pOperation)->m_eParentObjectType);
+                        break;
+                    case OperationType.OperationDelete:
+                        DeleteRestored(operationData.SObject, operationData.ObjectType, operationData.ParentSObject, (CLIObjectType)((UnDoOperationCreate*)pOperation)->m_eParentObjectType);
+                        break;
+                    case OperationType.OperationEdit:
+                        EditRestored(operationData.SObject, operationData.ObjectType, ((UnDoOperationEdit*)pOperation)->m_pPropertyValues);
+                        break;
+                }
+            }
+            FireRestoreEvent(new RestoreEventArgs(CLIRestoreEvent.CLICHANGEVALUE_AFTER, operationDataA));
+            FireRestoreEvent(new RestoreEventArgs(CLIRestoreEvent.UndoAndRedo, undoAndRedoDataA));
+        }
+
         private unsafe void DeleteOperationed(IntPtr pOperation)
         {
             if (pOperation != IntPtr.Zero)
@@ -398,7 +571,7 @@ namespace UnDoCLI
                 {
                     // Dropping any operation releases one reference for its object. Only create
                     // and delete also release the parent, matching the two keys added by
-                    // CreateObject and DeleteObject.
+                    // CreateObject and DeleteObject; edit releases its property values instead.
                     if (m_dictionaryObject2CliObject.ContainsKey((long)pOperationPointer->m_pObject))
                     {
                         RemoveObject2CliObjectItem(pOperationPointer->m_pObject);
@@ -418,6 +591,12 @@ namespace UnDoCLI
                                 {
                                     RemoveObject2CliObjectItem(((UnDoOperationCreate*)pOperationPointer)->m_pParentObject);
                                 }
+                            }
+                            break;
+                        case OperationType.OperationEdit:
+                            {
+                                // 若是编辑操作，则移除属性值的引用计数
+                                RemoveObject2CliObjectItem(((UnDoOperationEdit*)pOperationPointer)->m_pPropertyValues);
                             }
                             break;
                         default:

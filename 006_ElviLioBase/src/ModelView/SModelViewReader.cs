@@ -1,6 +1,6 @@
 using M3DCLI;
 using Newtonsoft.Json.Linq;
-using SViewExtension;
+using ElviLio.SViewExtension;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SViewExtension.Native;
+using ElviLio.Base.Native;
 using M3DCLI;
 using UnDoCLI;
-using SViewExtension;
+using ElviLio.SViewExtension;
 using System.Windows;
 
 namespace ElviLio.Base.Native

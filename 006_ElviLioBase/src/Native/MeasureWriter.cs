@@ -1,8 +1,8 @@
 using M3DCLI;
 using SyriNex;
 using Newtonsoft.Json.Linq;
-using SViewExtension;
-using SViewExtension.Native;
+using ElviLio.SViewExtension;
+using ElviLio.Base.Native;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -94,7 +94,7 @@ namespace ElviLio.SViewExtension.HotSpot
                     {
                         var strTTemp2 = str.Substring(str.LastIndexOf(":") + 1);
 
-                        var path = "";
+                        var path = viewer.AnimationPathToM3D(strTTemp2);
                         if (modelPath.Equals(path))
                         {
                             if (!partHotSpotCollection.Contains(hotSpot))
@@ -203,8 +203,8 @@ namespace ElviLio.SViewExtension.HotSpot
             
             if (!isExistVoice)
             {
-                string baseDir = System.IO.Path.GetFullPath(dir).TrimEnd('\\') + "\\";
-                string voicePath = System.IO.Path.GetFullPath(dir + "\\" + voiceFile);
+                string baseDir = System.IO.Path.GetFullPath(dir).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+                string voicePath = System.IO.Path.GetFullPath(System.IO.Path.Combine(dir, voiceFile));
                 // The full-path prefix check keeps deletion inside the resource folder even when
                 // the voice name holds ".." parts.
                 if (voicePath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase)

@@ -68,6 +68,17 @@ namespace msclr
             }
 
             internal readonly LinkedList<object> _clean_up_list = new LinkedList<object>();
+
+            /// <summary>
+            /// A zero-terminated UTF-16 copy of the string that lives until this context is
+            /// disposed; null gives a null pointer.
+            /// </summary>
+            internal unsafe char* marshal_as(String _from_object)
+            {
+                char* _to_object;
+                _clean_up_list.AddLast(new UnicodeStringMarshaler(&_to_object, _from_object));
+                return _to_object;
+            }
         }
 
         /// <summary>
