@@ -1,6 +1,7 @@
 using System;
 using SyriNex;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace M3DCLI
 {
@@ -211,9 +212,9 @@ namespace M3DCLI
         #endregion
 
         /// <summary>
-        /// Gets the faces, built on first request; null without a native body.
+        /// Gets the faces, read from the native body on first request; null without a native body.
         /// </summary>
-        public unsafe ArrayList GetFaces()
+        public unsafe List<SFace> GetFaces()
         {
             if (this.faces == null && this.nativeBody != null)
             {
@@ -224,13 +225,13 @@ namespace M3DCLI
                     this.faces.Add(new SFace(NativeMethods.body_getface(this.nativeBody, i)));
                 }
             }
-            return this.faces;
+            return this.faces == null ? null : new List<SFace>((SFace[])this.faces.ToArray(typeof(SFace)));
         }
 
         /// <summary>
-        /// Gets the edges, built on first request; null without a native body.
+        /// Gets the edges, read from the native body on first request; null without a native body.
         /// </summary>
-        public unsafe ArrayList GetEdges()
+        public unsafe List<SEdge> GetEdges()
         {
             if (this.edges == null && this.nativeBody != null)
             {
@@ -241,7 +242,7 @@ namespace M3DCLI
                     this.edges.Add(new SEdge(NativeMethods.body_getedge(this.nativeBody, i)));
                 }
             }
-            return this.edges;
+            return this.edges == null ? null : new List<SEdge>((SEdge[])this.edges.ToArray(typeof(SEdge)));
         }
 
         /// <summary>

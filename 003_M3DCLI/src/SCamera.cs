@@ -8,5 +8,17 @@ namespace M3DCLI
         public unsafe SCamera(M3D.Model* nativeModel) : base(nativeModel)
         {
         }
+
+        /// <summary>
+        /// Sets the field of view in degrees; ignored without a native camera.
+        /// </summary>
+        public unsafe void SetFov(float fov)
+        {
+            M3D.Model* model = this.GetModel();
+            if (model != null)
+            {
+                NativeMethods.camera_setfov((M3D.CameraNode*)model, fov);
+            }
+        }
     }
 }

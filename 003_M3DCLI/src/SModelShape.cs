@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using SyriNex;
 
@@ -330,9 +331,10 @@ namespace M3DCLI{
         }
 
         /// <summary>
-        /// Gets the bodies, built on first request; null without a native model.
+        /// Gets the bodies, read from the native model on first request; null without a native
+        /// model.
         /// </summary>
-        public unsafe ArrayList GetBodies()
+        public unsafe List<SBody> GetBodies()
         {
             M3D.Model* nativeModel = this.nativeModel;
             if (this.bodies == null && nativeModel != null)
@@ -344,7 +346,7 @@ namespace M3DCLI{
                     this.bodies.Add(new SBody(NativeMethods.model_getbody(nativeModel, i)));
                 }
             }
-            return this.bodies;
+            return this.bodies == null ? null : new List<SBody>((SBody[])this.bodies.ToArray(typeof(SBody)));
         }
 
         /// <summary>

@@ -15,6 +15,14 @@ namespace M3DCLI
         {
         }
 
+        /// <summary>
+        /// This hides object.GetType, as in SBaseGeoData: a scan body is SHAPE_SCANNINGBODY.
+        /// </summary>
+        public new ShapeType GetType()
+        {
+            return ShapeType.SHAPE_SCANNINGBODY;
+        }
+
         public unsafe M3D.Model* GetNativeModel()
         {
             return this.GetModel();

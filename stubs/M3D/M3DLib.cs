@@ -7,6 +7,7 @@ namespace M3D
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
     using System.Runtime.InteropServices;
     using M3DCLI;
 
@@ -30,12 +31,47 @@ namespace M3D
         [DllImport("M3DLIB.dll")]
         private static extern void M3DLIB_SetHandler(int index, IntPtr fn);
 
+        [DllImport("libdl.so.2")]
+        private static extern IntPtr dlopen(string file, int mode);
+
+        private const int RTLD_NOW = 2;
+        private const int RTLD_GLOBAL = 0x100;
+
+        /// <summary>
+        /// Loads libM3DLIB.so from the folder this assembly was built into. A test runner that
+        /// shadow-copies the assemblies leaves the library behind; once it is loaded, the
+        /// M3DLIB.dll imports of every assembly find it by its name. It must run before any
+        /// method calling such an import is compiled, since Mono resolves the import then.
+        /// </summary>
+        internal static void Preload()
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                return;
+            }
+            try
+            {
+                string folder = Path.GetDirectoryName(new Uri(typeof(M3DLib).Assembly.CodeBase).LocalPath);
+                string library = Path.Combine(folder, "libM3DLIB.so");
+                if (File.Exists(library))
+                {
+                    dlopen(library, RTLD_NOW | RTLD_GLOBAL);
+                }
+            }
+            catch (DllNotFoundException)
+            {
+            }
+            catch (EntryPointNotFoundException)
+            {
+            }
+        }
+
         private static MeasureState Note(IntPtr p)
         {
             return MeasureState.Of((void*)p);
         }
 
-        /// <summary>Registers every handler with the library, in the order of its handler table.</summary>
+        /// <summary>Registers every handler with the library, in the order of its handler table (after Preload).</summary>
         internal static void Register()
         {
             Delegate[] table =

@@ -264,6 +264,8 @@ namespace M3DCLI
 
         public static bool model_isloaded(Model* model) { ModelState m = ModelState.Of(model); return m != null && m.Loaded; }
 
+        public static void camera_setfov(CameraNode* camera, float fov) { ModelState m = ModelState.Of(camera); if (m != null) m.Fov = fov; }
+
         // Model views
 
         public static ModelView* modelview_create()
@@ -376,6 +378,14 @@ namespace M3DCLI
         {
             MeasureState m = MeasureState.Of(measure);
             return m != null && index >= 0 && index < m.Points.Count ? (Point*)m.Points[index].Address : null;
+        }
+
+        /// <summary>A property measure of the shape with this id (its properties as text); null for an unknown id.</summary>
+        public static Measure* measure_create_property(int shape, int type, SVIEW.View* view)
+        {
+            ViewState v = ViewState.Of(view);
+            MeasureState m = v != null ? MeasureState.Properties(ShapeState.Find((uint)shape), type, v) : null;
+            return m != null ? (Measure*)m.Address : null;
         }
 
         public static void note_settext(Note* note, string text) { MeasureState m = MeasureState.Of(note); if (m != null) m.Text = text ?? ""; }

@@ -915,6 +915,37 @@ namespace M3D
 
     public struct SVLIDCreator { }
 
+    /// <summary>The engine's global settings, each kept as text under its name.</summary>
+    public static class Parameters
+    {
+        private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+
+        public static void Parameters_Set(string name, string value)
+        {
+            if (name != null)
+            {
+                lock (Values)
+                {
+                    Values[name] = value ?? "";
+                }
+            }
+        }
+
+        /// <summary>Empty for a setting never set.</summary>
+        public static string Parameters_Get(string name)
+        {
+            string value = null;
+            if (name != null)
+            {
+                lock (Values)
+                {
+                    Values.TryGetValue(name, out value);
+                }
+            }
+            return value ?? "";
+        }
+    }
+
     public unsafe struct LicenseManager
     {
         public static LicenseManager* LicenseManager_Instance()

@@ -119,10 +119,10 @@ namespace M3D
                 double cos = M3DMath.Dot(d1, d2) / (M3DMath.Length(d1) * M3DMath.Length(d2));
                 m.Value = (float)(Math.Acos(Math.Max(-1.0, Math.Min(1.0, cos))) * 180.0 / Math.PI);
                 m.Text = m.Value.ToString("F2", CultureInfo.InvariantCulture) + "°";
-                Vector3 c1 = first.Center(), c2 = second.Center();
-                m.AddLine(c1, M3DMath.Add(c1, d1));
-                m.AddLine(c2, M3DMath.Add(c2, d2));
-                m.TextPosition = M3DMath.Mul(M3DMath.Add(c1, c2), 0.5f);
+                Vector3 o1 = Origin(first), o2 = Origin(second);
+                m.AddLine(o1, M3DMath.Add(o1, d1));
+                m.AddLine(o2, M3DMath.Add(o2, d2));
+                m.TextPosition = M3DMath.Mul(M3DMath.Add(first.Center(), second.Center()), 0.5f);
                 return m;
             }
             Vector3 a, b;
@@ -160,6 +160,56 @@ namespace M3D
             m.AddLine(center, curve.Points[0]);
             m.TextPosition = center;
             return m;
+        }
+
+        /// <summary>
+        /// The properties of one shape as "key::value" entries joined by ";;": id and name, and
+        /// for a model its size and volume, for a point its position. Null for a null shape.
+        /// </summary>
+        internal static MeasureState Properties(ShapeState shape, int type, ViewState view)
+        {
+            if (shape == null)
+            {
+                return null;
+            }
+            MeasureState m = new MeasureState();
+            m.View = view;
+            m.Type = type;
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            text.Append("ID::").Append(shape.Id).Append(";;Name::").Append(shape.Name);
+            ModelState model = shape as ModelState;
+            if (model != null)
+            {
+                SyriNex.M3DPINVOKE.NativeBox box = model.WorldBox();
+                Vector3 size = box.defined ? M3DMath.Sub(box.max, box.min) : M3DMath.V3(0f, 0f, 0f);
+                text.Append(";;Size::").Append(Format(size));
+                text.Append(";;Volume::").Append(Math.Abs(model.Volume()).ToString("F2", CultureInfo.InvariantCulture));
+            }
+            PointState point = shape as PointState;
+            if (point != null)
+            {
+                text.Append(";;Position::").Append(Format(point.Position));
+            }
+            m.Text = text.ToString();
+            m.TextPosition = shape.Center();
+            return m;
+        }
+
+        private static string Format(Vector3 v)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2} {1:F2} {2:F2}", v.m_x, v.m_y, v.m_z);
+        }
+
+        /// <summary>Where a shape's direction starts: a line's start, a curve's first point.</summary>
+        private static Vector3 Origin(ShapeState s)
+        {
+            Line3DState line = s as Line3DState;
+            if (line != null)
+            {
+                return line.Start;
+            }
+            CurveState curve = s as CurveState;
+            return curve != null && curve.Points.Count > 0 ? curve.Points[0] : s.Center();
         }
 
         private static bool Direction(ShapeState s, out Vector3 d)

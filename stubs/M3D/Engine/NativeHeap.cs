@@ -15,6 +15,7 @@ namespace M3D
 
         static NativeHeap()
         {
+            M3DLib.Preload();
             M3DLib.Register();
         }
 
