@@ -17,6 +17,20 @@ namespace M3DCLI
             this.m_View = view;
         }
 
+        /// <summary>
+        /// The view's folder for cached files, made when missing; it ends with a separator, so a
+        /// file name can follow it directly. Null without a view.
+        /// </summary>
+        public unsafe string GetFileCacheDir()
+        {
+            string dir = null;
+            if (this.m_View != null)
+            {
+                dir = M3D.View.View_GetFileCacheDir(this.m_View);
+            }
+            return dir;
+        }
+
         public void Dispose()
         {
             this.Dispose(true);

@@ -152,7 +152,7 @@ namespace M3D
     }
 
     /// <summary>The view's entry points: its managers, its scene and its load notifications.</summary>
-    public static unsafe class View
+    public static unsafe partial class View
     {
         /// <summary>A new view with an empty scene.</summary>
         public static SVIEW.View* View_Create()
@@ -191,6 +191,7 @@ namespace M3D
             {
                 return false;
             }
+            v.Forget(s);
             GeometryGroupState g = v.Scene.Geometry;
             g.Points.Remove(s as PointState);
             g.Lines.Remove(s as Line3DState);

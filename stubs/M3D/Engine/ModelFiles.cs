@@ -1,12 +1,15 @@
 // Stand-in for the native 3D engine's model file reader and writer (M3DLIB.dll): it reads the
-// triangles of an STL file (text or binary) into a model named after the file, takes any other file
-// as an empty model of that name, and writes a model's triangles back as binary STL.
+// triangles of an STL file (text or binary) into a model named after the file, and those of the STL
+// items of an SVLX package (a zip of items); it takes any other file as an empty model of that name,
+// writes a model's triangles back as binary STL, and writes SVLX packages (items, the assembly list
+// and the mesh).
 namespace M3D
 {
     using System;
     using System.Collections.Generic;
     using System.Globalization;
     using System.IO;
+    using System.IO.Compression;
     using System.Text;
 
     internal static class ModelFiles
@@ -16,11 +19,124 @@ namespace M3D
             ModelState model = new ModelState();
             model.Name = Path.GetFileNameWithoutExtension(path);
             model.SvlPath = path;
-            if (File.Exists(path) && string.Equals(Path.GetExtension(path), ".stl", StringComparison.OrdinalIgnoreCase))
+            if (File.Exists(path))
             {
-                ReadStl(File.ReadAllBytes(path), model.Vertices);
+                ReadMesh(Path.GetExtension(path), File.ReadAllBytes(path), model.Vertices);
             }
             return model;
+        }
+
+        /// <summary>
+        /// Reads the triangles of data into vertices: an STL file's own, or those of every STL item of
+        /// an SVLX package (a zip). Other data gives none.
+        /// </summary>
+        internal static void ReadMesh(string extension, byte[] data, List<float> vertices)
+        {
+            if (string.Equals(extension, ".stl", StringComparison.OrdinalIgnoreCase))
+            {
+                ReadStl(data, vertices);
+                return;
+            }
+            foreach (KeyValuePair<string, byte[]> item in ReadItems(data))
+            {
+                if (item.Key.EndsWith(".stl", StringComparison.OrdinalIgnoreCase))
+                {
+                    ReadStl(item.Value, vertices);
+                }
+            }
+        }
+
+        /// <summary>The items of an SVLX package (a zip) by name, in their order; none for other data.</summary>
+        internal static List<KeyValuePair<string, byte[]>> ReadItems(byte[] data)
+        {
+            List<KeyValuePair<string, byte[]>> items = new List<KeyValuePair<string, byte[]>>();
+            if (data == null || data.Length < 4 || data[0] != 'P' || data[1] != 'K')
+            {
+                return items;
+            }
+            try
+            {
+                using (ZipArchive zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read))
+                {
+                    foreach (ZipArchiveEntry entry in zip.Entries)
+                    {
+                        using (Stream stream = entry.Open())
+                        {
+                            MemoryStream copy = new MemoryStream();
+                            stream.CopyTo(copy);
+                            items.Add(new KeyValuePair<string, byte[]>(entry.FullName, copy.ToArray()));
+                        }
+                    }
+                }
+            }
+            catch (InvalidDataException)
+            {
+                items.Clear();
+            }
+            return items;
+        }
+
+        /// <summary>
+        /// The assembly list of the model tree: one line per model, its path, a tab and its name.
+        /// </summary>
+        internal static string Bom(ModelState top)
+        {
+            StringBuilder text = new StringBuilder();
+            if (top != null)
+            {
+                foreach (ModelState m in top.Subtree())
+                {
+                    text.Append(m.Path()).Append('\t').Append(m.Name).Append('\n');
+                }
+            }
+            return text.ToString();
+        }
+
+        /// <summary>
+        /// Writes an SVLX package: items (those of the source package, say), then name.bom and
+        /// name.stl for the model tree, which replace items of those names. False when the file
+        /// can't be written.
+        /// </summary>
+        internal static bool WriteSvlx(ModelState top, string name, List<KeyValuePair<string, byte[]>> items, string path)
+        {
+            string stl = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".stl");
+            try
+            {
+                if (!WriteStl(top, stl))
+                {
+                    return false;
+                }
+                Dictionary<string, byte[]> all = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+                foreach (KeyValuePair<string, byte[]> item in items)
+                {
+                    all[item.Key] = item.Value;
+                }
+                all[name + ".bom"] = Encoding.UTF8.GetBytes(Bom(top));
+                all[name + ".stl"] = File.ReadAllBytes(stl);
+                using (ZipArchive zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create))
+                {
+                    foreach (KeyValuePair<string, byte[]> item in all)
+                    {
+                        using (Stream stream = zip.CreateEntry(item.Key).Open())
+                        {
+                            stream.Write(item.Value, 0, item.Value.Length);
+                        }
+                    }
+                }
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
+            finally
+            {
+                File.Delete(stl);
+            }
         }
 
         internal static void ReadStl(byte[] data, List<float> vertices)

@@ -433,6 +433,11 @@ namespace M3D
         internal bool InitView;
         internal bool UpDataModel;
         internal bool UpDataCamera;
+        /// <summary>The view camera the view restores; null until a scene camera was stored in it.</summary>
+        internal CameraState ViewCamera;
+        /// <summary>Placement and visibility of the scene's models as the view stores them.</summary>
+        internal readonly Dictionary<ModelState, Matrix3x4> Placements = new Dictionary<ModelState, Matrix3x4>();
+        internal readonly Dictionary<ModelState, bool> Visibility = new Dictionary<ModelState, bool>();
 
         internal ModelViewState()
         {

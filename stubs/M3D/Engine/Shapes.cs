@@ -88,6 +88,15 @@ namespace M3D
             return shape;
         }
 
+        /// <summary>Every shape the id lookup holds, at this moment.</summary>
+        internal static List<ShapeState> All()
+        {
+            lock (Sync)
+            {
+                return new List<ShapeState>(ById.Values);
+            }
+        }
+
         /// <summary>Takes the shape out of the id lookup; its memory stays valid for holders.</summary>
         internal virtual void Remove()
         {

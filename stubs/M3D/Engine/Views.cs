@@ -34,7 +34,7 @@ namespace M3D
         Light = 17,
     }
 
-    internal unsafe class ViewState : NativeObject
+    internal unsafe partial class ViewState : NativeObject
     {
         private static readonly Dictionary<uint, ViewState> ById = new Dictionary<uint, ViewState>();
         private static uint lastViewId;
@@ -113,19 +113,17 @@ namespace M3D
 
         /// <summary>
         /// Opens a model file into the scene: the file becomes the top model (an STL file's triangles
-        /// are read into it) and the load notifications are sent. False when the file is missing.
+        /// are read into it, and those of the STL items of an SVLX package) and the load
+        /// notifications are sent. False when the file is missing; the read end reports it too.
         /// </summary>
         internal bool Open(string path)
         {
             if (!File.Exists(path))
             {
+                EndRead(ReadMissing, "The file " + path + " does not exist.");
                 return false;
             }
-            FireLoaded(LoadedCallbackType.BeginLoad, "open", 0, 0);
-            Top = ModelFiles.Read(path);
-            FireLoaded(LoadedCallbackType.Scene, Top.Name, 1, 0);
-            FireLoaded(LoadedCallbackType.Mesh, Top.Name, 1, 0);
-            return true;
+            return Load(ModelFiles.Read(path), path, ModelFiles.ReadItems(File.ReadAllBytes(path)));
         }
     }
 
@@ -298,9 +296,7 @@ namespace M3D
         internal bool AnimationRunning;
         internal float ModelRotateSpeed;
         internal bool ModelRotating;
-        internal float CameraFov = 45f;
         internal int UpDirection;
-        internal Vector3 CameraPosition;
         internal int DraggerMode;
         internal int DraggerAxis;
         internal float MoveValue;
@@ -317,11 +313,18 @@ namespace M3D
             return NativeHeap.Get<TouchHandlerState>(p);
         }
 
-        /// <summary>Moves the camera by speed forward (0, +Y), sideways (1, +X) or up (2, +Z).</summary>
+        /// <summary>The view camera's field of view.</summary>
+        internal float CameraFov
+        {
+            get { return View.Camera.Fov; }
+            set { View.Camera.Fov = value; }
+        }
+
+        /// <summary>Moves the view camera by speed forward (0, along its view), sideways (1, to its right) or up (2, the model up direction).</summary>
         internal void Move(int direction, float speed)
         {
-            Vector3 axis = direction == 0 ? M3DMath.V3(0f, 1f, 0f) : direction == 1 ? M3DMath.V3(1f, 0f, 0f) : M3DMath.V3(0f, 0f, 1f);
-            CameraPosition = M3DMath.Add(CameraPosition, M3DMath.Mul(axis, speed));
+            Vector3 axis = direction == 0 ? View.Camera.Forward() : direction == 1 ? View.Camera.Right() : View.UpAxis();
+            View.Camera.Position = M3DMath.Add(View.Camera.Position, M3DMath.Mul(axis, speed));
         }
 
         /// <summary>Moves every selected model of the scene by value along the dragger axis (0 X, 1 Y, 2 Z).</summary>

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using M3DCLI;
+using SyriNex;
+using Xunit;
+
+namespace ElviLio.Tests
+{
+    /// <summary>
+    /// M3DCLI.Viewer over the engine stand-in, driven as SViewControl drives it.
+    /// </summary>
+    public unsafe class ViewerTests
+    {
+        /// <summary>A one-triangle STL file: its box runs from 0, 0, 0 to 2, 4, 0.</summary>
+        private static string TriangleFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".stl");
+            File.WriteAllText(path, "solid t\nfacet normal 0 0 1\nouter loop\nvertex 0 0 0\nvertex 2 0 0\nvertex 0 4 0\nendloop\nendfacet\nendsolid t\n");
+            return path;
+        }
+
+        /// <summary>A 100 x 100 view of the triangle, seen from +Z, its centre 1, 2, 0 under the view's centre.</summary>
+        private static Viewer OpenedViewer(out string path)
+        {
+            path = TriangleFile();
+            Viewer viewer = new Viewer();
+            viewer.RendererInit();
+            viewer.RendererResize(100, 100);
+            viewer.OpenFile(path);
+            viewer.FocusScene();
+            return viewer;
+        }
+
+        private static void AssertAt(Vector3 v, float x, float y, float z)
+        {
+            Assert.Equal(x, v.m_x, 3);
+            Assert.Equal(y, v.m_y, 3);
+            Assert.Equal(z, v.m_z, 3);
+        }
+
+        [Fact]
+        public void OpeningAFileGivesTheTopModelAndTheLoadCallbacks()
+        {
+            Viewer viewer = new Viewer();
+            List<string> raised = new List<string>();
+            viewer.GetCallbackManager().SceneLoadEvent += (m, data) => raised.Add("scene:" + data);
+            viewer.GetCallbackManager().BomLoadedEvent += (m, data) => raised.Add("bom:" + data.Trim());
+            viewer.OpenFileFinishEvent += state => raised.Add("end:" + state);
+            string path = TriangleFile();
+            string name = Path.GetFileNameWithoutExtension(path);
+            viewer.OpenFile(path);
+
+            Assert.Equal(new[] { "scene:" + name, "bom:M3D|MAIN|PATH|0\t" + name, "end:0" }, raised.ToArray());
+            viewer.CheckReadState(0);
+            Assert.Equal(name, viewer.GetTopModel().GetName());
+            Assert.Equal(path, viewer.GetCurFilePath());
+            Assert.Equal(100f, viewer.GetReadPercent());
+            AssertAt(viewer.GetSceneBox().Size(), 2, 4, 0);
+
+            // a missing file ends the read with a failed state, which CheckReadState throws on
+            raised.Clear();
+            string missing = Path.Combine(Path.GetTempPath(), "missing.stl");
+            viewer.OpenFile(missing);
+            Assert.Equal("end:-1", raised[0]);
+            Exception e = Assert.Throws<Exception>(() => viewer.CheckReadState(-1));
+            Assert.Contains(missing, e.Message);
+            viewer.CloseFile();
+            Assert.Null(viewer.GetTopModel());
+        }
+
+        [Fact]
+        public void SelectingAndPickingHitTheModelsBoxes()
+        {
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            SModel top = viewer.GetTopModel();
+            Assert.Equal(top.GetID(), viewer.SelectShape(50, 50, 0, 0));
+            AssertAt(viewer.GetPickPosition(new Vector2(50, 50), true), 1, 2, 0);
+            Assert.Contains(top.GetID(), viewer.FrameSelectShape(0, 0, 100, 100, 0, 0, 0).ToArray());
+
+            // the view's corner misses the triangle's box
+            Assert.Equal(0UL, viewer.SelectShape(0, 0, 0, 0));
+            Assert.Null(viewer.GetPickPosition(0, 0, true));
+            Assert.NotNull(viewer.GetPickPosition(0, 0, false));
+            Assert.Empty(viewer.FrameSelectShape(0, 0, 10, 10, 0, 0, 0));
+
+            // the selected model is moved in the view plane and then put back as it was loaded
+            viewer.AddSelectorModel(top);
+            Assert.True(top.IsSelected());
+            viewer.OperaDown(new float[] { 50, 50 }, 1);
+            viewer.OperaMove(new float[] { 60, 50 }, 1, 2);
+            Assert.True(top.GetWorldPosition().m_x > 0.1f);
+            viewer.RestoreSelectedModle();
+            AssertAt(top.GetWorldPosition(), 0, 0, 0);
+            viewer.ClearSelectorModel();
+            Assert.False(top.IsSelected());
+        }
+
+        [Fact]
+        public void CameraTurnsZoomsAndRestores()
+        {
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            Vector3 position = new Vector3(), zoom = new Vector3();
+            Quaternion rotation = new Quaternion();
+            viewer.GetCameraState(position, rotation, zoom);
+            float distance = position.m_z;
+            AssertAt(position, 1, 2, distance);
+
+            // 180 pixels at half a degree each turn the camera a quarter round the scene's centre
+            viewer.OperaDown(new float[] { 50, 50 }, 1);
+            viewer.OperaMove(new float[] { 230, 50 }, 1, 1);
+            viewer.OperaUp(new float[] { 230, 50 }, 1);
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, 1 - distance, 2, 0);
+            // a move with no pointer down is dropped
+            viewer.OperaMove(new float[] { 50, 50 }, 1, 1);
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, 1 - distance, 2, 0);
+
+            viewer.RestoreView(false);
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, 1, 2, distance);
+            viewer.SetCameraState(new Vector3(1, 2, 20), rotation, new Vector3(2, 2, 2), false);
+            viewer.SetCameraProjectionType(0);
+            viewer.RendererResize(200, 100);
+            Vector2 size = viewer.GetCameraOrthoSize();
+            Assert.Equal(2 * size.m_y, size.m_x, 3);
+            Assert.Equal(0, viewer.GetCameraProjectionType());
+            viewer.SetPerspective(4);
+            viewer.GetCameraState(position, rotation, zoom);
+            Assert.True(position.m_y > 2);
+        }
+
+        [Fact]
+        public void MeasuresAreTakenBetweenPickedPoints()
+        {
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            // a point on the surface under the view's centre, and the mesh corner nearest to 0.1, 0.2
+            uint onSurface = viewer.SelectTempShape(50, 50, -1, 0);
+            uint corner = viewer.SelectTempShape(31.4f, 87.2f, -2, 0);
+            SMeasureAngle measure = new SMeasureAngle();
+            measure.SetView(viewer);
+            measure.SetMeasureType(SMeasure.MEASURE_TYPE_PNT_PNT_DISTANCE);
+            measure.SetFirstShape(onSurface);
+            measure.SetSecondShape(corner);
+            Assert.True(measure.CreateTempMeasure());
+            Assert.Equal("2.24", measure.GetMeasureValue());
+            Assert.Contains("<Text>2.24</Text>", viewer.GetMeasureDistanceXmlValue((int)measure.GetID()));
+            // the measure's text sits at 0.5, 1, 0, where the notes' pick finds it
+            Assert.Equal((uint)measure.GetID(), viewer.SelectTempShape(39.7f, 70.7f, 50, 0));
+
+            // no point off the model; the removed point, an unknown id, has no measure
+            Assert.Equal(0u, viewer.SelectTempShape(0, 0, -1, 0));
+            viewer.RemoveShape(corner);
+            Assert.False(measure.CreateTempMeasure());
+            Assert.Null(viewer.GetMeasureDistanceXmlValue(int.MaxValue));
+        }
+
+        [Fact]
+        public void TheSceneIsSavedAsStlAndSvlx()
+        {
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            string stl = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".stl");
+            string svlx = Path.ChangeExtension(stl, ".svlx");
+            Assert.Equal(0, viewer.SaveAllToSTL(path, stl));
+            Assert.Equal(0, viewer.SaveAllToSVLX(path, svlx));
+
+            Viewer reopened = new Viewer();
+            reopened.OpenFile(stl);
+            AssertAt(reopened.GetSceneBox().Size(), 2, 4, 0);
+            List<string> hotSpots = new List<string>();
+            reopened.GetCallbackManager().HotSpotLoadedEvent += (m, data) => hotSpots.Add(data);
+            reopened.OpenFile(svlx);
+            AssertAt(reopened.GetSceneBox().Size(), 2, 4, 0);
+            Assert.NotNull(reopened.GetSVLXFileItem(".bom"));
+            reopened.RequestHotSpot("");
+            Assert.Equal(new[] { "" }, hotSpots.ToArray());
+            Assert.True(reopened.GetIsHotSpotLoad());
+
+            // with no scene there is nothing to save
+            Assert.Equal(-1, new Viewer().SaveAllToSTL("", stl));
+        }
+    }
+}
