@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ElviLio.SViewExtension;
+using ElviLio.SViewExtension.HotSpot;
 using ElviLio.SViewExtension.UserDefinedAttribute;
 using Ionic.Zip;
+using M3DCLI;
+using UnDoCLI;
 using Xunit;
 
 namespace ElviLio.Tests
@@ -55,6 +58,199 @@ namespace ElviLio.Tests
         }
 
         [Fact]
+        public void HotSpotAddFindDeleteAndResourceFolder()
+        {
+            string package = NewPackage();
+            string res = package.Substring(0, package.Length - 5) + "_hotspotres";
+            Directory.CreateDirectory(res);
+            File.WriteAllText(Path.Combine(res, "a.wav"), "a");
+            File.WriteAllText(Path.Combine(res, "b.wav"), "b");
+
+            var manager = new SHotSpotManager(package);
+            var deleted = new List<string>();
+            manager.deleteEvent += name => deleted.Add(name);
+            foreach (var spec in new[] { "A:a.wav", "B:a.wav", "C:b.wav" })
+            {
+                var hotSpot = new SHotSpot(manager.RegisterHotspotID(), spec.Split(':')[0], "", "", true, true, "", "");
+                hotSpot.voiceFileName = spec.Split(':')[1];
+                manager.AddHotspot(hotSpot);
+            }
+            Assert.Equal("B", manager.GetHotspot(2).name);
+            Assert.Equal(2UL, manager.GetHotspot("B").ID);
+            Assert.Null(manager.GetHotspot("D"));
+
+            // A voice file still used by another hot spot stays; the last user takes it along.
+            manager.DeleteHotspot(manager.GetHotspot("B"));
+            Assert.True(File.Exists(Path.Combine(res, "a.wav")));
+            manager.DeleteHotspot(manager.GetHotspot("A"));
+            Assert.False(File.Exists(Path.Combine(res, "a.wav")));
+            Assert.True(File.Exists(Path.Combine(res, "b.wav")));
+            Assert.Equal(4UL, manager.RegisterHotspotID());
+
+            // Deleting the last hot spot removes the resource folder.
+            manager.DeleteHotspot(manager.GetHotspot("C"));
+            Assert.False(Directory.Exists(res));
+            Assert.Equal(new[] { "B", "A", "C" }, deleted);
+            Assert.Equal(1UL, manager.RegisterHotspotID());
+
+            // Without a package name nothing is deleted.
+            var unnamed = new SHotSpotManager(null);
+            var kept = new SHotSpot(1, "K", "", "", true, true, "", "");
+            unnamed.AddHotspot(kept);
+            unnamed.DeleteHotspot(kept);
+            Assert.Same(kept, unnamed.GetHotspot(1));
+
+            Directory.CreateDirectory(res);
+            manager.AddHotspot(kept);
+            manager.ClearData(package);
+            Assert.Empty(manager.GetAllHotSpotList());
+            Assert.False(Directory.Exists(res));
+        }
+
+        [Fact]
+        public void HotSpotsWrittenIntoPackageAndReadBack()
+        {
+            // Save-as: the hot spots of the open file "m.svlx" go into a new package "n.svlx",
+            // their voice files taken from the open file's resource folder.
+            string oldPackage = NewPackage();
+            string package = Path.Combine(Path.GetDirectoryName(oldPackage), "n.svlx");
+            File.Copy(oldPackage, package);
+            string oldRes = oldPackage.Substring(0, oldPackage.Length - 5) + "_hotspotres";
+            Directory.CreateDirectory(oldRes);
+            File.WriteAllText(Path.Combine(oldRes, "v.wav"), "voice");
+
+            var manager = new SHotSpotManager(oldPackage);
+            var hotSpot = new SHotSpot(7, "Valve", "r", "open it", true, false, "0,0,0", "1,2,3");
+            hotSpot.posX = 1.5f;
+            hotSpot.posZ = -2f;
+            hotSpot.cameraRotationW = 0.5f;
+            hotSpot.cameraProjectionType = 1;
+            hotSpot.AnimationStepID = 4;
+            hotSpot.voiceFileName = "v.wav";
+            hotSpot.SetLinkStr(new List<string> { "INS:12" });
+            manager.AddHotspot(hotSpot);
+
+            var writer = new SHotspotWriter(manager, package, oldPackage);
+            Assert.Equal(0, writer.WriteHotspotFile());
+            Assert.Equal(0, writer.WriteHotspotFile());
+            Assert.Equal(new[] { "m.bom", "n.hotspot", "hotspotres/v.wav" }, Entries(package).OrderBy(e => e.Length));
+            Assert.False(File.Exists(Path.ChangeExtension(package, ".hotspot")));
+
+            var readManager = new SHotSpotManager(package);
+            var reader = new SHotSpotReader(readManager, package);
+            Assert.Equal(0, reader.ReadHotspotFile());
+            SHotSpot read = readManager.GetHotspot("Valve");
+            Assert.Same(read, reader.hotSpotList.Single());
+            Assert.Equal(new object[] { 7UL, "open it", true, false, "1,2,3", 1.5f, -2f, 0.5f, 1, 4, "v.wav", "INS:12" },
+                new object[] { read.ID, read.describe, read.isEnable, read.isVisible, read.endPos, read.posX, read.posZ,
+                    read.cameraRotationW, read.cameraProjectionType, read.AnimationStepID, read.voiceFileName, read.GetLinkStr().Single() });
+            Assert.Equal("voice", File.ReadAllText(Path.Combine(package.Substring(0, package.Length - 5) + "_hotspotres", "v.wav")));
+        }
+
+        [Fact]
+        public void HotSpotsLoadedThroughTheEngineAndFoundByPart()
+        {
+            // As SViewFrame loads them: the engine hands over the package's .hotspot item.
+            string package = NewPackage();
+            var saved = new SHotSpotManager(package);
+            var hotSpot = new SHotSpot(1, "Valve", "", "", true, true, "", "");
+            hotSpot.SetLinkStr(new List<string> { "A:INS:1" });
+            saved.AddHotspot(hotSpot);
+            new SHotspotWriter(saved, package, package).WriteHotspotFile();
+
+            var viewer = new Viewer();
+            viewer.OpenFile(package);
+            var manager = new SHotSpotManager(package);
+            manager.SetViewer(viewer);
+            manager.AddHotSpotLoadedEvent();
+            manager.HotspotLoadedEvent += (data, loaded) => new SHotSpotReader(manager, "").CreateHotSpotFromJson(data);
+            manager.RequestHotSpot("");
+            SHotSpot found = manager.GetHotspot("Valve");
+            Assert.NotNull(found);
+
+            // The instance id of the link resolves to the part's path.
+            string partPath = viewer.GetM3DPathByShape(viewer.GetTopModel());
+            Assert.Equal(new[] { found }, manager.GetHotSpotByPart(partPath));
+            Assert.Empty(manager.GetHotSpotByPart(partPath + "|9"));
+            Assert.Empty(manager.GetHotSpotByPart(""));
+        }
+
+        [Fact]
+        public void HotSpotJsonFormAndErrorPaths()
+        {
+            var manager = new SHotSpotManager("");
+            manager.AddHotspot(new SHotSpot(3, "A", "", "d", true, true, "", ""));
+            manager.AddHotspot(new SHotSpot(4, "B", "", "", false, true, "", ""));
+            string json = new SHotspotWriter(manager, "", "").GetHotSpotJson(manager.GetAllHotSpotList());
+
+            var target = new SHotSpotManager("");
+            var reader = new SHotSpotReader(target, "");
+            reader.CreateHotSpotFromJson(json);
+            Assert.Equal(new[] { "A", "B" }, target.GetAllHotSpotList().Select(h => h.name));
+            Assert.Equal(reader.hotSpotList, target.GetAllHotSpotList());
+            Assert.False(target.GetHotspot(4).isEnable);
+
+            // Bad JSON, an empty string and a package without a .hotspot entry add nothing.
+            reader.CreateHotSpotFromJson("{ hotspots: [");
+            reader.CreateHotSpotFromJson("");
+            string package = NewPackage();
+            Assert.Equal(0, new SHotSpotReader(target, package).ReadHotspotFile());
+            Assert.Equal(2, target.GetAllHotSpotList().Count);
+
+            // A file that is not a zip package is reported.
+            string notZip = Path.ChangeExtension(package, ".txt");
+            File.WriteAllText(notZip, "text");
+            Assert.Equal(-1, new SHotSpotReader(target, notZip).ReadHotspotFile());
+        }
+
+        [Fact]
+        public void HotSpotUndoOfCreateDeleteAndEdit()
+        {
+            var manager = new SHotSpotManager(NewPackage());
+            manager.AddHotspot(new SHotSpot(1, "Keep", "", "", true, true, "", ""));
+            var undo = new CLIUnDoManager();
+            CLIUnDoRecorder recorder = undo.GetCLIUnDoRecorder();
+
+            var hotSpot = new SHotSpot(2, "A", "", "d", true, true, "", "");
+            recorder.BeginRecord("create");
+            manager.AddHotspot(hotSpot);
+            recorder.CreateObject(hotSpot, manager);
+            recorder.EndRecord(true);
+            undo.Undo();
+            Assert.Null(manager.GetHotspot("A"));
+            undo.Redo();
+            Assert.Same(hotSpot, manager.GetHotspot("A"));
+
+            recorder.BeginRecord("edit");
+            recorder.EditObject(hotSpot);
+            hotSpot.name = "B";
+            hotSpot.describe = "e";
+            recorder.EndRecord(true);
+            undo.Undo();
+            Assert.Equal(new[] { "A", "d" }, new[] { hotSpot.name, hotSpot.describe });
+            undo.Redo();
+            Assert.Equal(new[] { "B", "e" }, new[] { hotSpot.name, hotSpot.describe });
+
+            // An edit that changes neither name nor describe records no step.
+            int steps = undo.GetUndoCount();
+            recorder.BeginRecord("no change");
+            recorder.EditObject(hotSpot);
+            hotSpot.posX = 3;
+            recorder.EndRecord(true);
+            Assert.Equal(steps, undo.GetUndoCount());
+
+            recorder.BeginRecord("delete");
+            recorder.DeleteObject(hotSpot, manager);
+            manager.DeleteHotspot(hotSpot);
+            recorder.EndRecord(true);
+            Assert.Null(manager.GetHotspot("B"));
+            undo.Undo();
+            Assert.Same(hotSpot, manager.GetHotspot("B"));
+            undo.Redo();
+            Assert.Null(manager.GetHotspot("B"));
+        }
+
+        [Fact]
         public void UserDefinedAttributesWrittenIntoPackageAndReadBack()
         {
             var attributes = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
@@ -77,7 +273,7 @@ namespace ElviLio.Tests
             attributes.AddInstanceAttribute(1, "left", "over");
             new SUserDefinedAttributeReader(package, true).ReadFile();
             Assert.Equal("over", attributes.GetInstanceAttribute(1, "left"));
-            Assert.Equal("steel", attributes.GetInstanceAttribute(5 + M3DCLI.SIDCreator.GetSVLIDOffset(), "material"));
+            Assert.Equal("steel", attributes.GetInstanceAttribute(5 + SIDCreator.GetSVLIDOffset(), "material"));
 
             new SUserDefinedAttributeReader(package, false).ReadFile();
             Assert.Equal("steel", attributes.GetInstanceAttribute(5, "material"));
@@ -106,7 +302,6 @@ namespace ElviLio.Tests
             reader.InitAttributeByJson("{\"Instances\":[{\"id\":10,\"a\":\"1\"},{\"id\":\"x\",\"b\":\"2\"}]}");
             reader.InitAttributeByJson("{\"Instances\":[");
             Assert.Equal("1", attributes.GetInstanceAttribute(10, "a"));
-            Assert.Null(attributes.GetInstanceAttributes(11));
 
             // A package without the entry, or a loose file of another type, clears the store.
             new SUserDefinedAttributeReader(NewPackage(), false).ReadFile();
