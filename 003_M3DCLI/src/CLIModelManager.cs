@@ -84,8 +84,8 @@ namespace M3DCLI
         }
 
         /// <summary>
-        /// Places model relative to its parent: transformSpace 0 takes plcMatrix as the placement
-        /// in the parent, any other value as the world transform.
+        /// Places model: TransformSpace.TS_WORLD takes plcMatrix as the world transform, the local
+        /// and parent spaces as the placement in the parent.
         /// </summary>
         public void SetTransform(SModel model, SyriNex.Matrix3x4 plcMatrix, int transformSpace)
         {
@@ -93,7 +93,7 @@ namespace M3DCLI
             {
                 return;
             }
-            if (transformSpace == 0)
+            if (transformSpace != (int)TransformSpace.TS_WORLD)
             {
                 model.SetPlcMatrix(plcMatrix);
             }

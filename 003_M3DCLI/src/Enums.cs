@@ -33,6 +33,16 @@ namespace M3DCLI
         M3D_GEOATTR_TYPE_REVOLUTIONFACE_CYLINDERFACE_CONICALFACE = 9,
     }
 
+    /// <summary>
+    /// The space a transform given to CLIModelManager.SetTransform is expressed in.
+    /// </summary>
+    public enum TransformSpace : int
+    {
+        TS_LOCAL = 0,
+        TS_PARENT = 1,
+        TS_WORLD = 2,
+    }
+
     public enum IMGAnchorTypeCLI : int
     {
         IMGAT_CENTER = 0,

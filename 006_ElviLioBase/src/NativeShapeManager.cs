@@ -320,6 +320,11 @@ namespace ElviLio.Base
             UnCache(model, true);
         }
 
+        public void Cache(SShape shape)
+        {
+            Cache(shape, true);
+        }
+
         public Dictionary<ulong, SShape> NativeShapeCache
         {
             get { return _nativeShapeCache; }

@@ -38,6 +38,7 @@ using System.Windows.Forms.Integration;
 using ElviLio.SViewExtension;
 using UnDoCLI;
 using Log4N;
+using Rect = System.Windows.Rect;
 
 namespace ElviLio.Base
 {
@@ -49,7 +50,9 @@ namespace ElviLio.Base
         SVIEWLITE,
         SVIEWENGINEER,
         SVIEWDESIGNER,
-        SVIEWADMIN
+        SVIEWADMIN,
+        // The level of a menu item that names no PermissionClass: shown at every level.
+        SEED_VERSION_FULL = SVIEWLITE
     }
 
     /// <summary>
@@ -2781,7 +2784,7 @@ namespace ElviLio.Base
         {
             lock (LockThis)
             {
-                var viewModels = selector.GetModels();
+                var viewModels = Selector.GetModels();
                 SModel[] viewModelsTemp = viewModels.ToArray();
                 return _nViewer.SetExplosiveView(stype, pos, useAnimation, viewModelsTemp);
             }
@@ -2791,7 +2794,7 @@ namespace ElviLio.Base
         {
             lock (LockThis)
             {
-                var viewModels = selector.GetModels();
+                var viewModels = Selector.GetModels();
                 SModel[] viewModelsTemp = viewModels.ToArray();
                 return _nViewer.SetExplosiveViewWithDirection(stype, pos, direction, viewModelsTemp);
             }
@@ -3944,6 +3947,8 @@ namespace ElviLio.Base
                 {
                     groupManager = new SGroupManager();
                     groupManager.ViewControl = this;
+                    groupManager.SetViewer(this.GetNViewer());
+                    groupManager.AddGroupLoadedEvent();
                 }
                 return groupManager;
             }
