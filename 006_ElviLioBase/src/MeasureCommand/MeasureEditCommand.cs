@@ -10,7 +10,7 @@ namespace ElviLio.Base.MeasureCommand
     {
         public MeasureEditCommand(SViewControl sviewControl) : base(sviewControl)
         {
-            SetCommandType(ElviLio.Base.MeasureCommandType.MEASURE_EDIT);
+            SetCommandType(MeasureCommandType.MEASURE_EDIT);
             // Selection type 50 is the same type ProcessEditAndDrag hits, so picks land only on
             // measurement notes.
             sviewControl.GetNViewer().SetSelectType(50);//Only Clickable EditMeasure

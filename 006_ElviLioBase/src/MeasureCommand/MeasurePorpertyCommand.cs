@@ -20,7 +20,7 @@ namespace ElviLio.Base.MeasureCommand
 
         public MeasurePorpertyCommand(SViewControl sviewControl) : base(sviewControl)
         {
-            SetCommandType(ElviLio.Base.MeasureCommandType.MEASURE_PROPERTY);
+            SetCommandType(MeasureCommandType.MEASURE_PROPERTY);
         }
         /// <summary>
         /// Hover handler: picks the preselection kind from the measure type and the current step.
