@@ -13,7 +13,6 @@ namespace ElviLio.Base {
     using ElviLio.Base.AnimationPath;
     using M3DCLI;
     using SyriNex;
-    using Predefine.keys;
 
     public class AnimationManager
     {
@@ -1513,7 +1512,6 @@ namespace ElviLio.Base {
                 AddAnimationPath();
 
                 // The extension is replaced with ".animation" and the path must contain a '.'.
-                // This method always returns false, even when the write succeeds.
                 int i = strAnimationPath.LastIndexOf('.');
                 strAnimationPath = strAnimationPath.Substring(0, i) + ".animation";
 
@@ -1530,6 +1528,7 @@ namespace ElviLio.Base {
                 string strAnimationPath2 = strAniPath.Replace("_sares", "_ChildrenAnimation");
                 DeleteDirectory(strAnimationPath2);
                 ClearAnimationPath2();
+                flag = true;
             }
             return flag;
         }

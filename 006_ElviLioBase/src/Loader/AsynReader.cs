@@ -212,6 +212,8 @@ namespace ElviLio.Base.Loader
         /// </summary>
         private void AsynLoad(object topModel)
         {
+            // Close() cancels and joins the thread that is filling.
+            _readThread = Thread.CurrentThread;
             SModel topModel_ = topModel as SModel;
             System.Collections.Generic.List<SModel> allModels = new System.Collections.Generic.List<SModel>();
             GetAllSumModel(allModels, topModel_);

@@ -241,8 +241,7 @@ namespace ElviLio.Base.Loader
                 // The zip is still written when no ".bom" is found, which repacks the source as it
                 // was.
                 ZipFile(unZipPath, destFileName);
-                // Only the contents are deleted; the temporary folder itself remains. The result
-                // is always false.
+                // Only the contents are deleted; the temporary folder itself remains.
                 DirectoryInfo dInfo = new DirectoryInfo(unZipPath);
                 foreach (FileInfo fileInfo in dInfo.GetFiles())
                 {
@@ -252,6 +251,7 @@ namespace ElviLio.Base.Loader
                 {
                     directoryInfo.Delete(true);
                 }
+                return true;
             }
             return false;
         }

@@ -250,7 +250,7 @@ namespace ElviLio.Base.Loader
 
         /// <summary>
         /// Replaces every entry with the same extension as the file, then adds the file at the
-        /// package root. Always returns false, even after a successful save.
+        /// package root. Returns true once the file has been added and the package saved.
         /// </summary>
         public bool AddFile(string strFilePath)
         {
@@ -265,6 +265,7 @@ namespace ElviLio.Base.Loader
                     RemoveFile(zipFile, fileExt);
                     zipFile.AddFile(strFilePath, "./");
                     zipFile.Save();
+                    result = true;
                 }
             }
             return result;
@@ -318,7 +319,7 @@ namespace ElviLio.Base.Loader
 
         /// <summary>
         /// Unpacks to a random temp folder, lets the engine update it in place, then re-zips the
-        /// result to destFileName. Always returns false.
+        /// result to destFileName. Returns false only when there is no control.
         /// </summary>
         public bool SaveToByIncrease(string scrPath, string destFileName)
         {
@@ -348,6 +349,7 @@ namespace ElviLio.Base.Loader
                 {
                     subDir.Delete(true);
                 }
+                return true;
             }
             return false;
         }

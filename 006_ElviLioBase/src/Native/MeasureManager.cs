@@ -67,7 +67,7 @@ namespace ElviLio.Base.Native
 
         /// <summary>
         /// Removes only the most recently added measure whose type is in types, then stops. It
-        /// always returns false, even when one was removed.
+        /// returns true when one was removed.
         /// </summary>
         public bool RemoveLastMeasure(List<int> types)
         {
@@ -84,7 +84,7 @@ namespace ElviLio.Base.Native
                     sviewControl.NativeShapeManager.RemoveShape(id);
                     sviewControl.Selector.RemoveShape(measure);
                     Remove(measure);
-
+                    ret = true;
 
                     break;
                 }
