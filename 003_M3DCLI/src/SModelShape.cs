@@ -313,6 +313,14 @@ namespace M3DCLI{
         }
 
         /// <summary>
+        /// The native material the model is drawn with; null when it has none or no native model.
+        /// </summary>
+        public unsafe M3D.BaseMaterial* GetNativeMaterial()
+        {
+            return this.nativeModel != null ? NativeMethods.model_getmaterial(this.nativeModel) : null;
+        }
+
+        /// <summary>
         /// Gets the model views, a new wrapper for each native view; empty without a native model.
         /// </summary>
         public unsafe ArrayList GetModelViewList()

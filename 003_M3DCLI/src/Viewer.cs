@@ -776,6 +776,38 @@ namespace M3DCLI
             }
         }
 
+        public unsafe void RequestView(string filePath)
+        {
+            if (this.m_view != null)
+            {
+                M3D.View.View_RequestPart(this.m_view, M3D.LoadedCallbackType.View);
+            }
+        }
+
+        public unsafe void RequestNote(string filePath)
+        {
+            if (this.m_view != null)
+            {
+                M3D.View.View_RequestPart(this.m_view, M3D.LoadedCallbackType.Note);
+            }
+        }
+
+        public unsafe void RequestPMI(string filePath)
+        {
+            if (this.m_view != null)
+            {
+                M3D.View.View_RequestPart(this.m_view, M3D.LoadedCallbackType.PMI);
+            }
+        }
+
+        public unsafe void RequestSection(string filePath)
+        {
+            if (this.m_view != null)
+            {
+                M3D.View.View_RequestPart(this.m_view, M3D.LoadedCallbackType.Section);
+            }
+        }
+
         public unsafe void LoadModelAttribute()
         {
             if (this.m_view != null)

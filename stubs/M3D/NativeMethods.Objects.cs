@@ -79,6 +79,13 @@ namespace M3DCLI
             return (Model*)new ModelState().Address;
         }
 
+        /// <summary>The material the model is drawn with; null when it has none.</summary>
+        public static BaseMaterial* model_getmaterial(Model* model)
+        {
+            ModelState m = ModelState.Of(model);
+            return m != null && m.Material != null ? (BaseMaterial*)m.Material.Address : null;
+        }
+
         /// <summary>The model read from a model file; null when the file is missing.</summary>
         public static Model* model_load(string path)
         {
