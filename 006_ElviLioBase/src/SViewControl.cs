@@ -22,7 +22,6 @@ using ElviLio.Base.ModelView;
 using ElviLio.Base.Native;
 using ElviLio.Base.NoteCommand;
 using ElviLio.Base.Utils;
-using ElviLio.Base.Version;
 using ElviLio.Base.RenderContextProviders;
 using ElviLio.SViewExtension.HotSpot;
 using ElviLio.SViewExtension.UserDefinedAttribute;

@@ -7,8 +7,6 @@ using SyriNex;
 using UnDoCLI;
 using AnimationDesignerCLI;
 using ElviLio.Base.Utils;
-using ElviLio.Attribute;
-using ElviLio.Extern;
 using netoaster;
 using Log4N;
 

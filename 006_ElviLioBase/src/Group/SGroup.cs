@@ -1,4 +1,3 @@
-using ElviLio.Base.Widget;
 using M3DCLI;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +5,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using UnDoCLI;
-using ElviLio.Base.Annotation;
 
 namespace ElviLio.Base.Group
 {

@@ -5,15 +5,11 @@ using System.Windows.Media.Media3D;
 using M3DCLI;
 using Ionic.Zip;
 using System.Text.RegularExpressions;
-using ElviLio.Base.Data;
-using ElviLio.Base.Menu;
 using Newtonsoft.Json.Linq;
 using System.Windows.Forms;
 using log4net;
 using Newtonsoft.Json;
-using ElviLio.Base.Annotation;
 using System.Windows;
-using ElviLio.Base.Widget;
 
 namespace ElviLio.Base.Group
 {

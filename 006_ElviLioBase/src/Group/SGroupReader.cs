@@ -4,9 +4,6 @@ using System.Text;
 using M3DCLI;
 using Ionic.Zip;
 using System.IO;
-using ElviLio.Base.Data;
-using ElviLio.Base.Annotation;
-using ElviLio.Extension;
 using Newtonsoft.Json.Linq;
 using System.Text.RegularExpressions;
 

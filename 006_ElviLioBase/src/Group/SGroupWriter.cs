@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Ionic.Zip;
 using System.IO;
-using ElviLio.Base.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using M3DCLI;

@@ -1,5 +1,4 @@
 using System;
-using ElviLio.Exchange;
 using M3DCLI;
 using SyriNex;
 

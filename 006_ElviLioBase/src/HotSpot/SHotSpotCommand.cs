@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Log4N;
 using M3DCLI;
 using SyriNex;
-using ElviLio.Exchange;
 
 namespace ElviLio.Base.HotSpot
 {
