@@ -405,8 +405,8 @@ namespace M3DCLI{
 		/// Sets the material.
 		/// </summary>
 		/// <param name="material">Material.</param>
-		/// <param name="resub">If set to <c>true</c> resub.</param>
-		public unsafe void SetMaterial(SMaterial material, bool resub)
+		/// <param name="resub">If set to <c>true</c>, the models below take the material too; callers that leave it out set the model alone.</param>
+		public unsafe void SetMaterial(SMaterial material, bool resub = false)
 		{
 			if (this.nativeModel != null)
 			{
