@@ -405,8 +405,8 @@ namespace M3DCLI{
 		/// Sets the material.
 		/// </summary>
 		/// <param name="material">Material.</param>
-		/// <param name="resub">If set to <c>true</c> resub.</param>
-		public unsafe void SetMaterial(SMaterial material, bool resub)
+		/// <param name="resub">True (the default, for callers that give only the material) applies it to the whole subtree.</param>
+		public unsafe void SetMaterial(SMaterial material, bool resub = true)
 		{
 			if (this.nativeModel != null)
 			{
