@@ -22,7 +22,6 @@ using ElviLio.Base.ModelView;
 using ElviLio.Base.Native;
 using ElviLio.Base.NoteCommand;
 using ElviLio.Base.Utils;
-using ElviLio.Base.Version;
 using ElviLio.Base.RenderContextProviders;
 using ElviLio.SViewExtension.HotSpot;
 using ElviLio.SViewExtension.UserDefinedAttribute;
@@ -38,6 +37,7 @@ using System.Windows.Forms.Integration;
 using ElviLio.SViewExtension;
 using UnDoCLI;
 using Log4N;
+using Rect = System.Windows.Rect;
 
 namespace ElviLio.Base
 {
@@ -49,7 +49,9 @@ namespace ElviLio.Base
         SVIEWLITE,
         SVIEWENGINEER,
         SVIEWDESIGNER,
-        SVIEWADMIN
+        SVIEWADMIN,
+        // The level of a menu item that names no PermissionClass: shown at every level.
+        SEED_VERSION_FULL = SVIEWLITE
     }
 
     /// <summary>
@@ -2781,7 +2783,7 @@ namespace ElviLio.Base
         {
             lock (LockThis)
             {
-                var viewModels = selector.GetModels();
+                var viewModels = Selector.GetModels();
                 SModel[] viewModelsTemp = viewModels.ToArray();
                 return _nViewer.SetExplosiveView(stype, pos, useAnimation, viewModelsTemp);
             }
@@ -2791,7 +2793,7 @@ namespace ElviLio.Base
         {
             lock (LockThis)
             {
-                var viewModels = selector.GetModels();
+                var viewModels = Selector.GetModels();
                 SModel[] viewModelsTemp = viewModels.ToArray();
                 return _nViewer.SetExplosiveViewWithDirection(stype, pos, direction, viewModelsTemp);
             }
@@ -3944,6 +3946,8 @@ namespace ElviLio.Base
                 {
                     groupManager = new SGroupManager();
                     groupManager.ViewControl = this;
+                    groupManager.SetViewer(this.GetNViewer());
+                    groupManager.AddGroupLoadedEvent();
                 }
                 return groupManager;
             }
