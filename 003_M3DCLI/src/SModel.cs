@@ -405,8 +405,8 @@ namespace M3DCLI{
 		/// Sets the material.
 		/// </summary>
 		/// <param name="material">Material.</param>
-		/// <param name="resub">True (the default, for callers that give only the material) applies it to the whole subtree.</param>
-		public unsafe void SetMaterial(SMaterial material, bool resub = true)
+		/// <param name="resub">If set to <c>true</c>, the models below take the material too; callers that leave it out set the model alone.</param>
+		public unsafe void SetMaterial(SMaterial material, bool resub = false)
 		{
 			if (this.nativeModel != null)
 			{
