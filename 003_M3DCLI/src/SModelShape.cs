@@ -297,6 +297,14 @@ namespace M3DCLI{
             }
             return result;
         }
+
+        /// <summary>
+        /// The ID of the model's prototype, its definition in the SVL file: the SVL ID.
+        /// </summary>
+        public int GetProtoTypeId()
+        {
+            return this.GetSVLId();
+        }
         #endregion
 
         /// <summary>

@@ -13,6 +13,7 @@ namespace ElviLio.Base.Extern
         public event SectionLoadedHandler SectionLoadedEvent;
 
         private SViewControl viewControl;
+        public SViewControl ViewControl { get { return viewControl; } }
 
         public SectionManager(SViewControl viewControl)
         {
