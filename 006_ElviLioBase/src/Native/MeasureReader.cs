@@ -13,6 +13,10 @@ namespace ElviLio.Base.Native
     public class MeasureReader
     {
         private SViewControl sviewControl;
+        /// <summary>
+        /// The measures the last read created, in their order.
+        /// </summary>
+        public List<SMeasure> TempAddMeasureList = new List<SMeasure>();
 
         public MeasureReader(SViewControl sviewControl)
         {
@@ -52,9 +56,9 @@ namespace ElviLio.Base.Native
             {
                 measureManager.Clear();
             }
-            int count = 0;
+            TempAddMeasureList.Clear();
             if (measuresArray == null)
-                return count;
+                return 0;
             foreach (JObject measureObject in measuresArray)
             {
                 int type = (int)measureObject["type"];
@@ -72,9 +76,9 @@ namespace ElviLio.Base.Native
                 }
                 measureManager.Add(measure);
                 sviewControl.NativeShapeManager.Cache(measure);
-                count++;
+                TempAddMeasureList.Add(measure);
             }
-            return count;
+            return TempAddMeasureList.Count;
         }
     }
 }

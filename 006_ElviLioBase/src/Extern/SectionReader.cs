@@ -1,0 +1,52 @@
+using M3DCLI;
+using Newtonsoft.Json.Linq;
+using System;
+
+namespace ElviLio.Base.Extern
+{
+    /// <summary>
+    /// Reads the .section entry that SectionWriter writes and sets the three-plane section.
+    /// </summary>
+    public class SectionReader
+    {
+        private SViewControl viewControl;
+
+        public SectionReader(SViewControl viewControl)
+        {
+            this.viewControl = viewControl;
+        }
+
+        /// <summary>
+        /// 读取剖切文件 .section; -1 without a viewer, a .section entry or readable JSON.
+        /// </summary>
+        public int ReadsectionFile()
+        {
+            Viewer viewer = viewControl?.GetNViewer();
+            if (viewer == null)
+                return -1;
+            string json = Loader.SVLXEntry.Read(viewControl.ReadFilePath, "section");
+            if (json == null)
+                return -1;
+            JObject sectionObject;
+            try
+            {
+                sectionObject = (JObject)JObject.Parse(json)["section"];
+            }
+            catch (Exception)
+            {
+                return -1;
+            }
+            if (sectionObject == null)
+                return -1;
+            CLISectionManager sections = new CLISectionManager(viewer);
+            sections.SetEnableXY((bool)sectionObject["enableXY"]);
+            sections.SetEnableXZ((bool)sectionObject["enableXZ"]);
+            sections.SetEnableYZ((bool)sectionObject["enableYZ"]);
+            sections.SetShowPlaneRect((bool)sectionObject["showPlaneRect"]);
+            sections.SetShowClipPlane((bool)sectionObject["showClipPlane"]);
+            sections.SetShowCappingPlane((bool)sectionObject["showCappingPlane"]);
+            sections.SetReversePlane((bool)sectionObject["reversePlane"]);
+            return 0;
+        }
+    }
+}
