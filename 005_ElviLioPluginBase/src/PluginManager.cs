@@ -254,7 +254,7 @@ namespace ElviLio.PluginBase
 
         #region Document Operation
 
-        public void LoadRecentDocument(Microsoft.Windows.Controls.Ribbon.Ribbon ribbon)
+        public void LoadRecentDocument(System.Windows.Controls.Ribbon.Ribbon ribbon)
         {
             RecentDocuments recentDocument = new RecentDocuments();
             // The callback is set after the recent list is filled, and picking an entry runs the

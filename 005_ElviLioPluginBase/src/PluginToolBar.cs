@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using ElviLio.Base;
 using System.Windows.Controls.Primitives;
 using UnDoCLI;
