@@ -64,7 +64,8 @@ namespace ElviLio.Tests
             Assert.Equal(new[] { "ViewGroup", "MeasureGroup", "AnnotationGroup", "CloudGroup", "ShowHideGroup" }, Names(engineer.controlList[0].subControlList));
             Assert.Equal(new[] { "Undo", "Redo" }, Names(lite.qucikAccessControlList[0].subControlList));
 
-            // Every command the ribbon offers is registered, but Undo and Redo, whose classes are still to come.
+            // Every command the tabs and the application menu offer is registered (the quick access
+            // Undo and Redo are registered with their classes, still to come).
             var registry = new PluginManager();
             registry.loadCommandConfig(Shipped("Command.xml"));
             var commands = new List<string>();
