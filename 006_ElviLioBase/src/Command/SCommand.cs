@@ -79,7 +79,6 @@ namespace ElviLio.Base
             }
             _running = false;
             FireEvent(_cancelling ? SCommandEvent.SCommand_Cancel : SCommandEvent.SCommand_End);
-            _cancelling = false;
         }
 
         internal void Cancel()
