@@ -1,5 +1,6 @@
 using M3DCLI;
 using Newtonsoft.Json.Linq;
+using System.Collections.Generic;
 
 namespace ElviLio.Base.Extern
 {
@@ -24,8 +25,16 @@ namespace ElviLio.Base.Extern
         {
             if (_annotationManager == null || string.IsNullOrEmpty(svlxFileName))
                 return -1;
+            return Loader.SVLXEntry.Write(svlxFileName, "note", GetNotesText(_annotationManager.Annotations)) ? 0 : -1;
+        }
+
+        /// <summary>
+        /// Builds {"notes":[...]}, one object per annotation in list order; SNoteReader reads it.
+        /// </summary>
+        internal static string GetNotesText(List<SAnnotation> annotations)
+        {
             JArray notesArray = new JArray();
-            foreach (SAnnotation annotation in _annotationManager.Annotations)
+            foreach (SAnnotation annotation in annotations)
             {
                 JObject noteObject = new JObject();
                 noteObject.Add("createID", new JValue(annotation.GetCreateID()));
@@ -51,7 +60,7 @@ namespace ElviLio.Base.Extern
             }
             JObject rootObject = new JObject();
             rootObject.Add("notes", notesArray);
-            return Loader.SVLXEntry.Write(svlxFileName, "note", rootObject.ToString()) ? 0 : -1;
+            return rootObject.ToString();
         }
     }
 }
