@@ -2525,13 +2525,15 @@ namespace ElviLio.Base
                         GetPathManager().Clear();
                         //清除命令链中命令
                         GetCommandManager().ClearHistories();
-                        GroupManager.ClearGroupArray();
+                    }
+                    // The viewer fills groups and the attribute store too, so both are cleared in
+                    // every mode.
+                    GroupManager.ClearGroupArray();
 
-                        SUserDefinedAttributeManager attr_manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
-                        if (attr_manager != null)
-                        {
-                            attr_manager.Clear();
-                        }
+                    SUserDefinedAttributeManager attr_manager = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
+                    if (attr_manager != null)
+                    {
+                        attr_manager.Clear();
                     }
 
                     // A collection is forced after the managers drop their references to the
