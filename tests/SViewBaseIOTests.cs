@@ -55,9 +55,10 @@ namespace ElviLio.Tests
             // a package without the entry, or no package at all, gives nothing
             Assert.Null(SVLXEntry.Read(package, "measure"));
             Assert.Null(SVLXEntry.Read(package + ".missing", "light"));
-            // a file that is not a package can't take the entry
+            // a file that is not a package neither takes nor gives the entry
             File.WriteAllText(package, "not a zip");
             Assert.False(SVLXEntry.Write(package, "light", "{}"));
+            Assert.Null(SVLXEntry.Read(package, "light"));
         }
     
         [Fact]

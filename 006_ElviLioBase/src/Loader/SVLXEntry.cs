@@ -16,7 +16,7 @@ namespace ElviLio.Base.Loader
     {
         /// <summary>
         /// Returns the text of the first entry with this extension, or null when the package or
-        /// the entry is missing.
+        /// the entry is missing, or the file is no package (an opened .stl, say).
         /// </summary>
         public static string Read(string svlxFile, string fileExt)
         {
@@ -24,18 +24,24 @@ namespace ElviLio.Base.Loader
             {
                 return null;
             }
-            using (ZipFile zip = new ZipFile(svlxFile, Encoding.UTF8))
+            try
             {
-                foreach (ZipEntry entry in zip.Entries)
+                using (ZipFile zip = new ZipFile(svlxFile, Encoding.UTF8))
                 {
-                    if (GetExt(entry.FileName) == fileExt)
+                    foreach (ZipEntry entry in zip.Entries)
                     {
-                        MemoryStream ms = new MemoryStream();
-                        entry.Extract(ms);
-                        ms.Seek(0, SeekOrigin.Begin);
-                        return new StreamReader(ms).ReadToEnd();
+                        if (GetExt(entry.FileName) == fileExt)
+                        {
+                            MemoryStream ms = new MemoryStream();
+                            entry.Extract(ms);
+                            ms.Seek(0, SeekOrigin.Begin);
+                            return new StreamReader(ms).ReadToEnd();
+                        }
                     }
                 }
+            }
+            catch (ZipException)
+            {
             }
             return null;
         }
