@@ -1,5 +1,4 @@
 using System.Windows;
-using ElviLio.Frame.Utils;
 using System.Management;
 using M3DCLI;
 using System.IO;

@@ -16,7 +16,6 @@ using ElviLio.Base.Interface;
 using Ionic.Zip;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame
 {

@@ -5,7 +5,6 @@ using System.IO;
 
 using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.Conference;
 
 namespace ElviLio.Frame

@@ -1,5 +1,4 @@
 using ElviLio.Base.Interface;
-using ElviLio.Frame.Utils;
 using ElviLio.UC.RibbonControls;
 using ElviLio.UC.RibbonControls.TwinTabItem;
 using ElviLio.Base.Utils;

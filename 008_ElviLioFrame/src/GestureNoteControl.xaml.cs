@@ -1,4 +1,3 @@
-using ElviLio.Frame.Utils;
 using ElviLio.Base;
 using ElviLio.Base.Measure;
 using ElviLio.Base.MeasureCommand;

@@ -3,7 +3,6 @@ using ElviLio.Base.Native;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Menu;
 using ElviLio.Frame.Net;
-using ElviLio.Frame.Utils;
 using System.Collections.ObjectModel;
 using System.Timers;
 using System.Windows;

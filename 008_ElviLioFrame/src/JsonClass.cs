@@ -107,44 +107,6 @@ namespace ElviLio.Frame {
         [DataMember(Name = "online_id")]
         public string onlineid { get; set; }
     }
-    //登录全局变量
-    public static class LoginUserGlobal
-    {
-        /// <summary>
-        /// All members start as "" rather than null, so reads before any login give empty text.
-        /// These statics live for the whole process and are shared by every window, and nothing in
-        /// this class ever resets them.
-        /// </summary>
-        static string mOnlineId = "";
-        public static string OnlineId
-        {
-            get { return mOnlineId; }
-            set { mOnlineId = value; }
-        }
-        static string nickName = "";
-        public static string NickName
-        {
-            get { return nickName; }
-            set { nickName = value; }
-        }
-        static string userId = "";
-        public static string UserId
-        {
-            get { return userId; }
-            set { userId = value; }
-        }
-
-        /// <summary>
-        /// bEdit is true until something sets it otherwise.
-        /// </summary>
-        static bool m_bEdit = true;
-
-        public static bool bEdit
-        {
-            get { return m_bEdit; }
-            set { m_bEdit = value; }
-        }
-    }
     //个人信息json格式
     [DataContract]
     public class GetInfoJson

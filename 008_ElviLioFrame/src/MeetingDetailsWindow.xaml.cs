@@ -1,4 +1,3 @@
-using ElviLio.Frame.Utils;
 using System;
 using System.IO;
 using System.Linq;

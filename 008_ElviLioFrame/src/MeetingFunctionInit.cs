@@ -3,7 +3,6 @@ using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
 using ElviLio.Frame.Conference.ConfMemNum;
 using ElviLio.Frame.Meetings;
-using ElviLio.Frame.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -14,6 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {
@@ -499,7 +499,7 @@ namespace ElviLio.Frame
         {
             // The device id is the MAC address; meeting/out sends the same value so the service
             // can match the leave to the enter.
-            computer cp = computer.Instance();
+            Computer cp = Computer.Instance();
             string strDeviceID = cp.MacAddress;
             string strOnlineId = LoginUserGlobal.OnlineId;
             var CTeamWorkCLI = mainwin.GetMeetingUserManager().GetCTeamWorkCLIApi();
@@ -522,7 +522,7 @@ namespace ElviLio.Frame
         /// </summary>
         private void RemoveConfUserFromServer()
         {
-            computer cp = computer.Instance();
+            Computer cp = Computer.Instance();
             string strDeviceID = cp.MacAddress;
 
             var CTeamWorkCLI = mainwin.GetMeetingUserManager().GetCTeamWorkCLIApi();

@@ -11,7 +11,6 @@ using ElviLio.Frame.Meetings;
 
 using ElviLio.Base.Utils;
 using netoaster;
-using ElviLio.Frame.Utils;
 
 using log4net;
 

@@ -1,5 +1,4 @@
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,6 +1,5 @@
 using ElviLio.Base;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using MeetingRecord;
 using netoaster;
 using System;

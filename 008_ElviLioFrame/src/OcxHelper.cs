@@ -16,7 +16,6 @@ using System.Runtime.Serialization.Json;
 
 using ElviLio.Base.Log;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using System.Runtime.Serialization;
 using System.Globalization;
 using ElviLio.Frame.Loader;
@@ -26,6 +25,7 @@ using System.Drawing;
 using ElviLio.Frame.Actions;
 using Log4N;
 using ElviLio.Frame.Command;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {

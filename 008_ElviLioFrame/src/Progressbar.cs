@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ElviLio.Base.Native;
-using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame
 {

@@ -4,7 +4,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame
 {

@@ -1,5 +1,4 @@
 using ElviLio.Frame.HotSpot;
-using ElviLio.Frame.Utils;
 using M3DCLI;
 using System;
 using System.Collections.Generic;

@@ -14,6 +14,7 @@ using Microsoft.Windows.Controls.Ribbon;
 using RibbonControlsLibrary;
 
 using Xceed.Wpf.Toolkit;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {

@@ -44,7 +44,6 @@ using ElviLio.SViewUser;
 using System.IO;
 using ElviLio.Frame.OCX;
 using ElviLio.Base.GeometryModel;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.Meetings;
 using PluginUI.Meetings;
 using ElviLio.Frame.UI;
@@ -1253,7 +1252,7 @@ namespace ElviLio.Frame
                 // initialisation. Any other value shows no login at all.
                 if (productType.Equals("2"))
                 {
-                    Utils.UrlHelpers.Init(Utils.ProductType.HybirdWebEmbedApp, this);
+                    ElviLio.SViewUser.Utils.UrlHelper.Init(ElviLio.SViewUser.Utils.ProductType.HybirdWebEmbedApp);
                     pluginManager = PluginManager.GetInstance();
                     Dictionary<string, object> parameters = new Dictionary<string, object>();
                     parameters.Add("IsShowLoginWindow", true);
@@ -1261,7 +1260,7 @@ namespace ElviLio.Frame
                 }
                 else if (productType.Equals("3"))
                 {
-                    Utils.UrlHelpers.Init(Utils.ProductType.HybirdWebEmbedEnterprise, this);
+                    ElviLio.SViewUser.Utils.UrlHelper.Init(ElviLio.SViewUser.Utils.ProductType.HybirdWebEmbedEnterprise);
                     // UserComputerInit runs on its own thread so the plugin command does not block
                     // the UI dispatcher.
                     Thread initThread = new Thread(new ThreadStart(UserComputerInit));

@@ -1,7 +1,6 @@
 using ElviLio.Base;
 using ElviLio.Base.Controllers;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using SViewUser;
 
 namespace ElviLio.Frame

@@ -3,7 +3,6 @@ using System.Windows.Threading;
 
 using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.Conference;
 using ElviLio.Frame.Conference.EnterpriseContacts;
 using System.Windows.Controls;

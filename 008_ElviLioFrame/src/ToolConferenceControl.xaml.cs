@@ -8,11 +8,11 @@ using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.Frame;
 using ElviLio.Frame.Conference;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.Conference.ConfMemNum;
 using Newtonsoft.Json;
 using TeamWorkCLI;
 using System.Windows.Documents;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {

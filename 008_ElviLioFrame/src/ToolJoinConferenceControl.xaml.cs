@@ -10,6 +10,7 @@ using ElviLio.Frame.Conference.ConfMemNum;
 using TeamWorkCLI;
 using System.Web.Script.Serialization;
 using System.Runtime.Serialization.Json;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {
@@ -230,7 +231,7 @@ namespace ElviLio.Frame
         /// </summary>
         void AddConfUserToServer()
         {
-            computer myCom = computer.Instance();
+            Computer myCom = Computer.Instance();
             // The participant is keyed on meeting ID and MAC address, so meeting/out must send the
             // same device ID as meeting/enter.
             string deviceid = myCom.MacAddress;
@@ -257,7 +258,7 @@ namespace ElviLio.Frame
         /// </summary>
         static void RemoveConfUserFromServer()
         {
-            computer myCom = computer.Instance();
+            Computer myCom = Computer.Instance();
             string deviceid = myCom.MacAddress;
             CCLIConferenceObject conferenceObject = mainwin.GetMeetingUserManager().GetCTeamWorkCLIApi().GetConferenceObject();
             string meetingid = conferenceObject.GetConferenceID();

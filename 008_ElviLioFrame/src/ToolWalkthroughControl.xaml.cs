@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using M3DCLI;
-using ElviLio.Frame.Utils;
 using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.PluginBase;

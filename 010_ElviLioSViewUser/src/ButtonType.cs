@@ -1,4 +1,3 @@
-using ElviLio.Style;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -39,7 +39,7 @@ namespace ElviLio.SViewUser
         public void InitializeData()
         {
             string param = $"pagenum={page}&pageRecorders={pageSize}";
-            string data = PostData.HttpPost("https://modelhub.example/service/models", param);
+            string data = PostData.HttpPost(UserUtility.GetModelhubPath() + "/service/models", param);
             if (string.IsNullOrEmpty(data))
             {
                 return;
@@ -112,7 +112,7 @@ namespace ElviLio.SViewUser
                 // page number used up.
                 page++;
                 string param = $"pagenum={page}&pageRecorders={pageSize}";
-                string result = PostData.HttpPost("https://modelhub.example/service/models", param);
+                string result = PostData.HttpPost(UserUtility.GetModelhubPath() + "/service/models", param);
                 if (string.IsNullOrEmpty(result))
                 {
                     return;

@@ -30,7 +30,7 @@ namespace ElviLio.SViewUser
         {
             // The first load asks for the 5 newest shares from all users.
             string param = $"targetuserid=all&limit=5";
-            string data = PostData.HttpPost("https://modelhub.example/v5/service/share/list", param);
+            string data = PostData.HttpPost(UserUtility.GetModelhubPath() + "/v5/service/share/list", param);
             if (string.IsNullOrEmpty(data))
             {
                 return;
@@ -102,7 +102,7 @@ namespace ElviLio.SViewUser
             string snMaxStr = string.Format("{0}", snMax + 1);
             string limitStr = string.Format("{0}", ShareModels.shareResources.Count + 5);
             string param = string.Format("targetuserid=all&limit={0}&sn_max ={1}", limitStr, snMaxStr);
-            string data = PostData.HttpPost("https://modelhub.example/v5/service/share/list", param);
+            string data = PostData.HttpPost(UserUtility.GetModelhubPath() + "/v5/service/share/list", param);
             if (string.IsNullOrEmpty(data))
             {
                 return;

@@ -525,7 +525,7 @@ namespace ElviLio.SViewUser
         private void RegistButton_Click(object sender, RoutedEventArgs e)
         {
             System.Diagnostics.Process proc = new System.Diagnostics.Process();
-            proc.StartInfo.FileName = @"http://portal.example:8004/windows/register";
+            proc.StartInfo.FileName = UserUtility.GetPortalPath() + "/windows/register";
             proc.Start();
         }
 
@@ -550,7 +550,7 @@ namespace ElviLio.SViewUser
         private void ForgetPsswordButton_Click(object sender, RoutedEventArgs e)
         {
             System.Diagnostics.Process proc = new System.Diagnostics.Process();
-            proc.StartInfo.FileName = @"http://portal.example:8004/windows/resetpassword";
+            proc.StartInfo.FileName = UserUtility.GetPortalPath() + "/windows/resetpassword";
             proc.Start();
         }
 

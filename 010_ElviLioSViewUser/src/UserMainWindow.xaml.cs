@@ -1,9 +1,7 @@
 using ElviLio.Base;
 using ElviLio.PluginBase;
 using ElviLio.SViewUser.UserWindow.WebView;
-using ElviLio.SViewUser.UserWindow.WebView.CEF;
 using ElviLio.SViewUser.Utils;
-using ElviLio.SViewUser.Utils.Verify;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -549,7 +547,7 @@ namespace ElviLio.SViewUser
         //刷新用户信息
         private void WebViews_UpdateUserInfo()
         {
-            var httpStr = PostData.HttpGet($"http://portal.example:8004/service/user/getUserInfo/{LoginUserGlobal.OnlineId}");
+            var httpStr = PostData.HttpGet($"{UserUtility.GetPortalPath()}/service/user/getUserInfo/{LoginUserGlobal.OnlineId}");
             var datas = Newtonsoft.Json.Linq.JObject.Parse(httpStr);
             if (datas != null && datas["code"].ToString().Equals("0"))
             {
@@ -721,7 +719,7 @@ namespace ElviLio.SViewUser
             else if (MainTabControl.SelectedIndex == 3)
             {
                 System.Diagnostics.ProcessStartInfo ps = new System.Diagnostics.ProcessStartInfo();
-                ps.FileName = "https://portal.example/screen/index.html";
+                ps.FileName = UserUtility.GetPortalWebPath() + "/screen/index.html";
                 System.Diagnostics.Process.Start(ps);
             }
         }
@@ -996,7 +994,7 @@ namespace ElviLio.SViewUser
         private void VipCenterEnterClick(object sender, RoutedEventArgs e)
         {
             System.Diagnostics.ProcessStartInfo ps = new System.Diagnostics.ProcessStartInfo();
-            ps.FileName = "https://portal.example/vip/introdution?onlineid=" + LoginUserGlobal.OnlineId;
+            ps.FileName = UserUtility.GetPortalWebPath() + "/vip/introdution?onlineid=" + LoginUserGlobal.OnlineId;
             System.Diagnostics.Process.Start(ps);
         }
 
@@ -1004,7 +1002,7 @@ namespace ElviLio.SViewUser
         private void ExpandSpaceSizeClick(object sender, RoutedEventArgs e)
         {
             System.Diagnostics.ProcessStartInfo ps = new System.Diagnostics.ProcessStartInfo();
-            ps.FileName = "https://portal.example/vip/introdution?onlineid=" + LoginUserGlobal.OnlineId;
+            ps.FileName = UserUtility.GetPortalWebPath() + "/vip/introdution?onlineid=" + LoginUserGlobal.OnlineId;
             System.Diagnostics.Process.Start(ps);
         }
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ElviLio.Frame.Utils;
 using ElviLio.Base.CadLoader;
 using M3DCLI;
 using RisCaptureLib;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows;
 using M3DCLI;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
 using System.Windows.Forms;
 using ElviLio.Base;
 using System.IO;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
-using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame.Diagnosties
 {

@@ -6,11 +6,11 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using ElviLio.Base;
 using ElviLio.PluginBase;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
+using ElviLio.SViewUser;
 
 namespace ElviLio
 {

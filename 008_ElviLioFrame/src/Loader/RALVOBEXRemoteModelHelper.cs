@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame.Loader
 {

@@ -1,4 +1,3 @@
-using ElviLio.Frame.Utils;
 using System.IO;
 
 namespace ElviLio.Frame.Models

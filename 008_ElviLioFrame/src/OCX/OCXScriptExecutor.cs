@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Reflection;
 using System.Windows;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame.OCX
 {

@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 using M3DCLI;
 using SyriNex;
 using Newtonsoft.Json.Linq;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame.UI
 {

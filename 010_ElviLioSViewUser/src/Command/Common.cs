@@ -1,11 +1,6 @@
-using ElviLio.SViewUser.UserWindow.CommonWindow;
 using ElviLio.Base;
-using ElviLio.Base.Command;
-using ElviLio.Style;
-using ElviLio.SViewUser.WCF;
 using Newtonsoft.Json;
 using System.Windows;
-using HttpUtils = ElviLio.SViewUser.Utils.HttpUtils;
 
 namespace ElviLio.SViewUser.Command
 {

@@ -1,6 +1,4 @@
 using ElviLio.Base;
-using ElviLio.Base.Command;
-using ElviLio.Base.Config;
 using ElviLio.Base.Utils;
 using System.Windows;
 

@@ -113,5 +113,10 @@ namespace ElviLio.SViewUser.Utils
         /// 用户信息接口
         /// </summary>
         Service_User_Info,
+
+        /// <summary>
+        /// 会议
+        /// </summary>
+        URL_Conference
     }
 }

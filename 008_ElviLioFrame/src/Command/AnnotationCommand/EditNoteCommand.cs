@@ -10,7 +10,6 @@ using TeamWorkCLI;
 using ElviLio.Base.Utils;
 using ElviLio.Base.CommandExecuteLib;
 using ElviLio.Frame.UI;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.DataMode;
 using ElviLio.SViewUser;
 using ElviLio.Frame.Compoments;

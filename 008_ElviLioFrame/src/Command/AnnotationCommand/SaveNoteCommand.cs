@@ -6,7 +6,6 @@ using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.Base.CommandExecuteLib;
 using ElviLio.Frame.UI;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.DataMode;
 using ElviLio.SViewUser;
 using ElviLio.Frame.Compoments;

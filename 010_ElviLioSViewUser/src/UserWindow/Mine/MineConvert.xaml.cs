@@ -1,7 +1,4 @@
-using ElviLio.SViewUser.WCF;
-using ElviLio.SViewUser.ConvertPlugins;
 using ElviLio.SViewUser.Utils;
-using ElviLio.Style;
 using System;
 using System.Drawing.Printing;
 using System.IO;
@@ -11,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using HttpUtils = ElviLio.SViewUser.Utils.HttpUtils;
 
 namespace ElviLio.SViewUser.UserWindow.Mine
 {

@@ -1,11 +1,8 @@
 /*
  *备注个人空间
  */
-using ElviLio.SViewUser.WCF;
 
-using ElviLio.SViewUser.Commands;
 using ElviLio.SViewUser.Utils;
-using ElviLio.Style;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +15,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using HttpUtils = ElviLio.SViewUser.Utils.HttpUtils;
 
 namespace ElviLio.SViewUser.UserWindow.MineSpace
 {

@@ -12,40 +12,6 @@ using ElviLio.SViewUser.Utils;
 namespace ElviLio.SViewUser.UserWindow.WebView
 {
     /// <summary>
-    /// JS支持助手接口.<br />
-    /// 其方法由网页中的JavaScript调用.
-    /// </summary>
-    public interface InterfaceJSHelper
-    {
-
-        /// <summary>
-        /// 显示消息框.
-        /// </summary>
-        /// <param name="str"></param>
-        void ShowMessage(string str);
-
-        /// <summary>
-        /// 加载指定文件.
-        /// </summary>
-        /// <param name="cloudFileUrl"></param>
-        void OpenFile(string cloudFileUrl);
-
-        /// <summary>
-        /// 设置用户信息.
-        /// </summary>
-        /// <param name="userInfo"></param>
-        void SetUserInfo(string userInfo);
-    }
-
-
-
-
-    /// <summary>
-    /// 更新用户信息委托.
-    /// </summary>
-    public delegate void UpdateUserInfoDelegate();
-
-    /// <summary>
     /// SView App JS辅助助手 Chrome浏览器版.<br />
     /// 2014/9/24 17:09:05.
     /// </summary>

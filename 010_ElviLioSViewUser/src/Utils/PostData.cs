@@ -6,7 +6,7 @@ using System.Text;
 
 
 
-namespace ElviLio.Frame
+namespace ElviLio.SViewUser
 
 {
     /// <summary>

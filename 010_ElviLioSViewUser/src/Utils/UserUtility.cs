@@ -6,7 +6,7 @@ using System.Text;
 
 
 
-namespace ElviLio.Frame
+namespace ElviLio.SViewUser
 
 {
     /// <summary>
@@ -100,18 +100,67 @@ namespace ElviLio.Frame
         public static string GetServicePath()
         {
             // Same address as GetServiceSimplePath plus a trailing slash; use whichever avoids a
-            // doubled or missing slash when appending a path.
-            return "https://modelservice.example/";
+            // doubled or missing slash when appending a path. Setting "servicePath" points it elsewhere.
+            return SViewUserParameter.GetSettingString("servicePath", "https://modelservice.example/");
         }
         public static string GetServiceSimplePath()
         {
-            return "https://modelservice.example";
+            return GetServicePath().TrimEnd('/');
+        }
+        /// <summary>
+        /// The portal (user-centre pages, account service, user info); setting "portalPath".
+        /// </summary>
+        public static string GetPortalPath()
+        {
+            return SViewUserParameter.GetSettingString("portalPath", "http://portal.example:8004");
+        }
+        /// <summary>
+        /// The portal's public pages opened in the browser (VIP centre, screen page); setting
+        /// "portalWebPath".
+        /// </summary>
+        public static string GetPortalWebPath()
+        {
+            return SViewUserParameter.GetSettingString("portalWebPath", "https://portal.example");
+        }
+        /// <summary>
+        /// The model hub (model list, share list); setting "modelhubPath".
+        /// </summary>
+        public static string GetModelhubPath()
+        {
+            return SViewUserParameter.GetSettingString("modelhubPath", "https://modelhub.example");
+        }
+        /// <summary>
+        /// The enterprise server of the Enterprise modes; setting "enterpriseServicePath", the
+        /// portal when it is not set.
+        /// </summary>
+        public static string enteripiseServicePath
+        {
+            get { return SViewUserParameter.GetSettingString("enterpriseServicePath", GetPortalPath()); }
+        }
+        /// <summary>
+        /// Where models from the cloud space and shares are saved.
+        /// </summary>
+        public static string DownloadDirectory = GetUserDataPath();
+        /// <summary>
+        /// Where models from the cloud model library are saved.
+        /// </summary>
+        public static string CloundModelDir = GetUserCachePath();
+        public static void MyMessageBox(string message)
+        {
+            System.Windows.MessageBox.Show(message);
+        }
+        /// <summary>
+        /// Asks with OK and Cancel; true when OK is chosen.
+        /// </summary>
+        public static bool MyMessageBoxOK(string message)
+        {
+            return System.Windows.MessageBox.Show(message, "", System.Windows.MessageBoxButton.OKCancel) == System.Windows.MessageBoxResult.OK;
         }
         public static string GetModelDownlaodUrl(string modelID)
         {
 
             // modelID is inserted unescaped, so it must already be URL-safe.
-            string qrText = string.Format("http://modelservice.example/model/preview/{0}", modelID);
+            string qrText = string.Format(SViewUserParameter.GetSettingString("modelPreviewUrl", "http://modelservice.example/model/preview/{0}"), modelID);
 
             return qrText;
         }

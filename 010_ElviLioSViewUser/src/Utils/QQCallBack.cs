@@ -1,4 +1,4 @@
-namespace ElviLio.Frame
+namespace ElviLio.SViewUser
 
 {
     /// <summary>

@@ -3,7 +3,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 
-namespace ElviLio.Frame.Conference
+namespace ElviLio.SViewUser
 {
     /// <summary>
     /// 上传文件类

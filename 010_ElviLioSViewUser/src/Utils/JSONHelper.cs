@@ -16,7 +16,7 @@ using Newtonsoft.Json;
 
 #endregion
 
-namespace ElviLio.Frame
+namespace ElviLio.SViewUser
 
 {
     //token结果实体
