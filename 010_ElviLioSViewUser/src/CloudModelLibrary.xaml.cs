@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

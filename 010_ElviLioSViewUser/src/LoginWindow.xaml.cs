@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 
 using Newtonsoft.Json;
 using ElviLio.SViewUser.Utils;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

@@ -7,6 +7,7 @@ using System.Windows.Navigation;
 using System.Reflection;
 
 using ElviLio.SViewUser.Utils;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

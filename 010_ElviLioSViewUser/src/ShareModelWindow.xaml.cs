@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 
 using ElviLio.SViewUser.Utils;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using ElviLio.Base;
 using ElviLio.PluginBase;
 using ElviLio.SViewUser.Utils;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

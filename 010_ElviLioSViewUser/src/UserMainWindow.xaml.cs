@@ -14,6 +14,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using ElviLio.Base.Utils;
 namespace ElviLio.SViewUser
 {
     /// <summary>

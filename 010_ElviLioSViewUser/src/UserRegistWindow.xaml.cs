@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Text.RegularExpressions;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

@@ -9,6 +9,7 @@ using System.Net;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System.Text.RegularExpressions;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {

@@ -50,7 +50,8 @@ namespace CloudService
 
         /// <summary>
         /// Sign-in by password (type phonePass, email, namePass, or the enterprise form's name),
-        /// by SMS code (type phone) or by QQ (type qq, which registers the QQ user the first time).
+        /// by SMS code (type phone) or by QQ or WeChat (types qq and wechat, which register the user the
+        /// first time).
         /// </summary>
         private object Login(Request request)
         {
@@ -68,13 +69,13 @@ namespace CloudService
                 State.Codes.Remove(phone);
                 user = State.Users.FirstOrDefault(u => u.Phone == phone);
             }
-            else if (type == "qq")
+            else if (type == "qq" || type == "wechat")
             {
-                string unionId = request.Get("union_id");
-                user = State.Users.FirstOrDefault(u => u.Name == "qq:" + unionId);
+                string unionId = type + ":" + request.Get("union_id", "code");
+                user = State.Users.FirstOrDefault(u => u.Name == unionId);
                 if (user == null)
                 {
-                    user = NewUser("qq:" + unionId, null, null, null, request.Get("nick_name"));
+                    user = NewUser(unionId, null, null, null, request.Get("nick_name") ?? unionId);
                     user.Image = request.Get("image") ?? "";
                 }
             }

@@ -17,7 +17,7 @@ namespace ElviLio.SViewUser
 
         public string IpAddress { get; private set; }
 
-        private Computer()
+        public Computer()
         {
             // The first network card that is up and not the loopback; empty when there is none.
             NetworkInterface nic = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n =>
@@ -25,6 +25,11 @@ namespace ElviLio.SViewUser
             MacAddress = nic == null ? "" : string.Join(":", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
             IPAddress ip = Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
             IpAddress = ip == null ? "127.0.0.1" : ip.ToString();
+        }
+
+        public string GetMacAddress()
+        {
+            return MacAddress;
         }
 
         public static Computer Instance()

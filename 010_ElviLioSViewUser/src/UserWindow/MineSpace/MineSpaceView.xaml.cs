@@ -15,6 +15,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser.UserWindow.MineSpace
 {

@@ -52,7 +52,7 @@ namespace ElviLio.SViewUser.UserWindow.WebView
                 {
                     if (!cloudFileUrl.StartsWith("http://") && !cloudFileUrl.StartsWith("https://"))
                     {
-                        MessageBox.Show(ElviLio.SViewUser.Utils.ControlResource.FindString("ErrorURLFormat") + "\"" + cloudFileUrl + "\"");
+                        MessageBox.Show(ElviLio.Base.Utils.ControlResource.FindString("ErrorURLFormat") + "\"" + cloudFileUrl + "\"");
                         return;
                     }
 
@@ -63,12 +63,12 @@ namespace ElviLio.SViewUser.UserWindow.WebView
                 }
                 catch (Exception exp)
                 {
-                    MessageBox.Show(ElviLio.SViewUser.Utils.ControlResource.FindString("SViewAppJSHelperChrome_Download_error") + exp.ToString());
+                    MessageBox.Show(ElviLio.Base.Utils.ControlResource.FindString("SViewAppJSHelperChrome_Download_error") + exp.ToString());
                 }
             }
             else
             {
-                MessageBox.Show(ElviLio.SViewUser.Utils.ControlResource.FindString("Download_URL_is_empty_Please_notify_the_administrator_to_repair"));
+                MessageBox.Show(ElviLio.Base.Utils.ControlResource.FindString("Download_URL_is_empty_Please_notify_the_administrator_to_repair"));
             }
         }
 
@@ -90,7 +90,7 @@ namespace ElviLio.SViewUser.UserWindow.WebView
                 {
                     if (!cloudFileUrl.StartsWith("http://") && !cloudFileUrl.StartsWith("https://"))
                     {
-                        MessageBox.Show(ElviLio.SViewUser.Utils.ControlResource.FindString("ErrorURLFormat") + "\"" + cloudFileUrl + "\"");
+                        MessageBox.Show(ElviLio.Base.Utils.ControlResource.FindString("ErrorURLFormat") + "\"" + cloudFileUrl + "\"");
                         return;
                     }
 
@@ -101,12 +101,12 @@ namespace ElviLio.SViewUser.UserWindow.WebView
                 }
                 catch (Exception exp)
                 {
-                    MessageBox.Show(ElviLio.SViewUser.Utils.ControlResource.FindString("SViewAppJSHelperChrome_OpenFile_error") + exp.ToString());
+                    MessageBox.Show(ElviLio.Base.Utils.ControlResource.FindString("SViewAppJSHelperChrome_OpenFile_error") + exp.ToString());
                 }
             }
             else
             {
-                MessageBox.Show(ElviLio.SViewUser.Utils.ControlResource.FindString("OpenFile_URL_is_empty_Please_notify_the_administrator_to_repair"));
+                MessageBox.Show(ElviLio.Base.Utils.ControlResource.FindString("OpenFile_URL_is_empty_Please_notify_the_administrator_to_repair"));
             }
         }
 
