@@ -297,6 +297,14 @@ namespace M3DCLI{
             }
             return result;
         }
+
+        /// <summary>
+        /// The ID of the model's prototype, its definition in the SVL file: the SVL ID.
+        /// </summary>
+        public int GetProtoTypeId()
+        {
+            return this.GetSVLId();
+        }
         #endregion
 
         /// <summary>
@@ -310,6 +318,14 @@ namespace M3DCLI{
             {
                 NativeMethods.model_removeview(nativeModel, viewId);
             }
+        }
+
+        /// <summary>
+        /// The native material the model is drawn with; null when it has none or no native model.
+        /// </summary>
+        public unsafe M3D.BaseMaterial* GetNativeMaterial()
+        {
+            return this.nativeModel != null ? NativeMethods.model_getmaterial(this.nativeModel) : null;
         }
 
         /// <summary>
