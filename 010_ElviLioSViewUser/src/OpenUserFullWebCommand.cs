@@ -26,6 +26,10 @@ namespace ElviLio.SViewUser
             {
                 return;
             }
+            if (_mainWindow == null)
+            {
+                _mainWindow = new FullWebMainWindow(_sviewControl);
+            }
             //先弹出主界面
             if (_mainWindow != null)
             {

@@ -272,7 +272,7 @@ namespace ElviLio.SViewUser
 
                 if (IsOnLine())
                 {
-                    txtNoNetSpace.Visibility = Visibility.Collapsed;
+                    txtNoNetConvert.Visibility = Visibility.Collapsed;
                     if (dic.ContainsKey("MyConvert"))
                     {
                         (myConvertWeb as UserControl).Visibility = Visibility.Visible;
@@ -1130,7 +1130,7 @@ namespace ElviLio.SViewUser
                         userInfo.nickname = nickName;
                     }
 
-                    string userspace = SViewUserParameter.GetSettingString("spacesize");
+                    string userspace = SViewUserParameter.GetSettingString("userSpacesize");
                     string usedspace = SViewUserParameter.GetSettingString("usedSpacesize");
                     if (!string.IsNullOrEmpty(userspace) && !string.IsNullOrEmpty(usedspace))
                     {
@@ -1270,7 +1270,7 @@ namespace ElviLio.SViewUser
                         {
                             myCollection.Visibility = Visibility.Collapsed;
                             (myCollectWeb as UserControl).Visibility = Visibility.Visible;
-                            myConvertContext.Visibility = Visibility.Visible;
+                            myCollectionContext.Visibility = Visibility.Visible;
                             myCollectWeb.Reload();
                         }
                         else

@@ -16,9 +16,9 @@ namespace ElviLio.SViewUser.UserWindow.Mine
     public partial class MineConvert : UserControl
     {
         /// <summary>
-        /// Every request below sends this value as onlineid; it is never replaced at run time.
+        /// The signed-in user's online id, sent as onlineid with every request below.
         /// </summary>
-        private const string OnlineId = "YOUR_ONLINE_ID";
+        private static string OnlineId => LoginUserGlobal.OnlineId;
 
         public MineConvert()
         {

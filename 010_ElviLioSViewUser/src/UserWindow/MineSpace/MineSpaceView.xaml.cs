@@ -21,7 +21,7 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
 {
     public partial class MineSpaceView : UserControl
     {
-        private const string OnlineId = "YOUR_ONLINE_ID";
+        private static string OnlineId => LoginUserGlobal.OnlineId;
 
         /// <summary>
         /// Static, so the depth counter is shared by every instance and keeps its value when the
