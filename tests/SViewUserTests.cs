@@ -140,6 +140,55 @@ namespace ElviLio.Tests
             Assert.Equal("1", JSONHelper.ParseFromJson<SpaceUploadExist>(result).ResponseFlag);
         }
 
+        // Uploads a model into the user's space as UpLoadModelWindow does; returns its user file id.
+        private string Upload(string onlineId, string name, string text)
+        {
+            string model = Path.Combine(dir, name);
+            File.WriteAllText(model, text);
+            HttpUploader http = new HttpUploader();
+            http.SetFieldValue("online_id", onlineId);
+            http.SetFieldValue("file_md5sum", FilesHelper.GetFileMD5(model));
+            http.SetFile("modelfile", model);
+            string result;
+            Assert.True(http.Upload(UserUtility.GetServicePath() + "userspace/files/upload", out result));
+            return JSONHelper.ParseFromJson<SpaceUploadExist>(result).UserFileId;
+        }
+
+        [Fact]
+        public void Shares_Conversions_AndModelList_AreParsedAsTheWindowsReadThem()
+        {
+            LoginJson login = SignIn("gus@example.org", "pw");
+            string first = Upload(login.onlineid, "a.stl", "solid a\nendsolid a\n");
+            string second = Upload(login.onlineid, "b.stl", "solid b\nendsolid b\n");
+
+            // ShareModelWindow.ShareModel, twice.
+            foreach (string id in new[] { first, second })
+            {
+                string args = string.Format("online_id={0}&share_type={1}&user_file_id={2}&folder_id={3}&title={4}&share_desc={5}", login.onlineid, "0", id, "0", "t" + id, "d");
+                Assert.Equal("0", JSONHelper.ParseFromJson<UploadConferenceInfoJson>(PostData.HttpPost(UserUtility.GetServicePath() + "userspace/shares/add", args)).ResponseFlag);
+            }
+
+            // ShareLists: the newest first, then the page below a share number ("sn_max " as sent).
+            UserSharesModel shares = JSONHelper.ParseFromJson<UserSharesModel>(PostData.HttpPost(UserUtility.GetModelhubPath() + "/v5/service/share/list", "targetuserid=all&limit=5"));
+            Assert.Equal(new[] { "b.stl", "a.stl" }, shares.shareResources.Select(r => r.file_name));
+            Assert.Equal("gus@example.org", shares.shareResources[0].user_nickname);
+            string sn = shares.shareResources[0].sn;
+            UserSharesModel below = JSONHelper.ParseFromJson<UserSharesModel>(PostData.HttpPost(UserUtility.GetModelhubPath() + "/v5/service/share/list", string.Format("targetuserid=all&limit={0}&sn_max ={1}", 5, sn)));
+            Assert.Equal("a.stl", below.shareResources.Single().file_name);
+
+            // MineSpaceView.AddConvertClick, then MineConvert's two lists.
+            Assert.Equal("0", JObject.Parse(PostData.HttpPost(UserUtility.GetServicePath() + "convert/task/add", string.Format("onlineid={0}&userfileid={1}", login.onlineid, first)))["return"].ToString());
+            UserSpaceConvertJson converted = JSONHelper.ParseFromJson<UserSpaceConvertJson>(PostData.HttpPost(UserUtility.GetServicePath() + "convert/task/converted", "onlineid=" + login.onlineid));
+            Assert.Equal("a.stl", converted.rows.Single().filename);
+            Assert.Empty(JSONHelper.ParseFromJson<UserSpaceConvertJson>(PostData.HttpPost(UserUtility.GetServicePath() + "convert/task/list", "onlineid=" + login.onlineid)).rows);
+
+            // CloudModelLibrary: the model library a page at a time.
+            var page = JSONHelper.ParseFromJson<System.Collections.Generic.List<WebModelInfo>>(PostData.HttpPost(UserUtility.GetModelhubPath() + "/service/models", "pagenum=1&pageRecorders=1"));
+            Assert.Equal("b.stl", page.Single().Name);
+            page = JSONHelper.ParseFromJson<System.Collections.Generic.List<WebModelInfo>>(PostData.HttpPost(UserUtility.GetModelhubPath() + "/service/models", "pagenum=2&pageRecorders=1"));
+            Assert.Equal("a.stl", page.Single().Name);
+        }
+
         [Fact]
         public void UrlTable_FollowsProductType_AndSettings()
         {
