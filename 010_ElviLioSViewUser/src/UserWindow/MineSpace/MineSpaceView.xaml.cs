@@ -1,11 +1,8 @@
 /*
  *备注个人空间
  */
-using ElviLio.SViewUser.WCF;
 
-using ElviLio.SViewUser.Commands;
 using ElviLio.SViewUser.Utils;
-using ElviLio.Style;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,13 +15,13 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using HttpUtils = ElviLio.SViewUser.Utils.HttpUtils;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser.UserWindow.MineSpace
 {
     public partial class MineSpaceView : UserControl
     {
-        private const string OnlineId = "YOUR_ONLINE_ID";
+        private static string OnlineId => LoginUserGlobal.OnlineId;
 
         /// <summary>
         /// Static, so the depth counter is shared by every instance and keeps its value when the
