@@ -1,4 +1,5 @@
 using ElviLio.Base.Utils;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Cloud.Utils
 {
@@ -10,7 +11,8 @@ namespace ElviLio.Cloud.Utils
         /// <returns></returns>
         public static string GetServicePath()
         {
-            string servicePath = "http://service.models.example/v5/service/";
+            // setting "servicePath" points it elsewhere
+            string servicePath = SViewUserParameter.GetSettingString("servicePath", "http://service.models.example/v5/service/");
             return servicePath;
         }
 
@@ -21,7 +23,8 @@ namespace ElviLio.Cloud.Utils
         /// <returns></returns>
         public static string GetModelDownlaodUrl(string modelID)
         {
-            return string.Format("http://www.models.example/model/preview/{0}", modelID);
+            // setting "modelPreviewUrl" points it elsewhere
+            return string.Format(SViewUserParameter.GetSettingString("modelPreviewUrl", "http://www.models.example/model/preview/{0}"), modelID);
         }
     }
 }

@@ -11,6 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 using ElviLio.PluginBase;
 using ElviLio.Cloud.Utils;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Plugin.Cloud
 {
@@ -42,9 +43,10 @@ namespace ElviLio.Plugin.Cloud
             }
         }
 
-        private string cloudUrl = "http://10.0.88.152:8071/windows/myspace";
+        // The cloud server's address is the setting "cloudPath", the written address when it is not set.
+        private string cloudUrl = SViewUserParameter.GetSettingString("cloudPath", "http://10.0.88.152:8071") + "/windows/myspace";
 
-        public string serverAddr = "http://10.0.88.152:8071";
+        public string serverAddr = SViewUserParameter.GetSettingString("cloudPath", "http://10.0.88.152:8071");
 
         #endregion
 

@@ -58,6 +58,8 @@ namespace ElviLio.Plugin.Cloud
         //处理回传对象，当关闭窗口时关闭命令
         private void ResultHander(object sender, int result)
         {
+            // the window is closed already: Close must not close it again, and a next run opens a new one
+            this._cloudMainFrame = null;
             this.Close();
         }
 
