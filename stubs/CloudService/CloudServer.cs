@@ -71,6 +71,7 @@ namespace CloudService
             State = File.Exists(statePath) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(statePath)) : new State();
             new Account(this).Register();
             new Space(this).Register();
+            new MySpacePage(this).Register();
         }
 
         public void Map(string endpoint, Func<Request, object> handler)
@@ -127,6 +128,7 @@ namespace CloudService
         private void Answer(HttpListenerContext context)
         {
             string body;
+            byte[] bytes = null;
             string contentType = "application/json; charset=utf-8";
             int status = 200;
             try
@@ -146,7 +148,13 @@ namespace CloudService
                         result = handler(request);
                         Save();
                     }
-                    if (result is string)
+                    if (result is byte[])
+                    {
+                        body = null;
+                        bytes = (byte[])result;
+                        contentType = "application/octet-stream";
+                    }
+                    else if (result is string)
                     {
                         body = (string)result;
                         contentType = "text/html; charset=utf-8";
@@ -162,7 +170,7 @@ namespace CloudService
                 status = 500;
                 body = JsonConvert.SerializeObject(new Dictionary<string, string> { { "return", "500" }, { "msg", ex.Message } });
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            bytes = bytes ?? Encoding.UTF8.GetBytes(body);
             context.Response.StatusCode = status;
             context.Response.ContentType = contentType;
             context.Response.ContentLength64 = bytes.Length;
