@@ -27,7 +27,7 @@ using System.Windows.Media.Media3D;
 using System.Windows.Threading;
 using TeamWorkCLI;
 using ElviLio.Base.Utils;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using ElviLio.Base.CuttingEdge;
 using ElviLio.Base.Config;
 using ElviLio.Resource;

@@ -8,8 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 using RibbonControlsLibrary;
 

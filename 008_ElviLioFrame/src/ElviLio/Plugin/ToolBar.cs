@@ -4,7 +4,7 @@ using ElviLio.Base.Utils;
 using ElviLio.ControlDataLibrary;
 using ElviLio.Frame.Command;
 using ElviLio.PluginBase;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System;
 using System.Collections.Generic;
 using System.IO;
