@@ -13,6 +13,7 @@ using System.Windows.Controls.Ribbon;
 using RibbonControlsLibrary;
 
 using Xceed.Wpf.Toolkit;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {
