@@ -1,4 +1,5 @@
 using System.Windows;
+using ElviLio.Frame.Utils;
 using System.Management;
 using M3DCLI;
 using System.IO;

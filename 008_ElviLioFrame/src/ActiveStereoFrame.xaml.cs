@@ -16,6 +16,7 @@ using ElviLio.Base.Interface;
 using Ionic.Zip;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
+using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame
 {

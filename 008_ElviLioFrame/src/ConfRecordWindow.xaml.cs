@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Shapes;
+using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame
 {

@@ -1,3 +1,4 @@
+using ElviLio.Frame.Utils;
 using ElviLio.Base;
 using ElviLio.Base.Measure;
 using ElviLio.Base.MeasureCommand;

@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame.Meetings.MeetingObjectUtility;
 
 namespace ElviLio.Frame

@@ -6,6 +6,7 @@ namespace ElviLio.Frame {
     using System.Windows.Controls;
     using System.Windows.Documents;
     using System.Windows.Media.Imaging;
+    using ElviLio.SViewUser;
 
     public class WeiboAccessToken
     {

@@ -1,3 +1,4 @@
+using ElviLio.Frame.Utils;
 using System;
 using System.IO;
 using System.Linq;

@@ -3,6 +3,7 @@ using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
 using ElviLio.Frame.Conference.ConfMemNum;
 using ElviLio.Frame.Meetings;
+using ElviLio.Frame.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

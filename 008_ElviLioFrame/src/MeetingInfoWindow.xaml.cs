@@ -11,6 +11,7 @@ using ElviLio.Frame.Meetings;
 
 using ElviLio.Base.Utils;
 using netoaster;
+using ElviLio.Frame.Utils;
 
 using log4net;
 

@@ -1,4 +1,5 @@
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,5 +1,6 @@
 using ElviLio.Base;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using netoaster;
 using System;
 using System.Management;

@@ -14,6 +14,7 @@ using ElviLio.Base;
 using System.Windows.Media.Animation;
 using AnimationDesignerCLI;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame.Meetings;
 using System.Windows.Threading;
 using M3DCLI;

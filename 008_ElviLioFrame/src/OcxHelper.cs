@@ -16,6 +16,7 @@ using System.Runtime.Serialization.Json;
 
 using ElviLio.Base.Log;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using System.Runtime.Serialization;
 using System.Globalization;
 using ElviLio.Frame.Loader;

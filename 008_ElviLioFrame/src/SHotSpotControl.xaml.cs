@@ -1,4 +1,5 @@
 using ElviLio.Frame.HotSpot;
+using ElviLio.Frame.Utils;
 using M3DCLI;
 using System;
 using System.Collections.Generic;

@@ -17,6 +17,7 @@ using ElviLio.Frame.Toolbar;
 using ElviLio.Frame.Toolbar.Assembly;
 using ElviLio.Frame.Toolbar.Scene;
 using ElviLio.Frame.ToolBar.Sectioncs;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame.Utils.Record;
 using ElviLio.PluginBase;
 using M3DCLI;

@@ -3,6 +3,7 @@ using System.Windows.Threading;
 
 using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame.Conference;
 using ElviLio.Frame.Conference.EnterpriseContacts;
 using System.Windows.Controls;

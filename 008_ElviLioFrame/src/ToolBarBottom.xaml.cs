@@ -9,6 +9,7 @@ using TeamWorkCLI;
 using M3DCLI;
 using SyriNex;
 using AnimationDesignerCLI;
+using ElviLio.Frame.Utils;
 using ElviLio.Base;
 using ElviLio.Base.Utils;
 using System.Threading;

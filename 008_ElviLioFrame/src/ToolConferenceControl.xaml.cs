@@ -8,6 +8,7 @@ using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.Frame;
 using ElviLio.Frame.Conference;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame.Conference.ConfMemNum;
 using Newtonsoft.Json;
 using TeamWorkCLI;

@@ -1,6 +1,7 @@
 using ElviLio.Base;
 using ElviLio.Base.Check;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using HTCore;
 using Log4N;
 using M3DCLI;

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using ElviLio.Frame.Utils;
 using ElviLio.Base.Utils;
 using ElviLio.Frame;
 using ElviLio.Base;

@@ -10,6 +10,7 @@ using Log4N;
 using System.Windows;
 using System.Text.RegularExpressions;
 using ElviLio.Frame.Statuses;
+using ElviLio.Frame.Utils;
 using ElviLio.Base.Extern;
 using ElviLio.SViewExtension.HotSpot;
 using ElviLio.Base.Loader;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
+using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame.Diagnosties
 {

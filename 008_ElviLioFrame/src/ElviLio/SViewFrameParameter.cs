@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using ElviLio.Base;
 using ElviLio.PluginBase;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame;
 using System.Collections.Generic;
 using Newtonsoft.Json;

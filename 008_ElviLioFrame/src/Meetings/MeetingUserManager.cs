@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using TeamWorkCLI;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame;
 using ElviLio.PluginBase;
 using System.Collections.Generic;
