@@ -1461,7 +1461,7 @@ namespace ElviLio.Frame
                     // The ControlData set by CreateRibbonGroup is replaced here with GroupData
                     // holding only the label. Its shortcut has already been registered with the
                     // ControlData from CreateRibbonGroup.
-                    ribbonGroup.DataContext = new GroupData(ControlResource.FindString(control.label));
+                    ribbonGroup.DataContext = new ElviLio.ControlDataLibrary.GroupData(ControlResource.FindString(control.label));
                     SetMenuItemGroupDefaultData(ribbonGroup, control);
                     // A nested group overwrites ribbonGroup. After it returns, the outer group is
                     // added with the inner group's reference still in the field.

@@ -1,5 +1,3 @@
-using ElviLio.FrameInterface;
-using ElviLio.FrameSubview;
 using M3DCLI;
 using System.Windows.Controls.Ribbon;
 using System;

@@ -1,24 +1,8 @@
 using ElviLio.Base;
-using ElviLio.Base.Control;
-using ElviLio.Base.Data;
-using ElviLio.Base.Data.Structure;
 using ElviLio.Base.Loader;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
-using ElviLio.Frame.Control;
-using ElviLio.Frame.Control.Explosive;
-using ElviLio.Frame.Control.GestureCommand;
-using ElviLio.Frame.Control.Measure;
-using ElviLio.Frame.Control.Properties;
-using ElviLio.Frame.Control.TabControlItemForm;
-using ElviLio.Frame.Control.Walkthrough;
-using ElviLio.Frame.Test;
-using ElviLio.Frame.Toolbar;
-using ElviLio.Frame.Toolbar.Assembly;
-using ElviLio.Frame.Toolbar.Scene;
-using ElviLio.Frame.ToolBar.Sectioncs;
 using ElviLio.Frame.Utils;
-using ElviLio.Frame.Utils.Record;
 using ElviLio.PluginBase;
 using M3DCLI;
 using netoaster;
@@ -36,7 +20,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using TeamWorkCLI;
-using Vector3D = ElviLio.Base.Data.Structure.Vector3D;
 
 
 namespace ElviLio.Frame
@@ -1029,7 +1012,7 @@ namespace ElviLio.Frame
             toolbarBottom.Visibility = Visibility.Collapsed;
             DeleteControl();
             toolbarMain.Visibility = Visibility.Collapsed;
-            buttonConference.SetValue(ConfMemNum.PromptAdorner.PromptCountProperty, 0);
+            buttonConference.SetValue(Conference.ConfMemNum.PromptAdorner.PromptCountProperty, 0);
         }
 
         /// <summary>
@@ -1059,7 +1042,7 @@ namespace ElviLio.Frame
                 }
 
             }
-            buttonConference.SetValue(ConfMemNum.PromptAdorner.PromptCountProperty, MarcoProcessor.iConfMemNum);
+            buttonConference.SetValue(Conference.ConfMemNum.PromptAdorner.PromptCountProperty, MarcoProcessor.iConfMemNum);
         }
     }
 

@@ -1,33 +1,13 @@
 namespace ElviLio.Frame
 {
     using ElviLio.Base;
-    using ElviLio.Base.Comm;
-    using ElviLio.Base.ConfigFile;
-    using ElviLio.Base.ControlTreeItem;
-    using ElviLio.Base.Model.ComModelExport;
-    using ElviLio.Base.Model.ModelExport;
     using ElviLio.Base.MeasureCommand;
-    using ElviLio.Base.SVLXOperation;
-    using ElviLio.Base.TreeItem;
     using ElviLio.Base.Utils;
     using ElviLio.ControlDataLibrary;
-    using ElviLio.Frame.AnimationServerModule;
-    using ElviLio.Frame.Administrator;
-    using ElviLio.Frame.ComDevice;
     using ElviLio.Frame.Command;
-    using ElviLio.Frame.Comm;
     using ElviLio.Frame.Conference;
-    using ElviLio.Frame.DockLayout;
-    using ElviLio.Frame.Layout.Ribbon;
-    using ElviLio.Frame.Lic;
-    using ElviLio.Frame.ProgressBarLoadModule;
-    using ElviLio.Frame.Src.Layout.TaskPpaneDockLayout;
-    using ElviLio.Frame.UM3DModel;
     using ElviLio.Frame.Utils;
-    using ElviLio.Frame.Utils.ConfigFile;
-    using ElviLio.Frame.Utils.LayoutControl;
     using ElviLio.PluginBase;
-    using ElviLio.PluginBase.Utils;
     using ElviLio.SViewExtension;
     using ElviLio.SViewUser;
     using M3DCLI;
@@ -46,7 +26,6 @@ namespace ElviLio.Frame
     using System.Windows.Threading;
     using TeamWorkCLI;
     using Newtonsoft.Json.Linq;
-    using ElviLio.Frame.Localize;
     using System.Windows.Resources;
 
     public partial class SViewFrame : UserControl

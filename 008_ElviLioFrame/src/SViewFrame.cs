@@ -10,9 +10,7 @@ using System.Windows.Controls.Primitives;
 
 using System.Windows.Controls.Ribbon;
 
-using RibbonControlsLibrary;
 
-using Xceed.Wpf.Toolkit;
 using ElviLio.SViewUser;
 
 namespace ElviLio.Frame

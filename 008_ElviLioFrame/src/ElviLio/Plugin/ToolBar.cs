@@ -1,5 +1,4 @@
 using ElviLio.Base;
-using ElviLio.Base.Graph.TreeObject;
 using ElviLio.Base.Utils;
 using ElviLio.ControlDataLibrary;
 using ElviLio.Frame.Command;
@@ -13,6 +12,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Application = System.Windows.Application;
+using Ribbon = ElviLio.PluginBase.Ribbon;
+using RenderMode = ElviLio.Base.SViewDesignerParameters.DrawMode;
 
 
 namespace ElviLio.Plugin
@@ -76,7 +77,7 @@ namespace ElviLio.Plugin
                         drawModeItem = MainRibbonMenu.FindName("TransparentDrawMode") as RibbonMenuItem;
                         break;
 
-                    case (int)RenderMode.Wireframe:
+                    case (int)RenderMode.Wire:
                         drawModeItem = MainRibbonMenu.FindName("WireDrawMode") as RibbonMenuItem;
                         break;
 
@@ -107,32 +108,32 @@ namespace ElviLio.Plugin
                 // An unknown perspective leaves the View button icon unchanged.
                 switch (baseViewCommand.PerspectiveType)
                 {
-                    case (int)PerspectiveMode.FrontView:
+                    case SPerspective.Front:
                         var itemTest = MainRibbonMenu.FindName("FrontView");
                         baseVieweItem = MainRibbonMenu.FindName("FrontView") as RibbonMenuItem;
                         break;
 
-                    case (int)PerspectiveMode.BackView:
+                    case SPerspective.Back:
                         baseVieweItem = MainRibbonMenu.FindName("BehindView") as RibbonMenuItem;
                         break;
 
-                    case (int)PerspectiveMode.RightView:
+                    case SPerspective.Right:
                         baseVieweItem = MainRibbonMenu.FindName("RightView") as RibbonMenuItem;
                         break;
 
-                    case (int)PerspectiveMode.LeftView:
+                    case SPerspective.Left:
                         baseVieweItem = MainRibbonMenu.FindName("LeftView") as RibbonMenuItem;
                         break;
 
-                    case (int)PerspectiveMode.BottomView:
+                    case SPerspective.Bottom:
                         baseVieweItem = MainRibbonMenu.FindName("BottomView") as RibbonMenuItem;
                         break;
 
-                    case (int)PerspectiveMode.TopView:
+                    case SPerspective.Top:
                         baseVieweItem = MainRibbonMenu.FindName("TopView") as RibbonMenuItem;
                         break;
 
-                    case (int)PerspectiveMode.AxisView:
+                    case SPerspective.Isometric:
                         baseVieweItem = MainRibbonMenu.FindName("AxisView") as RibbonMenuItem;
                         break;
 
@@ -411,7 +412,7 @@ namespace ElviLio.Plugin
                             obsItem = MainRibbonMenu.FindName("TransparentDrawMode") as RibbonMenuItem;
                             break;
 
-                        case (int)RenderMode.Wireframe:
+                        case (int)RenderMode.Wire:
                             obsItem = MainRibbonMenu.FindName("WireDrawMode") as RibbonMenuItem;
                             break;
 
@@ -687,7 +688,7 @@ namespace ElviLio.Plugin
                     childCmd = MainRibbonMenu.FindName("BoundaryLineDrawMode") as RibbonMenuItem;
                     break;
 
-                case (int)RenderMode.Wireframe:
+                case (int)RenderMode.Wire:
                     childCmd = MainRibbonMenu.FindName("WireDrawMode") as RibbonMenuItem;
                     break;
 
