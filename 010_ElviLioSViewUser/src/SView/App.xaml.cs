@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Data;
 using ElviLio.Frame;
@@ -24,12 +25,14 @@ namespace SView
             frame.ReadToolControlData(frame.GetViewControl().VersionType);
             // The title follows the ribbon's ("SView[file]" once a file is open).
             window.SetBinding(Window.TitleProperty, new Binding("Title") { Source = PluginToolBar.MainRibbonMenu, TargetNullValue = "SView" });
-            MainWindow = window;
-            window.Show();
             if (e.Args.Length > 0)
             {
-                frame.ReceiveOpenFileMsg(e.Args);
+                // The view makes its viewer when it is loaded; the files open after that.
+                frame.GetViewControl().ControlLoadedEvent += (sender, args) =>
+                    frame.Dispatcher.BeginInvoke(new Action(() => frame.ReceiveOpenFileMsg(e.Args)));
             }
+            MainWindow = window;
+            window.Show();
         }
     }
 }
