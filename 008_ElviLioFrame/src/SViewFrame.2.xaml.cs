@@ -17,7 +17,6 @@ using ElviLio.Frame.Toolbar;
 using ElviLio.Frame.Toolbar.Assembly;
 using ElviLio.Frame.Toolbar.Scene;
 using ElviLio.Frame.ToolBar.Sectioncs;
-using ElviLio.Frame.Utils;
 using ElviLio.Frame.Utils.Record;
 using ElviLio.PluginBase;
 using M3DCLI;
@@ -55,7 +54,7 @@ namespace ElviLio.Frame
                            {
                                if (poressBarControl == null)
                                {
-                                   poressBarControl = new Utils.ReadProgressUI(this);
+                                   poressBarControl = new ReadProgressUI(this);
                                }
 
                                porgessBar?.SetName(ControlResource.FindString("IsOpening"));
@@ -609,7 +608,7 @@ namespace ElviLio.Frame
             }
             if (buttonAssemblyView.IsChecked == true)
             {
-                InsertControl(GetToolAssemblyViewControl());
+                InsertControl(GetAssemblyViewControl());
                 buttonAssemblyView.IsChecked = true;
             }
             else
@@ -618,7 +617,7 @@ namespace ElviLio.Frame
             }
         }
 
-        public ToolAssemblyViewControl GetToolAssemblyViewControl()
+        public ToolAssemblyViewControl GetAssemblyViewControl()
         {
             if (toolAssemblyView == null)
             {
@@ -792,7 +791,7 @@ namespace ElviLio.Frame
                     toolWalkthrough.CloseSurround();
                 }
             }
-            Microsoft.Windows.Controls.Ribbon.RibbonToggleButton toggleCameraProject = PluginToolBar.MainRibbonMenu.FindName("CameraType") as Microsoft.Windows.Controls.Ribbon.RibbonToggleButton;
+            System.Windows.Controls.Ribbon.RibbonToggleButton toggleCameraProject = PluginToolBar.MainRibbonMenu.FindName("CameraType") as System.Windows.Controls.Ribbon.RibbonToggleButton;
             if (toggleCameraProject != null)
             {
                 toggleCameraProject.IsEnabled = false;
