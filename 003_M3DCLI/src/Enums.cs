@@ -151,3 +151,14 @@ namespace M3DCLI
         SHAPETYPE_NURBS = CURVE_NURBSCURVE,
     }
 }
+
+namespace SView
+{
+    /// <summary>
+    /// The engine's pick filters (Viewer.SetSelectType); None picks nothing.
+    /// </summary>
+    public enum SelectType
+    {
+        SelectType_None = 0,
+    }
+}

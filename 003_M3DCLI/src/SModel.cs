@@ -120,6 +120,25 @@ namespace M3DCLI{
         }
 
         /// <summary>
+        /// Restores color, alpha and visibility; with resub, of the whole subtree too.
+        /// </summary>
+        public virtual void Restore(bool resub)
+        {
+            this.Restore();
+            if (resub)
+            {
+                ArrayList children = this.children;
+                if (children != null)
+                {
+                    foreach (SModel sModel in children)
+                    {
+                        sModel.Restore(resub);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// Is model selectable.
         /// </summary>
         /// <returns><c>true</c>, if selectable was ised, <c>false</c> otherwise.</returns>

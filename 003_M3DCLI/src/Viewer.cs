@@ -865,6 +865,11 @@ namespace M3DCLI
             return this.IsPartLoaded(M3D.LoadedCallbackType.Measure);
         }
 
+        public bool GetIsPMILoad()
+        {
+            return this.IsPartLoaded(M3D.LoadedCallbackType.PMI);
+        }
+
         public bool GetIsSectionLoad()
         {
             return this.IsPartLoaded(M3D.LoadedCallbackType.Section);

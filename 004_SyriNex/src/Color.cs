@@ -52,6 +52,10 @@ public class Color : IDisposable {
     return (M3D.Color*)M3DPINVOKE.Color_Address(swigCPtr);
   }
 
+  public string Tostring() {
+    return M3DPINVOKE.Color_Tostring(swigCPtr);
+  }
+
   public float m_r {
     set {
       M3DPINVOKE.Color_m_r_set(swigCPtr, value);

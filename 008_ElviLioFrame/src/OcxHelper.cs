@@ -11,10 +11,10 @@ using Newtonsoft.Json.Linq;
 using M3DCLI;
 using netoaster;
 using ElviLio.Base;
+using ElviLio.Frame.Utils;
 using ElviLio.SViewExtension.UserDefinedAttribute;
 using System.Runtime.Serialization.Json;
 
-using ElviLio.Base.Log;
 using ElviLio.Base.Utils;
 using System.Runtime.Serialization;
 using System.Globalization;
@@ -271,9 +271,7 @@ namespace ElviLio.Frame
 
             ActionsParse actionParse = new ActionsParse(sViewFrame);
             actionParse.DoActions(actionJson);
-            // This returns false even after the actions have run, so the result does not signal
-            // success. DoCommand follows the same pattern.
-            return false;
+            return true;
         }
 
         public static bool SetServerAddress(string address)
@@ -705,7 +703,7 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
 
             CommandParse actionParse = new CommandParse(sViewFrame);
             actionParse.DoCommands(commandJson);
-            return false;
+            return true;
         }
 
         public static void CloseMeasureCommand(SViewFrame sViewFrame)
@@ -876,7 +874,20 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
 
         public static string GetSceneInfo(SViewFrame sViewFrame)
         {
-            string result = "123";
+            // The models of the scene tree; the engine's wrappers give no triangle count.
+            SceneInfo info = new SceneInfo();
+            Queue<SModel> models = new Queue<SModel>();
+            if (sViewFrame != null && sViewFrame.viewControl.GetTopModel() != null)
+                models.Enqueue(sViewFrame.viewControl.GetTopModel());
+            while (models.Count > 0)
+            {
+                info.sceneNodeCount++;
+                ArrayList children = models.Dequeue().GetChildren();
+                if (children != null)
+                    foreach (SModel child in children)
+                        models.Enqueue(child);
+            }
+            string result = JSONHelper.GetJson<SceneInfo>(info);
             return result;
         }
 
@@ -1519,8 +1530,8 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
                     case "VRBar":
                         break;
                 }
+                bRet = true;
             }
-            // This always returns false; bRet is never set.
             return bRet;
         }
 
@@ -3048,7 +3059,6 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
                 }
                 if (model != null)
                 {
-                    model = sViewFrame.viewControl.GetTopModel();
                     SyriNex.Vector3 position = model.GetWorldPosition();
                     JObject preData = new JObject();
                     preData.Add("positionX", position.m_x);

@@ -396,6 +396,7 @@ namespace ElviLio.Frame
                         measures.Add(tempMeasure);
                     }
                 }
+                json = writer.GetMeasureText(measures);
                 return json;
             }
             catch (Exception e)
@@ -563,8 +564,7 @@ namespace ElviLio.Frame
         /// </summary>
         public void LoadPMI()
         {
-            // PMI loading is gated on the measure-loaded flag, not on a PMI flag.
-            if (!viewControl.GetNViewer().GetIsMeasureLoad())
+            if (!viewControl.GetNViewer().GetIsPMILoad())
             {
                 #region 请求加载PMI
                 viewControl.PMIManager.PMILoadedEvent += new ElviLio.Base.Extern.SPMIManager.PMILoadedHandler(PMIManager_PMILoadedEvent);
@@ -935,6 +935,7 @@ namespace ElviLio.Frame
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
             {
+                loadingWait.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
             }));
         }
         #endregion

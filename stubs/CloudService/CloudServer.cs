@@ -1,9 +1,10 @@
 // Stand-in for the cloud services the viewer calls (the portal's account service and user-centre
-// pages, the model service's user space, shares and conversions, the model hub's lists): one small
-// HTTP server on this machine, bound to 127.0.0.1. Its endpoints are registered by area (Account.cs,
-// Space.cs), each under the path the code posts to; the prefixes the different services put before
-// the same endpoint ("/service/", "/v5/service/", "/7.1/") are dropped before routing. Replies are
-// the JSON the viewer's parsers read ("return" "0" for success, "msg" for the failure text).
+// pages, the model service's user space, shares and conversions, the model hub's lists, the remote
+// model server): one small HTTP server on this machine, bound to 127.0.0.1. Its endpoints are
+// registered by area (Account.cs, Space.cs, Remote.cs), each under the path the code posts to; the
+// prefixes the different services put before the same endpoint ("/service/", "/v5/service/",
+// "/7.1/") are dropped before routing. Replies are the JSON the viewer's parsers read ("return" "0"
+// for success, "msg" for the failure text), or the model file itself.
 // State is kept in a folder: state.json and the uploaded files under files/.
 using System;
 using System.Collections.Generic;
@@ -71,6 +72,7 @@ namespace CloudService
             State = File.Exists(statePath) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(statePath)) : new State();
             new Account(this).Register();
             new Space(this).Register();
+            new Remote(this).Register();
         }
 
         public void Map(string endpoint, Func<Request, object> handler)
@@ -127,6 +129,7 @@ namespace CloudService
         private void Answer(HttpListenerContext context)
         {
             string body;
+            byte[] bytes = null;
             string contentType = "application/json; charset=utf-8";
             int status = 200;
             try
@@ -146,7 +149,13 @@ namespace CloudService
                         result = handler(request);
                         Save();
                     }
-                    if (result is string)
+                    if (result is byte[])
+                    {
+                        body = null;
+                        bytes = (byte[])result;
+                        contentType = "application/octet-stream";
+                    }
+                    else if (result is string)
                     {
                         body = (string)result;
                         contentType = "text/html; charset=utf-8";
@@ -162,7 +171,7 @@ namespace CloudService
                 status = 500;
                 body = JsonConvert.SerializeObject(new Dictionary<string, string> { { "return", "500" }, { "msg", ex.Message } });
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            bytes = bytes ?? Encoding.UTF8.GetBytes(body);
             context.Response.StatusCode = status;
             context.Response.ContentType = contentType;
             context.Response.ContentLength64 = bytes.Length;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviLio.Base;
+using ElviLio.Frame.Utils;
 using Newtonsoft.Json.Linq;
 using M3DCLI;
 using SyriNex;

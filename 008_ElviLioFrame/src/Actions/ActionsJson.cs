@@ -66,6 +66,20 @@ namespace ElviLio.Frame.Actions
         /// 通过路径获取模型
         /// </summary>
         /// <returns></returns>
+        /// <summary>
+        /// Runs the action of the given name (as a script names it) with these parameters.
+        /// </summary>
+        protected bool RunAction(string name, Newtonsoft.Json.Linq.JObject paras)
+        {
+            if (sviewFrame == null)
+                return false;
+            Action action = new Action(sviewFrame);
+            action.SetName(name);
+            action.SetParas(paras);
+            action.Do();
+            return true;
+        }
+
         protected bool GetModel(M3DCLI.SModel modelTree, ref string strPath, ref M3DCLI.SModel retModel)
         { 
             // A null tree or null path gives false and leaves retModel unchanged.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using ElviLio.Base;
 using ElviLio.Base.Extern;
-using ElviLio.Base.UnDo;
 using M3DCLI;
 using SyriNex;
 using Newtonsoft.Json;

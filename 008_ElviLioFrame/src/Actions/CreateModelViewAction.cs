@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using ElviLio.Base.Native.Loader;
 using ElviLio.Base.Native;
 using SyriNex;
 using M3DCLI;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using ElviLio.Base;
-using ElviLio.Base.UnDo;
 using M3DCLI;
 using SyriNex;
-using Xceed.Wpf.Toolkit;
 
 namespace ElviLio.Frame.Actions
 {

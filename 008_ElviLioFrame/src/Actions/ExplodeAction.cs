@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Controls;
-using ElviLio.SViewExtension.ExplosiveView;
 
 namespace ElviLio.Frame.Actions
 {

@@ -1,11 +1,3 @@
-using MIROVIA.Framework.UControls;
-using M3D.Spin.Models;
-using M3D.Spin.Controls;
-using M3D.Spin.Engine;
-using M3D.Spin.Geometry;
-using M3D.Spin.Kernel;
-using M3D.Spin.Kernel.SceneEntities;
-using M3D.Spin.Threading;
 using Newtonsoft.Json.Linq;
 using System.Windows;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using ElviLio.Base;
-using ElviLio.Base.UnDo;
 using M3DCLI;
 using SyriNex;
 

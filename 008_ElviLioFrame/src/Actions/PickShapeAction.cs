@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElviLio.SViewExtension.Background;
 using ElviLio.SViewExtension.HotSpot;
 using ElviLio.Base;
 using M3DCLI;

@@ -1,5 +1,4 @@
 using ElviLio.Base;
-using ElviLio.Base.UnDo;
 using M3DCLI;
 
 namespace ElviLio.Frame.Actions

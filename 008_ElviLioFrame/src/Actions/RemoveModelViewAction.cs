@@ -1,4 +1,3 @@
-using ElviLio.Base.Native.Loader;
 using M3DCLI;
 using ElviLio.Base.Native;
 using SyriNex;

@@ -1,5 +1,4 @@
 using System;
-using ElviLio.Base.Native.Loader;
 using ElviLio.Base.Loader;
 using M3DCLI;
 using ElviLio.Base.Native;

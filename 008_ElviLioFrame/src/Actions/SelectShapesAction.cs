@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using ElviLio.SViewExtension.Background;
 using ElviLio.SViewExtension.HotSpot;
 using ElviLio.Base;
 using M3DCLI;
 using SyriNex;
 
 using System.Text.RegularExpressions;
-using ElviLio.SViewExtension.Tag;
-using ElviLio.SViewExtension.VideoPlayer;
 
 namespace ElviLio.Frame.Actions
 {

@@ -1,4 +1,3 @@
-using ElviLio.SViewExtension.Background;
 
 namespace ElviLio.Frame.Actions
 {

@@ -1,10 +1,7 @@
-using ElviLio.UI;
 using ElviLio.PluginBase;
-using ElviLio.DataExtension;
 using ElviLio.Base;
 using ElviLio.Frame;
 using ElviLio.Frame.UI;
-using ElviLio.UserControl;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,7 +9,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using MIROVIA.Framework.SView.Resources;
 
 
 

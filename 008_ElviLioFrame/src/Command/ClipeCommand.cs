@@ -1,17 +1,13 @@
-using ElviLio.UI;
 using ElviLio.PluginBase;
-using ElviLio.DataExtension;
 using ElviLio.Base;
 using ElviLio.Frame;
 using ElviLio.Frame.UI;
-using ElviLio.UserControl;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using MIROVIA.Framework.SView.Resources;
 
 
 
@@ -69,7 +65,7 @@ namespace ElviLio.Frame.Command
         {
             // Finds the button by the name "Clear" in the ribbon; if it is missing or is not a
             // split button, the cast gives null and nothing changes.
-            Microsoft.Windows.Controls.Ribbon.RibbonSplitButton ClearButton = (PluginToolBar.MainRibbonMenu.FindName("Clear") as Microsoft.Windows.Controls.Ribbon.RibbonSplitButton);
+            System.Windows.Controls.Ribbon.RibbonSplitButton ClearButton = (PluginToolBar.MainRibbonMenu.FindName("Clear") as System.Windows.Controls.Ribbon.RibbonSplitButton);
 
             if (ClearButton != null)
             {

@@ -22,7 +22,8 @@ namespace ElviLio.Frame.Command
         }
         /// <summary>
         /// Accepts either {"Commands":[{"Command":{"Name":..,"Paras":{..}}},..]} or a single
-        /// command object. Any parse or run error is caught and logged, so the host gets no result.
+        /// {"Command":{"Name":..,"Paras":{..}}}. Any parse or run error is caught and logged, so
+        /// the host gets no result.
         /// </summary>
         public void DoCommands(string para)
         {
@@ -50,10 +51,8 @@ namespace ElviLio.Frame.Command
                 else if (jo["Command"] != null)
                 {
                     Command command = new Command(this.sviewFrame);
-                    // In the single form, Name and Paras are read from the top level, next to
-                    // "Command", not from inside it.
-                    command.SetName((string)jo["Name"]);
-                    command.SetParas((JObject)jo["Paras"]);
+                    command.SetName((string)jo["Command"]["Name"]);
+                    command.SetParas((JObject)jo["Command"]["Paras"]);
 
                     handler.DoCom(command);
                     handler.Inint();

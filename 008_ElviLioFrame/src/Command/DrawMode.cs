@@ -1,5 +1,4 @@
 using ElviLio.Frame.Models;
-using M3D.Spin.Kernel.SceneEntities;
 
 namespace ElviLio.Frame.Command
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,5 @@
+using ElviLio.Base;
 using ElviLio.Base.Utils;
-using SViewBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

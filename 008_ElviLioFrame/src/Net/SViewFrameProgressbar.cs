@@ -1,5 +1,4 @@
 using ElviLio.Base.Utils;
-using SViewBase;
 using System.Windows;
 using System.Windows.Controls;
 

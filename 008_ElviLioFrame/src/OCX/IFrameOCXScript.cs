@@ -1,8 +1,3 @@
-using MIROVIA.Framework.Cameras;
-using M3D.Spin.Kernel;
-using M3D.Spin.Kernel.SceneEntities;
-using M3D.Spin.Kernel.Data;
-using M3D.Spin.Geometry;
 
 namespace ElviLio.Frame.OCX
 {

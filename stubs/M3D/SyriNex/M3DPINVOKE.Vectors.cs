@@ -90,6 +90,11 @@ public unsafe partial class M3DPINVOKE {
     return New(c);
   }
 
+  public static string Color_Tostring(HandleRef self) {
+    Col* c = P<Col>(self);
+    return c->m_r + " " + c->m_g + " " + c->m_b + " " + c->m_a;
+  }
+
   public static void Color_m_r_set(HandleRef self, float value) { P<Col>(self)->m_r = value; }
 
   public static float Color_m_r_get(HandleRef self) { return P<Col>(self)->m_r; }

@@ -6,11 +6,8 @@ using Newtonsoft.Json.Linq;
 using TeamWorkCLI;
 using ElviLio.Base;
 using ElviLio.Base.Utils;
-using ElviLio.Base.CommandExecuteLib;
 using ElviLio.Frame.UI;
-using ElviLio.Frame.DataMode;
 using ElviLio.SViewUser;
-using ElviLio.Frame.Compoments;
 using ElviLio.Base.Native;
 using ElviLio.Base.Extern;
 namespace ElviLio.Frame.Command.AnnotationCommand

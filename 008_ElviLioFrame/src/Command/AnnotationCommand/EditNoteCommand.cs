@@ -8,11 +8,8 @@ using Newtonsoft.Json.Linq;
 using ElviLio.Base;
 using TeamWorkCLI;
 using ElviLio.Base.Utils;
-using ElviLio.Base.CommandExecuteLib;
 using ElviLio.Frame.UI;
-using ElviLio.Frame.DataMode;
 using ElviLio.SViewUser;
-using ElviLio.Frame.Compoments;
 using ElviLio.Base.Extern;
 namespace ElviLio.Frame.Command.AnnotationCommand
 {

@@ -1,5 +1,4 @@
 using ElviLio.Base;
-using ElviLio.Base.UI;
 using ElviLio.Base.Utils;
 using ElviLio.SViewUser;
 using System.Windows.Controls;

@@ -1,0 +1,38 @@
+using System.Windows;
+using ElviLio.Base;
+
+namespace ElviLio.Frame.Command
+{
+    /// <summary>
+    /// Command that redoes the last StepCount undone operations (one when not given) and then ends.
+    /// </summary>
+    public class RedoCommand : SAsyncCommand
+    {
+        public int StepCount { get; set; } = 1;
+
+        public override void OnExecute()
+        {
+            SViewControl sviewControl = GetManager().GetSView();
+            SViewFrame sviewFrame = null;
+            FrameworkElement obj = sviewControl.Parent as FrameworkElement;
+            for (; obj != null; obj = obj.Parent as FrameworkElement)
+            {
+                if (obj is SViewFrame)
+                {
+                    sviewFrame = obj as SViewFrame;
+                    break;
+                }
+            }
+
+            if (sviewFrame != null)
+            {
+                for (int i = 0; i < StepCount; i++)
+                {
+                    sviewControl.UnDoManager.Redo();
+                }
+                sviewControl.Refresh();
+            }
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Windows;
+using ElviLio.Base;
+
+namespace ElviLio.Frame.Command
+{
+    /// <summary>
+    /// Command that turns the view to one of the standard views (a PerspectiveMode value, from Command.xml) and then ends.
+    /// </summary>
+    public class SBaseViewCommand : SAsyncCommand
+    {
+        public int PerspectiveType { get; set; }
+
+        public override void OnExecute()
+        {
+            SViewControl sviewControl = GetManager().GetSView();
+            SViewFrame sviewFrame = null;
+            FrameworkElement obj = sviewControl.Parent as FrameworkElement;
+            for (; obj != null; obj = obj.Parent as FrameworkElement)
+            {
+                if (obj is SViewFrame)
+                {
+                    sviewFrame = obj as SViewFrame;
+                    break;
+                }
+            }
+
+            if (sviewFrame != null)
+            {
+                sviewControl.SetPerspective(PerspectiveType);
+            }
+            this.Close();
+        }
+    }
+}
