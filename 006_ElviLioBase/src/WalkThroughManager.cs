@@ -30,6 +30,11 @@ namespace ElviLio.Base
             SWalkthroughHandler.SetFirstPersionSpeed(_viewer, speed);
         }
 
+        public float GetBrideyeSpeed()
+        {
+            return _birdeyeSpeed;
+        }
+
         public void SetBrideyeSpeed(float speed)
         {
             _birdeyeSpeed = speed;

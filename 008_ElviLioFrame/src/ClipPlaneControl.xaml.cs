@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using M3DCLI;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Collections;
 using TeamWorkCLI;
 using ElviLio.PluginBase;

@@ -1,6 +1,3 @@
-using ElviLio.Base.Interface;
-using ElviLio.UC.RibbonControls;
-using ElviLio.UC.RibbonControls.TwinTabItem;
 using ElviLio.Base.Utils;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using ElviLio.Base;
-using ElviLio.Base.Measure;
 using ElviLio.Base.MeasureCommand;
 using System.Windows;
 using System.Windows.Controls;
@@ -7,8 +6,6 @@ using System.Windows.Media;
 using System.Windows.Ink;
 using ElviLio.Base.Utils;
 using Microsoft.Win32;
-using ElviLio.Frame.DataAdapter;
-using ElviLio.Frame.Model;
 
 namespace ElviLio.Frame
 {

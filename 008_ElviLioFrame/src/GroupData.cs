@@ -1,7 +1,6 @@
 using ElviLio.Base;
 using ElviLio.Base.Native;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Menu;
 using ElviLio.Frame.Net;
 using System.Collections.ObjectModel;
 using System.Timers;
@@ -9,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using SViewUser;
 
 namespace ElviLio.Frame
 {

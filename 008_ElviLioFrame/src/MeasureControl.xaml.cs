@@ -11,7 +11,7 @@ using ElviLio.Base.Utils;
 using ElviLio.Frame;
 using ElviLio.PluginBase;
 using System.Collections.Generic;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using TeamWorkCLI;
 
 namespace ElviLio.Frame

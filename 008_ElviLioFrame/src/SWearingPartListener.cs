@@ -1,7 +1,5 @@
 using ElviLio.Base;
-using ElviLio.Base.Controllers;
 using ElviLio.Base.Utils;
-using SViewUser;
 
 namespace ElviLio.Frame
 {

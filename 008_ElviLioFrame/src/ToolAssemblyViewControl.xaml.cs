@@ -3,18 +3,10 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using ElviLio.Base.Utils;
 using ElviLio.Base;
-using ElviLio.Community.Net;
 using M3DCLI;
 using AnimationDesignerCLI;
 using System.Windows;
-using ElviLio.Base.Measure;
-using ElviLio.Base.RenderHelper;
-using ElviLio.Control;
-using RibbonControlsLibrary;
 using TeamWorkCLI;
-using SViewBase;
-using PluginBase;
-using ElviLio.Common;
 using System.IO.Compression;
 using ElviLio.Frame;
 

@@ -6,7 +6,7 @@ using M3DCLI;
 using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.PluginBase;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace ElviLio.Frame
 {

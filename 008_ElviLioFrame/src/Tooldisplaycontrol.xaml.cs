@@ -1,7 +1,5 @@
 using ElviLio.Base;
-using ElviLio.Base.Check;
 using ElviLio.Base.Utils;
-using HTCore;
 using Log4N;
 using M3DCLI;
 using SyriNex;
@@ -17,9 +15,6 @@ using System.Windows.Documents;
 using System.Windows.Forms;
 using System.Windows.Media;
 using TeamWorkCLI;
-using ElviLio.Frame.ResourceMgr;
-using ElviLio.Base.Resource;
-using Microsoft.Windows.Controls;
 
 
 namespace ElviLio.Frame

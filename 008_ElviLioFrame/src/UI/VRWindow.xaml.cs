@@ -7,7 +7,6 @@ using ElviLio.Base.Native;
 using ElviLio.Frame.Command;
 using Microsoft.Win32;
 using RisCaptureLib;
-using LogManager = ElviLio.Base.LogManager;
 
 namespace ElviLio.Frame.UI
 {
