@@ -177,8 +177,10 @@ namespace ElviLio.Frame
                 string subOperation = ((CLICExplosionMacro)baseMacro).GetOperation();
                 switch (subOperation)
                 {
-                    // A replayed "Show" needs no action here.
+                    // A replayed "Show" applies the sender's type and distance to this view.
                     case "Show":
+                        mainwin.viewControl.SetExplosiveViewOriVersion(explosiveMacro.GetType(), explosiveMacro.GetPercentage(), false);
+                        mainwin.viewControl.Refresh();
                         break;
                     // Replaying "Close" runs the non-OCX close path from buttonClose_Click, but
                     // without restoring the toolbars or calling CloseMutexCommand.

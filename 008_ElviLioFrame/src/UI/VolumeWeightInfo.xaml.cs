@@ -81,8 +81,9 @@ namespace ElviLio.Frame.UI
         }
 
         /// <summary>
-        /// Before the settings panel exists, the first density entry is used, so the list must not
-        /// be empty. After that, the current combo selections are used.
+        /// Before the settings panel exists, the first density entry is used; with no entry (no
+        /// service and no custom density) no weight is shown. After that, the current combo
+        /// selections are used.
         /// </summary>
         private void getWeightAndBox()
         {
@@ -90,6 +91,10 @@ namespace ElviLio.Frame.UI
             double densityValue = 0;
             if (volumeWeightSet == null)
             {
+                if (listVolumeWeightChild.Count == 0)
+                {
+                    return;
+                }
                 sDensityName = listVolumeWeightChild[0].DensityChildName;
                 densityValue = listVolumeWeightChild[0].DensityValue;
             }
@@ -175,7 +180,8 @@ namespace ElviLio.Frame.UI
             listVolumeWeight.Clear();
             listVolumeWeightChild.Clear();
             string responseText = PostData.HttpGet("https://density-service.example/service/material/getDensity");
-            JObject serviceVolumeWeightJson = JObject.Parse(responseText);
+            // Offline the request gives no text, and only the custom entries are listed.
+            JObject serviceVolumeWeightJson = string.IsNullOrEmpty(responseText) ? new JObject() : JObject.Parse(responseText);
             // The service reports success with return "0". Any other value leaves only the custom
             // entries.
             if (serviceVolumeWeightJson["return"] != null && "0" == serviceVolumeWeightJson["return"].ToString())

@@ -7,16 +7,22 @@ using M3DCLI;
 namespace ElviLio.Frame
 {
     /// <summary>
-    /// 维护件树：维护件及其问题记录；选中问题记录时在左侧显示问题卡片
+    /// 维护件界面：当前显示的问题卡片（框架关闭时移除）
     /// </summary>
-    public partial class SWearingPartUI : UserControl
+    public static class SWearingPartUI
     {
         public static ProblemInfo problemInfo = null;
+    }
 
+    /// <summary>
+    /// 维护件树：维护件及其问题记录；选中问题记录时在左侧显示问题卡片
+    /// </summary>
+    public partial class SWearingPartTree : UserControl
+    {
         private SViewFrame _sViewFrame;
         private SWearingTreeViewModel _viewModel;
 
-        public SWearingPartUI()
+        public SWearingPartTree()
         {
             InitializeComponent();
         }
@@ -52,15 +58,16 @@ namespace ElviLio.Frame
             {
                 return;
             }
-            if (problemInfo == null)
+            if (SWearingPartUI.problemInfo == null)
             {
-                problemInfo = new ProblemInfo();
-                _sViewFrame.gridLeftTree.Children.Add(problemInfo);
+                SWearingPartUI.problemInfo = new ProblemInfo();
+                _sViewFrame.gridLeftTree.Children.Add(SWearingPartUI.problemInfo);
             }
-            if (problemInfo.GetIsInitData(problem.GetCode(), problem.GetName()))
+            ProblemInfo info = SWearingPartUI.problemInfo;
+            if (info.GetIsInitData(problem.GetCode(), problem.GetName()))
             {
-                problemInfo.SetInitInfo(problem.GetCode(), problem.GetName(), problem.GetReason(), problem.GetInvestigate(), problem.GetSolve());
-                problemInfo.SetProblemInfo();
+                info.SetInitInfo(problem.GetCode(), problem.GetName(), problem.GetReason(), problem.GetInvestigate(), problem.GetSolve());
+                info.SetProblemInfo();
             }
         }
     }
