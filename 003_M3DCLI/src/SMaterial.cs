@@ -32,11 +32,11 @@ namespace M3DCLI{
 		/// Values held in m_materialType and returned by GetMaterialType. Both constructors of this
 		/// class leave it at 0.
 		/// </summary>
-		public static int MaterialType_Base = 0;
-		public static int MaterialType_Phong = 1;
-		public static int MaterialType_Pbr = 2;
-		public static int MaterialType_Shader = 3;
-		public static int MaterialType_MatCap = 4;
+		public const int MaterialType_Base = 0;
+		public const int MaterialType_Phong = 1;
+		public const int MaterialType_Pbr = 2;
+		public const int MaterialType_Shader = 3;
+		public const int MaterialType_MatCap = 4;
 
         #endregion // private data
 

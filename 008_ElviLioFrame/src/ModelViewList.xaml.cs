@@ -395,7 +395,7 @@ namespace ElviLio.Frame
             if (sParameter.ChangeViewConfirm
                 && currentSModelView != null 
                 && currentSModelView.GetUpDataModelState() 
-                && SViewDesignerParameters.DesignerMode == SViewDesignerParameters.EditMode.EDIT_NONEEDIT)
+                && SViewDesignerParameters.DesignerMode == SViewDesignerParameters.EditMode.View)
             {
                 List<SModel> models = sviewControl.ModelManager.GetAllModels();
                 Dictionary<int, SInstanceAttribute> dic = currentSModelView.GetInstanceAttributeDictionary();

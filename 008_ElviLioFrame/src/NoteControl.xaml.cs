@@ -652,7 +652,7 @@ namespace ElviLio.Frame
             else
             {
                 //设置清除为可用状态
-                Microsoft.Windows.Controls.Ribbon.RibbonSplitButton ClearButton = PluginToolBar.MainRibbonMenu.FindName("Clear") as Microsoft.Windows.Controls.Ribbon.RibbonSplitButton;
+                System.Windows.Controls.Ribbon.RibbonSplitButton ClearButton = PluginToolBar.MainRibbonMenu.FindName("Clear") as System.Windows.Controls.Ribbon.RibbonSplitButton;
                 if (ClearButton != null)
                 {
                     ClearButton.IsEnabled = true;

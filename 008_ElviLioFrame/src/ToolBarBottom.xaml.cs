@@ -395,7 +395,7 @@ namespace ElviLio.Frame
         {
             // FindName returns null, or an element of another type, when no ribbon split button is
             // named "Clear", and then nothing is disabled.
-            if (PluginToolBar.MainRibbonMenu.FindName("Clear") is Microsoft.Windows.Controls.Ribbon.RibbonSplitButton clearButton)
+            if (PluginToolBar.MainRibbonMenu.FindName("Clear") is System.Windows.Controls.Ribbon.RibbonSplitButton clearButton)
             {
                 clearButton.IsEnabled = false;
             }
