@@ -26,6 +26,7 @@ using System.Drawing;
 using ElviLio.Frame.Actions;
 using Log4N;
 using ElviLio.Frame.Command;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {
