@@ -15,12 +15,13 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser.UserWindow.MineSpace
 {
     public partial class MineSpaceView : UserControl
     {
-        private const string OnlineId = "YOUR_ONLINE_ID";
+        private static string OnlineId => LoginUserGlobal.OnlineId;
 
         /// <summary>
         /// Static, so the depth counter is shared by every instance and keeps its value when the
