@@ -2,16 +2,14 @@ namespace ElviLio.Base
 {
     /// <summary>
     /// Base of every command. Execute tells its handlers SCommand_Begin and Invoke, runs OnExecute
-    /// and tells Happened; Close tells SCommand_End (SCommand_Cancel when the manager closed it for
-    /// a newer command). While running, the command is the manager's current command and gets the
-    /// view's touch events.
+    /// and tells Happened; Close tells SCommand_End. While running, the command is the manager's
+    /// current command and gets the view's touch events.
     /// </summary>
     public class SCommand
     {
         private string _name;
         private SCommandManager _manager;
         private bool _running;
-        private bool _cancelling;
         private SCommandEventHandlerDelegate _eventHandlers;
 
         /// <summary>
@@ -78,14 +76,7 @@ namespace ElviLio.Base
                 return;
             }
             _running = false;
-            FireEvent(_cancelling ? SCommandEvent.SCommand_Cancel : SCommandEvent.SCommand_End);
-        }
-
-        internal void Cancel()
-        {
-            _cancelling = true;
-            Close();
-            _cancelling = false;
+            FireEvent(SCommandEvent.SCommand_End);
         }
 
         /// <summary>

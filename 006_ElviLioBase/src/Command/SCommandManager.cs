@@ -5,8 +5,9 @@ namespace ElviLio.Base
 {
     /// <summary>
     /// The commands of one view: command classes registered under a name, and the commands added,
-    /// oldest first. The current command is the newest one still running; adding a command
-    /// cancels the one running before it.
+    /// oldest first. The current command is the newest one still running. Whether a running
+    /// command closes when another starts is the caller's rule (PluginManager's StopOther and
+    /// DoOther, the measure and hot-spot managers closing their own).
     /// </summary>
     public class SCommandManager
     {
@@ -55,11 +56,6 @@ namespace ElviLio.Base
             if (command == null)
             {
                 return;
-            }
-            SCommand current = GetCurCommand();
-            if (current != null && current != command)
-            {
-                current.Cancel();
             }
             _commands.Remove(command);
             _commands.Add(command);
