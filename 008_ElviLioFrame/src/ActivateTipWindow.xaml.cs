@@ -20,9 +20,9 @@ namespace ElviLio.Frame
 
         private void SetEndTime()
         {
-            // The stored activation code is read from a path relative to the current working
-            // directory. If the file is missing, the label shows "0".
-            string strPath = Environment.CurrentDirectory + "/data/license/license.txt";
+            // The stored activation code is read where ActivateSViewWindow writes it, under the
+            // engine's work path. If the file is missing, the label shows "0".
+            string strPath = SParameters.GetParameter("app_default_work_path") + "/data/license/license.txt";
             if (!File.Exists(strPath))
             {
                 TimeLabel.Content = "0";

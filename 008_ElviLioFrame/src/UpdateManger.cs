@@ -60,6 +60,14 @@ namespace ElviLio.Frame
         {
             GetLocalVersion();
             GetServerVersion();
+            return IsNewer(localVersion, serverVersion);
+        }
+
+        /// <summary>
+        /// 服务器版本是否高于本地版本：逐位比较，前面的位先定
+        /// </summary>
+        public static bool IsNewer(int[] localVersion, int[] serverVersion)
+        {
             for (int i = 0; i < 4; i++)
             {
                 if (localVersion[i] < serverVersion[i])

@@ -41,8 +41,8 @@ namespace ElviLio.Frame.Diagnosties
             }
             catch (Exception e)
             {
+                // Start failed, so no process was started that could be ended here.
                 MessageBox.Show(e.ToString() + string.Format("\n命令：{0}", ProcessLine));
-                procDump.Kill();
             }
         }
 
