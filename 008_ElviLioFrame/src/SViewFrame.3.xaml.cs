@@ -873,7 +873,7 @@ namespace ElviLio.Frame
 
         public void menuLogin_Click(object sender, RoutedEventArgs e)
         {
-            MineWindow mine = new MineWindow();
+            LoginWindow mine = new LoginWindow();
             mine.ShowDialog();
         }
 
