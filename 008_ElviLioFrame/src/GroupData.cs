@@ -1,16 +1,13 @@
 using ElviLio.Base;
 using ElviLio.Base.Native;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Menu;
 using ElviLio.Frame.Net;
-using ElviLio.Frame.Utils;
 using System.Collections.ObjectModel;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using SViewUser;
 
 namespace ElviLio.Frame
 {

@@ -1,9 +1,9 @@
 using ElviLio.Base;
 using ElviLio.PluginBase;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System;
 using System.Collections.Generic;
-using Microsoft.Windows.Controls;
+using System.Linq;
 using ElviLio.ControlDataLibrary;
 using ElviLio.Base.Utils;
 using ElviLio.Base.Extern;
@@ -301,11 +301,11 @@ namespace ElviLio.Frame
                 themeDict.Source = new Uri("/SViewFrame;Component/lang/" + _language + ".xaml", UriKind.Relative);
                 if (themeDict != null)
                 {
-                    if (Application.Current.Resources.MergedDictionaries.Count > 0)
+                    // Only the frame's previous language dictionary is taken out; the other
+                    // application-level merged resources stay.
+                    foreach (ResourceDictionary oldDict in Application.Current.Resources.MergedDictionaries.Where(d => d.Source != null && d.Source.OriginalString.StartsWith("/SViewFrame;Component/lang/")).ToList())
                     {
-                        // Clearing removes every merged dictionary, not only the previous
-                        // language. Any other application-level merged resources are dropped here.
-                        Application.Current.Resources.MergedDictionaries.Clear();
+                        Application.Current.Resources.MergedDictionaries.Remove(oldDict);
                     }
                     Application.Current.Resources.MergedDictionaries.Add(themeDict);
                 }

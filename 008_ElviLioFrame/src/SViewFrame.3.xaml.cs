@@ -40,7 +40,7 @@ namespace ElviLio.Frame
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
-    using Microsoft.Windows.Controls.Ribbon;
+    using System.Windows.Controls.Ribbon;
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Threading;
@@ -166,7 +166,7 @@ namespace ElviLio.Frame
             }
             else if(data.Label.Equals(ElviLio.Base.Utils.ControlResource.FindString("MenuMeasure")))
             {
-                MeasureManager.SetMeasureVisible(menuData.IsChecked);
+                viewControl.GetMeasureManager().SetMeasureVisible(menuData.IsChecked);
                 viewControl.Refresh();
             }
             else if (data.Label.Equals(ElviLio.Base.Utils.ControlResource.FindString("MenAnotation")))
@@ -266,7 +266,7 @@ namespace ElviLio.Frame
             RefreshPanel();
         }
 
-        List<string> LoadList = new List<string>();
+        List<string> panelLoadList = new List<string>();
         /// <summary>
         /// Rebuilds the left panel, tab visibility and ribbon check boxes from
         /// SviewFrameParameter.ShowMode, so callers change ShowMode first and then call this.
@@ -310,9 +310,9 @@ namespace ElviLio.Frame
 
                 if (viewControl.GetParameters().IsUseLoadOnDemand)
                 {
-                    // This aliases the LoadList field instead of copying it, so "ModelView" is
+                    // This aliases the panelLoadList field instead of copying it, so "ModelView" is
                     // inserted into the field on every refresh and entries build up across calls.
-                    loadList = LoadList;
+                    loadList = panelLoadList;
                     // Inserted at position 0 so the model view loads ahead of "InstanceName",
                     // which is appended further down.
                     loadList.Insert(0, "ModelView");

@@ -1,8 +1,5 @@
 using ElviLio.Base;
-using ElviLio.Base.Controllers;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Utils;
-using SViewUser;
 
 namespace ElviLio.Frame
 {

@@ -13,6 +13,7 @@ using ElviLio.Frame.Conference.ConfMemNum;
 using Newtonsoft.Json;
 using TeamWorkCLI;
 using System.Windows.Documents;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame
 {

@@ -3,11 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using M3DCLI;
-using ElviLio.Frame.Utils;
 using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.PluginBase;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace ElviLio.Frame
 {

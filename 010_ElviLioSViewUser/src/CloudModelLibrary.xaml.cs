@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
+using ElviLio.Base.Utils;
 
 namespace ElviLio.SViewUser
 {
@@ -39,7 +40,7 @@ namespace ElviLio.SViewUser
         public void InitializeData()
         {
             string param = $"pagenum={page}&pageRecorders={pageSize}";
-            string data = PostData.HttpPost("https://modelhub.example/service/models", param);
+            string data = PostData.HttpPost(UserUtility.GetModelhubPath() + "/service/models", param);
             if (string.IsNullOrEmpty(data))
             {
                 return;
@@ -112,7 +113,7 @@ namespace ElviLio.SViewUser
                 // page number used up.
                 page++;
                 string param = $"pagenum={page}&pageRecorders={pageSize}";
-                string result = PostData.HttpPost("https://modelhub.example/service/models", param);
+                string result = PostData.HttpPost(UserUtility.GetModelhubPath() + "/service/models", param);
                 if (string.IsNullOrEmpty(result))
                 {
                     return;

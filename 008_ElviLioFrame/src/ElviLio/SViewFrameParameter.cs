@@ -11,6 +11,7 @@ using ElviLio.Frame;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
+using ElviLio.SViewUser;
 
 namespace ElviLio
 {
