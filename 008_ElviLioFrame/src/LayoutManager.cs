@@ -1,7 +1,7 @@
 using ElviLio.FrameInterface;
 using ElviLio.FrameSubview;
 using M3DCLI;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System;
 using System.Collections.Generic;
 using System.Linq;
