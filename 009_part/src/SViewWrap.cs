@@ -2,12 +2,10 @@ using System;
 using System.Text;
 using ElviLio;
 using ElviLio.Base;
-using ElviLio.Base.Selector;
+using static ElviLio.Base.Selector;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using ElviLio.Frame;
-using ElviLio.Base.Tools.Utils;
-using ElviLio.Base.Utils.MouseHover;
 
 partial class SViewWrap:IDisposable
 {
@@ -121,6 +119,8 @@ partial class SViewWrap:IDisposable
     public void SetMainFrame(OcxForm mainFrame) 
     {
         mainForm = mainFrame;
+        sviewFrameControl = mainFrame.SViewFrameControl;
+        AddEvents();
     }
 
     unsafe public void SetDocument(CSViewForWindowsDoc* document){

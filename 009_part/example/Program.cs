@@ -1,0 +1,56 @@
+// The ActiveX host's part, done by hand: it creates the form that hosts the frame and the wrapper,
+// hands the wrapper the form and a document, opens a model by path through Open, selects and
+// focuses a part once the model has loaded, and prints the events the document received.
+// Usage: SViewWrapExample <model file> [part name]; the part name defaults to the file's name.
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ElviLio.Frame;
+
+static class Program
+{
+    [STAThread]
+    static unsafe int Main(string[] args)
+    {
+        if (args.Length == 0)
+        {
+            Console.WriteLine("usage: SViewWrapExample <model file> [part name]");
+            return 1;
+        }
+        string partName = args.Length > 1 ? args[1] : Path.GetFileNameWithoutExtension(args[0]);
+
+        OcxForm form = new OcxForm();
+        SViewWrap wrap = new SViewWrap();
+        CSViewForWindowsDoc* doc = CSViewForWindowsDoc.Create();
+        wrap.SetMainFrame(form);
+        wrap.SetDocument(doc);
+
+        // The host learns of the load's end from its document's events.
+        Timer timer = new Timer();
+        timer.Interval = 200;
+        timer.Tick += (s, e) =>
+        {
+            if (!DocumentEvents.Received(doc).Any(ev => ev.StartsWith("FileLoadEnd(")))
+                return;
+            timer.Stop();
+            string svlPath = wrap.GetModelPathByName(partName);
+            Console.WriteLine("part " + partName + ": " + svlPath);
+            wrap.SelectModels(0, svlPath);
+            wrap.FocusModel(0, svlPath);
+            Console.WriteLine("selected: " + wrap.GetSelectedModels(0));
+        };
+        form.Shown += (s, e) =>
+        {
+            wrap.Open(0, ATL.CStringW.Create(Path.GetFullPath(args[0])));
+            timer.Start();
+        };
+        Application.Run(form);
+
+        Console.WriteLine("events the document received:");
+        foreach (string ev in DocumentEvents.Received(doc))
+            Console.WriteLine("  " + ev);
+        wrap.Dispose();
+        return 0;
+    }
+}
