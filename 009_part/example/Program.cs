@@ -26,11 +26,21 @@ static class Program
         wrap.SetMainFrame(form);
         wrap.SetDocument(doc);
 
-        // The host learns of the load's end from its document's events.
+        // The host opens the model once the viewer has loaded, and learns of the load's end from
+        // its document's events.
+        bool opened = false;
         Timer timer = new Timer();
         timer.Interval = 200;
         timer.Tick += (s, e) =>
         {
+            if (!opened)
+            {
+                if (!form.SViewFrameControl.GetViewControl().IsLoaded)
+                    return;
+                opened = true;
+                wrap.Open(0, ATL.CStringW.Create(Path.GetFullPath(args[0])));
+                return;
+            }
             if (!DocumentEvents.Received(doc).Any(ev => ev.StartsWith("FileLoadEnd(")))
                 return;
             timer.Stop();
@@ -40,11 +50,7 @@ static class Program
             wrap.FocusModel(0, svlPath);
             Console.WriteLine("selected: " + wrap.GetSelectedModels(0));
         };
-        form.Shown += (s, e) =>
-        {
-            wrap.Open(0, ATL.CStringW.Create(Path.GetFullPath(args[0])));
-            timer.Start();
-        };
+        timer.Start();
         Application.Run(form);
 
         Console.WriteLine("events the document received:");
