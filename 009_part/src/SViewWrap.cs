@@ -1324,6 +1324,7 @@ partial class SViewWrap:IDisposable
 
             MouseHoverEvent = new SViewBase_MouseHover(SViewControl_MouseHoverEvent);
             leftMouseDownEvent = new SViewBase_LeftMouseDown(SViewControl_LeftMouseDownEvent);
+            fullScreenEvent = new SViewBase_FullScreen(SViewControl_FullScreenEvent);
 
             modelMoveEndEvent = new OcxHelper.ModelMoveEndHandler(SViewControl_ModelMoveEndEvent);
             operationChangedEndEvent = new OcxHelper.OperationChangedEndHandler(SViewControl_OperationChangedEndEvent);
@@ -1344,6 +1345,7 @@ partial class SViewWrap:IDisposable
             sviewFrameControl.GetViewControl().GetMouseHover().MouseHoverEvent += MouseHoverEvent;
 
             sviewFrameControl.GetViewControl().LeftMouseDownEvent += leftMouseDownEvent;
+            sviewFrameControl.GetViewControl().FullScreenEvent += fullScreenEvent;
 
             // These are static members reached through the OcxHelper type, not through this frame.
             // Every wrapper that registers receives each notification. The static delegate also
