@@ -349,6 +349,7 @@ namespace ElviLio.Frame
                         measures.Add(tempMeasure);
                     }
                 }
+                json = writer.GetMeasureText(measures);
                 return json;
             }
             catch (Exception e)
@@ -516,8 +517,7 @@ namespace ElviLio.Frame
         /// </summary>
         public void LoadPMI()
         {
-            // PMI loading is gated on the measure-loaded flag, not on a PMI flag.
-            if (!viewControl.GetNViewer().GetIsMeasureLoad())
+            if (!viewControl.GetNViewer().GetIsPMILoad())
             {
                 #region 请求加载PMI
                 viewControl.PMIManager.PMILoadedEvent += new ElviLio.Base.Extern.SPMIManager.PMILoadedHandler(PMIManager_PMILoadedEvent);
@@ -888,6 +888,7 @@ namespace ElviLio.Frame
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
             {
+                loadingWait.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
             }));
         }
         #endregion
