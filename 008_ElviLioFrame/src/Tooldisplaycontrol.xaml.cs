@@ -1,8 +1,6 @@
 using ElviLio.Base;
-using ElviLio.Base.Check;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Utils;
-using HTCore;
 using Log4N;
 using M3DCLI;
 using SyriNex;
@@ -18,9 +16,6 @@ using System.Windows.Documents;
 using System.Windows.Forms;
 using System.Windows.Media;
 using TeamWorkCLI;
-using ElviLio.Frame.ResourceMgr;
-using ElviLio.Base.Resource;
-using Microsoft.Windows.Controls;
 
 
 namespace ElviLio.Frame
