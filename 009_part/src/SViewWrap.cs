@@ -2,12 +2,10 @@ using System;
 using System.Text;
 using ElviLio;
 using ElviLio.Base;
-using ElviLio.Base.Selector;
+using static ElviLio.Base.Selector;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using ElviLio.Frame;
-using ElviLio.Base.Tools.Utils;
-using ElviLio.Base.Utils.MouseHover;
 
 partial class SViewWrap:IDisposable
 {
@@ -121,6 +119,8 @@ partial class SViewWrap:IDisposable
     public void SetMainFrame(OcxForm mainFrame) 
     {
         mainForm = mainFrame;
+        sviewFrameControl = mainFrame.SViewFrameControl;
+        AddEvents();
     }
 
     unsafe public void SetDocument(CSViewForWindowsDoc* document){
@@ -1324,6 +1324,7 @@ partial class SViewWrap:IDisposable
 
             MouseHoverEvent = new SViewBase_MouseHover(SViewControl_MouseHoverEvent);
             leftMouseDownEvent = new SViewBase_LeftMouseDown(SViewControl_LeftMouseDownEvent);
+            fullScreenEvent = new SViewBase_FullScreen(SViewControl_FullScreenEvent);
 
             modelMoveEndEvent = new OcxHelper.ModelMoveEndHandler(SViewControl_ModelMoveEndEvent);
             operationChangedEndEvent = new OcxHelper.OperationChangedEndHandler(SViewControl_OperationChangedEndEvent);
@@ -1344,6 +1345,7 @@ partial class SViewWrap:IDisposable
             sviewFrameControl.GetViewControl().GetMouseHover().MouseHoverEvent += MouseHoverEvent;
 
             sviewFrameControl.GetViewControl().LeftMouseDownEvent += leftMouseDownEvent;
+            sviewFrameControl.GetViewControl().FullScreenEvent += fullScreenEvent;
 
             // These are static members reached through the OcxHelper type, not through this frame.
             // Every wrapper that registers receives each notification. The static delegate also
