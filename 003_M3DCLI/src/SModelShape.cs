@@ -347,6 +347,21 @@ namespace M3DCLI{
         }
 
         /// <summary>
+        /// Gets the model view with the id (a new wrapper); null when the model has none.
+        /// </summary>
+        public SModelView GetModleView(int viewId)
+        {
+            foreach (SModelView view in GetModelViewList())
+            {
+                if (view.GetID() == viewId)
+                {
+                    return view;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Gets the bodies, read from the native model on first request; null without a native
         /// model.
         /// </summary>

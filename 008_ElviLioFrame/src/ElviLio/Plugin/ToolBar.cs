@@ -108,32 +108,32 @@ namespace ElviLio.Plugin
                 // An unknown perspective leaves the View button icon unchanged.
                 switch (baseViewCommand.PerspectiveType)
                 {
-                    case SPerspective.Front:
+                    case PerspectiveType.FRONT:
                         var itemTest = MainRibbonMenu.FindName("FrontView");
                         baseVieweItem = MainRibbonMenu.FindName("FrontView") as RibbonMenuItem;
                         break;
 
-                    case SPerspective.Back:
+                    case PerspectiveType.BACK:
                         baseVieweItem = MainRibbonMenu.FindName("BehindView") as RibbonMenuItem;
                         break;
 
-                    case SPerspective.Right:
+                    case PerspectiveType.RIGHT:
                         baseVieweItem = MainRibbonMenu.FindName("RightView") as RibbonMenuItem;
                         break;
 
-                    case SPerspective.Left:
+                    case PerspectiveType.LEFT:
                         baseVieweItem = MainRibbonMenu.FindName("LeftView") as RibbonMenuItem;
                         break;
 
-                    case SPerspective.Bottom:
+                    case PerspectiveType.BOTTOM:
                         baseVieweItem = MainRibbonMenu.FindName("BottomView") as RibbonMenuItem;
                         break;
 
-                    case SPerspective.Top:
+                    case PerspectiveType.TOP:
                         baseVieweItem = MainRibbonMenu.FindName("TopView") as RibbonMenuItem;
                         break;
 
-                    case SPerspective.Isometric:
+                    case PerspectiveType.AXONOMETRIC:
                         baseVieweItem = MainRibbonMenu.FindName("AxisView") as RibbonMenuItem;
                         break;
 
