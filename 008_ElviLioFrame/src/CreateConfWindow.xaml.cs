@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Threading;
 using System.IO;
 
-using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
 

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 
-using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Conference;
 using ElviLio.Frame.Utils;
@@ -216,7 +215,7 @@ namespace ElviLio.Frame
             if (mainwin != null)
             {
                 mainwin.GetMeetingUserManager().AddGetEachConferenceCB();
-                mainwin.GetMeetingUserManager().AddLeaveConferenceCB();
+                mainwin.GetMeetingUserManager().AddRemoveClosedConferenceCB();
             }
 
         }

@@ -1,7 +1,7 @@
 using ElviLio.Base;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Utils;
-using MeetingRecord;
+using static ElviLio.Frame.MeetingRecord;
 using netoaster;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Threading;
 
-using ElviLio.Base.Core;
 using ElviLio.Base.Utils;
 using ElviLio.Frame.Utils;
 using ElviLio.Frame.Conference;
-using ElviLio.Frame.Conference.EnterpriseContacts;
 using System.Windows.Controls;
 
 namespace ElviLio.Frame

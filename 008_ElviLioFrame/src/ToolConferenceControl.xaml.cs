@@ -316,7 +316,7 @@ namespace ElviLio.Frame
             }
             // The device is identified to the server by its MAC address, which is sent with the
             // meeting ID.
-            computer c = new computer();
+            Computer c = new Computer();
             string macAddress = c.GetMacAddress();
             string param = string.Format("meetingid={0}&deviceid={1}", strConferenceId, macAddress);
 

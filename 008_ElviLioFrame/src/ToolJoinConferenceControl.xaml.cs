@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Users;
 using ElviLio.Frame.Meetings;
 using ElviLio.Frame.Conference.ConfMemNum;
 using TeamWorkCLI;
@@ -176,7 +175,7 @@ namespace ElviLio.Frame
 
                 if (!mainwin.GetMeetingUserManager().IsMeetingHost())
                 {
-                    ToolConferenceControl conf = mainwin.GetConfControl();
+                    ToolConferenceControl conf = mainwin.GetConferenceControl();
                     // A non-host without a meeting toolbar has nothing more to reset.
                     if (null == conf) return;
                     conf.nonHostLeaveConfClear();

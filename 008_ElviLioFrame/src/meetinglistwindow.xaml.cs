@@ -255,7 +255,7 @@ namespace ElviLio.Frame
                 //查询会议列表
                 mainwin.GetMeetingUserManager().AddGetEachConferenceCB();
                 //新添删除会议列表
-                mainwin.GetMeetingUserManager().AddLeaveConferenceCB();
+                mainwin.GetMeetingUserManager().AddRemoveClosedConferenceCB();
             }            
 
         }

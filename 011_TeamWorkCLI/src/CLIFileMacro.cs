@@ -67,6 +67,26 @@ namespace TeamWorkCLI
             return pMacro;
         }
 
+        // 创建打开文件的宏：文件名和文件的MD5码，与会者据此找到同一个模型
+        public static CLIFileMacro CreateOpen(string strFileName, string strMD5)
+        {
+            CLIFileMacro pMacro = CreateClose();
+            pMacro.SetOperation("Open");
+            pMacro.SetValue("FileName", strFileName);
+            pMacro.SetValue("MD5", strMD5);
+            return pMacro;
+        }
+
+        public string GetFileName()
+        {
+            return GetValue("FileName");
+        }
+
+        public string GetFileMD5()
+        {
+            return GetValue("MD5");
+        }
+
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool bDisposing)
         {

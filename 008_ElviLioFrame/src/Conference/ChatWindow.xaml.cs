@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using SViewBase;
 using ElviLio.Base.Utils;
 
 namespace ElviLio.Frame.Conference
@@ -183,9 +182,9 @@ namespace ElviLio.Frame.Conference
             this.Dispatcher.Invoke(new Action(() =>
             {
                 TeamWorkCLI.CLIReceiveChatMsgInfo newInfo = new TeamWorkCLI.CLIReceiveChatMsgInfo();
-                // chatMsgInfo points to a 32-bit value that holds the address of the message
-                // struct, so this assumes a 32-bit process.
-                newInfo.UnmanagedPtr2ManagedStru(new IntPtr(*(int*)chatMsgInfo));
+                // chatMsgInfo points to a pointer-sized value that holds the address of the message
+                // struct.
+                newInfo.UnmanagedPtr2ManagedStru(*(IntPtr*)chatMsgInfo);
                 // These control strings are kept out of the chat log.
                 if (newInfo.strMsg == "apply_permission_from_host" ||
                     newInfo.strMsg == "apply_video_and_audio_permission_from_host" ||

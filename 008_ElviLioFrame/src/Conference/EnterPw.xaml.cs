@@ -1,4 +1,3 @@
-using SViewBase;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;

@@ -6,9 +6,8 @@ using ElviLio.Frame.Utils;
 using ElviLio.Frame;
 using ElviLio.PluginBase;
 using System.Collections.Generic;
-using SViewUser;
 using ElviLio.SViewUser;
-using MeetingObjectUtility;
+using ElviLio.Frame.Meetings.MeetingObjectUtility;
 using ElviLio.Base;
 using ElviLio.Base.Extern;
 using ElviLio.Frame.Conference;
@@ -18,11 +17,8 @@ using System.Web;
 using ElviLio.Base.Utils;
 using System.Windows.Threading;
 using netoaster;
-using ElviLio.Frame.Settings;
 using File = System.IO.File;
 using Path = System.IO.Path;
-using ElviLio.Frame.OperationRecord;
-using ElviLio.Frame.AnimationDesigner;
 
 namespace ElviLio.Frame.Meetings
 {
@@ -126,11 +122,9 @@ namespace ElviLio.Frame.Meetings
                 CLIReceiveChatMsgInfo chatInfo = new CLIReceiveChatMsgInfo();
                 unsafe
                 {
-                    // The native side hands over a pointer to a 32-bit value that holds the
-                    // struct's address, so it is dereferenced once before marshalling. Reading it
-                    // as int assumes a 32-bit process; in a 64-bit process the upper half of the
-                    // address would be lost.
-                    chatInfo.UnmanagedPtr2ManagedStru((IntPtr)(*(int*)chatMsgInfo));
+                    // The native side hands over a pointer to a pointer-sized value that holds the
+                    // struct's address, so it is dereferenced once before marshalling.
+                    chatInfo.UnmanagedPtr2ManagedStru(*(IntPtr*)chatMsgInfo);
                 }
 
                 // Public chat messages are ignored here; only private messages carry the host's
@@ -308,6 +302,11 @@ namespace ElviLio.Frame.Meetings
         private bool forbidden = false;
         //被禁言标志
         private bool forbiddened = false;
+
+        /// <summary>
+        /// Members whose names the meeting window updates when they join again.
+        /// </summary>
+        public List<MeetingUserInfo> AgainstListInfo_Init = new List<MeetingUserInfo>();
 
         private Meeting _meetingInfo = null;
         public Meeting MeetingInfo
@@ -1400,7 +1399,7 @@ namespace ElviLio.Frame.Meetings
             {
                 return;
             }
-            computer comCtl = new computer();
+            Computer comCtl = new Computer();
             string MacAddress = comCtl.GetMacAddress();
             string postData = string.Format("meetingid={0}&deviceid={1}", meetingID, MacAddress);
             string url = sViewFrame.GetServiceUrl() + @"meeting/out";
@@ -1608,7 +1607,7 @@ namespace ElviLio.Frame.Meetings
                 UIHelper.ShowInfo(sViewFrame, Application.Current.FindResource("MsgInfo") as string, ControlResource.FindString("NoUserLogout"));
                 return;
             }
-            computer comCtl = new computer();
+            Computer comCtl = new Computer();
             string MacAddress = comCtl.GetMacAddress();
             // The local online ID is sent as meetingid together with this machine's MAC address,
             // using the same endpoint as OutConfServer.
@@ -1859,11 +1858,10 @@ namespace ElviLio.Frame.Meetings
 
             string confJsonStr = File.ReadAllText(jsonFile);
 
-            // An empty file, including a freshly created template, gives null, which callers treat
-            // as no settings.
+            // An empty file, including a freshly created template, gives empty settings.
             if (string.IsNullOrEmpty(confJsonStr))
             {
-                return null;
+                return settings;
             }
             else
             {
@@ -1952,10 +1950,8 @@ namespace ElviLio.Frame.Meetings
             string jsonFile = Path.Combine(path, SViewUtility.WorkDirectory + @"conference\TIMSetting.json");
 
             string setAllJson = MeetingRecord.ObjectToJson(timInfo);
-            // Append mode adds a new JSON line after any existing content, so it relies on being
-            // called only when the file holds no valid settings; otherwise the file ends up with
-            // two objects.
-            FileStream fs = new FileStream(jsonFile, FileMode.Append, FileAccess.Write);
+            // The file is replaced by the one JSON object.
+            FileStream fs = new FileStream(jsonFile, FileMode.Create, FileAccess.Write);
             StreamWriter sw = new StreamWriter(fs);
             sw.WriteLine(setAllJson);
             sw.Flush();
