@@ -60,11 +60,11 @@ namespace ElviLio.Tests
             engineer.LoadMenuConfig(Shipped("Menu.xml"), VersionType.SVIEWENGINEER);
 
             Assert.Equal(new[] { "CommonTab" }, Names(lite.controlList));
-            Assert.Equal(new[] { "ViewGroup", "CloudGroup", "ShowHideGroup" }, Names(lite.controlList[0].subControlList));
-            Assert.Equal(new[] { "ViewGroup", "MeasureGroup", "AnnotationGroup", "CloudGroup", "ShowHideGroup" }, Names(engineer.controlList[0].subControlList));
+            Assert.Equal(new[] { "ViewGroup", "DisplayGroup", "CloudGroup", "ShowHideGroup" }, Names(lite.controlList[0].subControlList));
+            Assert.Equal(new[] { "ViewGroup", "DisplayGroup", "MeasureGroup", "AnnotationGroup", "CloudGroup", "ShowHideGroup" }, Names(engineer.controlList[0].subControlList));
             Assert.Equal(new[] { "Undo", "Redo" }, Names(lite.qucikAccessControlList[0].subControlList));
 
-            // Every command the ribbon offers is registered, but Undo and Redo, whose classes are still to come.
+            // Every command the ribbon offers is registered.
             var registry = new PluginManager();
             registry.loadCommandConfig(Shipped("Command.xml"));
             var commands = new List<string>();

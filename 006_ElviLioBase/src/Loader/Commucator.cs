@@ -28,12 +28,16 @@ namespace ElviLio.Base.Loader
         public static string ServerAddres;
 
         private CommucatorManager _manager;
-        private SViewControl _sviewControl;
 
-        public Commucator(CommucatorManager manager, SViewControl sviewControl, PlatformInfo platformInfo)
+        /// <summary>
+        /// Raised at each stage of the load, and when it has ended (the manager passes them on).
+        /// </summary>
+        public event CommucatorProcessingHandler ProcessingEvent;
+        public event CommucatorCloseHandler CloseEvent;
+
+        public Commucator(CommucatorManager manager, PlatformInfo platformInfo)
         {
             _manager = manager;
-            _sviewControl = sviewControl;
             PlatformInfo = platformInfo;
         }
 
@@ -76,11 +80,12 @@ namespace ElviLio.Base.Loader
             try
             {
                 byte[] model = Receive();
-                _sviewControl.Dispatcher.Invoke(new Action(() =>
+                SViewControl sviewControl = _manager.SViewControl;
+                sviewControl.Dispatcher.Invoke(new Action(() =>
                 {
-                    _sviewControl.OpenFile(new ReadParameter(model));
+                    sviewControl.OpenFile(new ReadParameter(model));
                     Report(CommucatorProcessingState.OpenSuccess, 100);
-                    FunctionCodeModel = _sviewControl.GetTopModel();
+                    FunctionCodeModel = sviewControl.GetTopModel();
                     Report(CommucatorProcessingState.ShowSuccess, 100);
                 }));
                 result = CommucatorExecuteState.Success;
@@ -89,7 +94,7 @@ namespace ElviLio.Base.Loader
             {
                 Log4N.LogHelper.WriteErrorLog("SView.Commucator.Run..." + ex.Message);
             }
-            _manager.FireCommucateClose(this, result);
+            CloseEvent?.Invoke(this, result);
         }
 
         /// <summary>
@@ -132,7 +137,7 @@ namespace ElviLio.Base.Loader
         private void Report(CommucatorProcessingState state, float processingData)
         {
             ProcessingData = processingData;
-            _manager.FireCommucateProcessing(this, state);
+            ProcessingEvent?.Invoke(this, state);
         }
     }
 }

@@ -16,6 +16,11 @@ namespace ElviLio.Base.Loader
             _sviewControl = sviewControl;
         }
 
+        public SViewControl SViewControl
+        {
+            get { return _sviewControl; }
+        }
+
         /// <summary>
         /// The communicators by project, file and assembly.
         /// </summary>
@@ -44,7 +49,9 @@ namespace ElviLio.Base.Loader
                 string key = Key(platformInfo);
                 if (commucators.ContainsKey(key) && platformInfo.urlPath == null)
                     continue;
-                Commucator commucator = new Commucator(this, _sviewControl, platformInfo);
+                Commucator commucator = new Commucator(this, platformInfo);
+                commucator.ProcessingEvent += (sender, state) => CommucateorProcessingHandler?.Invoke(sender, state);
+                commucator.CloseEvent += (sender, state) => OnceCommucateCloseEvent?.Invoke(sender, state);
                 commucators[key] = commucator;
                 commucator.Execute();
                 started = true;
@@ -79,16 +86,6 @@ namespace ElviLio.Base.Loader
         public void CloseAllCommucator()
         {
             commucators.Clear();
-        }
-
-        internal void FireCommucateProcessing(Commucator commucator, Commucator.CommucatorProcessingState state)
-        {
-            CommucateorProcessingHandler?.Invoke(commucator, state);
-        }
-
-        internal void FireCommucateClose(Commucator commucator, Commucator.CommucatorExecuteState state)
-        {
-            OnceCommucateCloseEvent?.Invoke(commucator, state);
         }
     }
 }
