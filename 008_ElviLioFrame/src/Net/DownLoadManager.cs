@@ -340,10 +340,12 @@ namespace ElviLio.Frame.Net
                         //Non-download only download completion, event
                         webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgress);
                     }
-                    // When the viewer loads to memory, no request is sent and the task never
-                    // finishes, so the queue stops here.
+                    // When the viewer loads to memory, the model is fetched into memory and
+                    // opened from there.
                     if (downloadManager.sViewFrame.viewControl.GetParameters().LoadToMemory())
                     {
+                        webClient.DownloadDataCompleted += new DownloadDataCompletedEventHandler(DownloadDataCompleted);
+                        webClient.DownloadDataAsync(uri);
                     }
                     else
                     {
