@@ -130,6 +130,7 @@ namespace ElviLio.Frame.Loader
                 {
                     PlatformInfo pinfo = new PlatformInfo();
                     pinfo.fileName = file.File.Name;
+                    pinfo.projectCode = sviewCommand.Other.projectCode;
 
                     pinfo.assebmlyName = assm;
                     pinfo.dicString = sviewCommand.Other.dicString;
