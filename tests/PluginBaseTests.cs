@@ -64,7 +64,7 @@ namespace ElviLio.Tests
             Assert.Equal(new[] { "ViewGroup", "DisplayGroup", "MeasureGroup", "AnnotationGroup", "CloudGroup", "ShowHideGroup" }, Names(engineer.controlList[0].subControlList));
             Assert.Equal(new[] { "Undo", "Redo" }, Names(lite.qucikAccessControlList[0].subControlList));
 
-            // Every command the ribbon offers is registered.
+            // Every command the tabs and the application menu offer is registered.
             var registry = new PluginManager();
             registry.loadCommandConfig(Shipped("Command.xml"));
             var commands = new List<string>();
