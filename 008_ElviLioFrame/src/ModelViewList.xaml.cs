@@ -14,6 +14,7 @@ using ElviLio.Base;
 using System.Windows.Media.Animation;
 using AnimationDesignerCLI;
 using ElviLio.Base.Utils;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame.Meetings;
 using System.Windows.Threading;
 using M3DCLI;
@@ -394,7 +395,7 @@ namespace ElviLio.Frame
             if (sParameter.ChangeViewConfirm
                 && currentSModelView != null 
                 && currentSModelView.GetUpDataModelState() 
-                && SViewDesignerParameters.DesignerMode == SViewDesignerParameters.EditMode.EDIT_NONEEDIT)
+                && SViewDesignerParameters.DesignerMode == SViewDesignerParameters.EditMode.View)
             {
                 List<SModel> models = sviewControl.ModelManager.GetAllModels();
                 Dictionary<int, SInstanceAttribute> dic = currentSModelView.GetInstanceAttributeDictionary();

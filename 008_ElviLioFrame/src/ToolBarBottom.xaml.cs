@@ -9,6 +9,7 @@ using TeamWorkCLI;
 using M3DCLI;
 using SyriNex;
 using AnimationDesignerCLI;
+using ElviLio.Frame.Utils;
 using ElviLio.Base;
 using ElviLio.Base.Utils;
 using System.Threading;
@@ -394,7 +395,7 @@ namespace ElviLio.Frame
         {
             // FindName returns null, or an element of another type, when no ribbon split button is
             // named "Clear", and then nothing is disabled.
-            if (PluginToolBar.MainRibbonMenu.FindName("Clear") is Microsoft.Windows.Controls.Ribbon.RibbonSplitButton clearButton)
+            if (PluginToolBar.MainRibbonMenu.FindName("Clear") is System.Windows.Controls.Ribbon.RibbonSplitButton clearButton)
             {
                 clearButton.IsEnabled = false;
             }

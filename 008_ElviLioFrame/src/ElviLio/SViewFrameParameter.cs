@@ -6,11 +6,16 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using ElviLio.Base;
 using ElviLio.PluginBase;
+using ElviLio.Frame.Utils;
 using ElviLio.Frame;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
 using ElviLio.SViewUser;
+using SViewConfig = ElviLio.Frame.SViewConfig;
+using CommonConfig = ElviLio.Frame.CommonConfig;
+using RenderConfig = ElviLio.Frame.RenderConfig;
+using LayoutJson = ElviLio.Frame.LayoutJson;
 
 namespace ElviLio
 {
