@@ -1,8 +1,5 @@
 using ElviLio.Base;
-using ElviLio.Base.Base3D;
-using ElviLio.Base.Common;
 using ElviLio.Base.Utils;
-using M3D.Spatial3D;
 using System;
 using System.IO;
 using System.Linq;
@@ -12,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using UnDoCLI;
 using ElviLio.SViewExtension.UserDefinedAttribute;
-using ElviLio.Base.Interface;
 using Ionic.Zip;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
@@ -269,7 +265,7 @@ namespace ElviLio.Frame
             this.readPaths = readPaths;
             if (readPaths.Length == 1)
             {
-                OpenFile(new ReadParameter(readPaths[0]));
+                viewControl.OpenFile(new ReadParameter(readPaths[0]));
             }
         } 
         

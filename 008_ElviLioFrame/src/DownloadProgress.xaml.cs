@@ -1,5 +1,4 @@
 using System.Windows;
-using ElviLio.Frame.DataAdapter;
 
 namespace ElviLio.Frame
 {
