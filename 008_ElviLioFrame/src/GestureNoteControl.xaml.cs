@@ -1,6 +1,5 @@
 using ElviLio.Frame.Utils;
 using ElviLio.Base;
-using ElviLio.Base.Measure;
 using ElviLio.Base.MeasureCommand;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,8 +7,6 @@ using System.Windows.Media;
 using System.Windows.Ink;
 using ElviLio.Base.Utils;
 using Microsoft.Win32;
-using ElviLio.Frame.DataAdapter;
-using ElviLio.Frame.Model;
 
 namespace ElviLio.Frame
 {
