@@ -20,7 +20,7 @@ namespace ElviLio.Frame
 
         public UpdateWindow(string downLoadUrl, string saveFilePath)
         {
-            Title = ControlResource.FindString("UpdateYesOrNot");
+            Title = ControlResource.FindString("downloading");
             SizeToContent = SizeToContent.WidthAndHeight;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             ResizeMode = ResizeMode.NoResize;
