@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using ElviLio.Base;
@@ -9,6 +10,7 @@ using ElviLio.Frame.Meetings;
 using ElviLio.Frame.Net;
 using ElviLio.Frame.UI;
 using ElviLio.Frame.Utils;
+using ElviLio.SViewUser;
 using M3DCLI;
 
 namespace ElviLio.Frame
@@ -423,6 +425,35 @@ namespace ElviLio.Frame
             }
             volumeWeightInfo.Visibility = Visibility.Visible;
             volumeWeightInfo.getVolumeWeightdata();
+        }
+
+        /// <summary>
+        /// 待转换的装配模型（AssemblyWindow的列表）
+        /// </summary>
+        public List<AssemblyModelInfo> GetData()
+        {
+            return assemblyModels;
+        }
+
+        /// <summary>
+        /// Adds a conversion task on the cloud service for the user file (as the user centre's
+        /// space does) and keeps the task's id; isAssembly marks an assembly conversion.
+        /// </summary>
+        public void AddConvert(string userFileId, bool isAssembly)
+        {
+            _userFileid = userFileId;
+            _isAssemblyConvert = isAssembly;
+            string param = string.Format("onlineid={0}&userfileid={1}", LoginUserGlobal.OnlineId, userFileId);
+            string result = PostData.HttpPost(UserUtility.GetServicePath() + "convert/task/add", param);
+            if (string.IsNullOrEmpty(result))
+            {
+                return;
+            }
+            ConvertModelFile task = JSONHelper.ParseFromJson<ConvertModelFile>(result);
+            if (task.ReturnState == "0")
+            {
+                taskid = task.taskid;
+            }
         }
 
         /// <summary>
