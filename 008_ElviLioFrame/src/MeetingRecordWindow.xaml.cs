@@ -1,6 +1,7 @@
 using ElviLio.Base;
 using ElviLio.Base.Utils;
-using MeetingRecord;
+using ElviLio.Frame.Utils;
+using static ElviLio.Frame.MeetingRecord;
 using netoaster;
 using System;
 using System.Collections.Generic;

@@ -348,7 +348,7 @@ namespace ElviLio.Frame
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
-            sviewFrame?.GetToolAssemblyViewControl().CloseShowPorperty();
+            sviewFrame?.GetAssemblyViewControl().CloseShowPorperty();
         }
 
         public bool IsShowProperty

@@ -1,33 +1,13 @@
 namespace ElviLio.Frame
 {
     using ElviLio.Base;
-    using ElviLio.Base.Comm;
-    using ElviLio.Base.ConfigFile;
-    using ElviLio.Base.ControlTreeItem;
-    using ElviLio.Base.Model.ComModelExport;
-    using ElviLio.Base.Model.ModelExport;
     using ElviLio.Base.MeasureCommand;
-    using ElviLio.Base.SVLXOperation;
-    using ElviLio.Base.TreeItem;
     using ElviLio.Base.Utils;
     using ElviLio.ControlDataLibrary;
-    using ElviLio.Frame.AnimationServerModule;
-    using ElviLio.Frame.Administrator;
-    using ElviLio.Frame.ComDevice;
     using ElviLio.Frame.Command;
-    using ElviLio.Frame.Comm;
     using ElviLio.Frame.Conference;
-    using ElviLio.Frame.DockLayout;
-    using ElviLio.Frame.Layout.Ribbon;
-    using ElviLio.Frame.Lic;
-    using ElviLio.Frame.ProgressBarLoadModule;
-    using ElviLio.Frame.Src.Layout.TaskPpaneDockLayout;
-    using ElviLio.Frame.UM3DModel;
     using ElviLio.Frame.Utils;
-    using ElviLio.Frame.Utils.ConfigFile;
-    using ElviLio.Frame.Utils.LayoutControl;
     using ElviLio.PluginBase;
-    using ElviLio.PluginBase.Utils;
     using ElviLio.SViewExtension;
     using ElviLio.SViewUser;
     using M3DCLI;
@@ -40,13 +20,12 @@ namespace ElviLio.Frame
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
-    using Microsoft.Windows.Controls.Ribbon;
+    using System.Windows.Controls.Ribbon;
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Threading;
     using TeamWorkCLI;
     using Newtonsoft.Json.Linq;
-    using ElviLio.Frame.Localize;
     using System.Windows.Resources;
 
     public partial class SViewFrame : UserControl
@@ -166,7 +145,7 @@ namespace ElviLio.Frame
             }
             else if(data.Label.Equals(ElviLio.Base.Utils.ControlResource.FindString("MenuMeasure")))
             {
-                MeasureManager.SetMeasureVisible(menuData.IsChecked);
+                viewControl.GetMeasureManager().SetMeasureVisible(menuData.IsChecked);
                 viewControl.Refresh();
             }
             else if (data.Label.Equals(ElviLio.Base.Utils.ControlResource.FindString("MenAnotation")))
@@ -266,7 +245,7 @@ namespace ElviLio.Frame
             RefreshPanel();
         }
 
-        List<string> LoadList = new List<string>();
+        List<string> panelLoadList = new List<string>();
         /// <summary>
         /// Rebuilds the left panel, tab visibility and ribbon check boxes from
         /// SviewFrameParameter.ShowMode, so callers change ShowMode first and then call this.
@@ -310,9 +289,9 @@ namespace ElviLio.Frame
 
                 if (viewControl.GetParameters().IsUseLoadOnDemand)
                 {
-                    // This aliases the LoadList field instead of copying it, so "ModelView" is
+                    // This aliases the panelLoadList field instead of copying it, so "ModelView" is
                     // inserted into the field on every refresh and entries build up across calls.
-                    loadList = LoadList;
+                    loadList = panelLoadList;
                     // Inserted at position 0 so the model view loads ahead of "InstanceName",
                     // which is appended further down.
                     loadList.Insert(0, "ModelView");
@@ -873,7 +852,7 @@ namespace ElviLio.Frame
 
         public void menuLogin_Click(object sender, RoutedEventArgs e)
         {
-            MineWindow mine = new MineWindow();
+            LoginWindow mine = new LoginWindow();
             mine.ShowDialog();
         }
 

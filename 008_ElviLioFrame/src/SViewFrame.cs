@@ -8,12 +8,9 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
-using RibbonControlsLibrary;
 
-using Xceed.Wpf.Toolkit;
 using ElviLio.SViewUser;
 
 namespace ElviLio.Frame

@@ -11,31 +11,15 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using M3DCLI;
-using M3DCLI.Notes;
-using M3DCLI.Measurement;
-using M3DCLI.ModelView;
-using ControlDataLibrary.Brush;
-using PluginBase.Command;
-using PluginBase.AppPath;
 using ElviLio.SViewExtension.UserDefinedAttribute;
 using ElviLio.SViewExtension.HotSpot;
 
-using ElviLio.Base.Attribute.Stereo;
-using ElviLio.Base.Attribute;
-using ElviLio.Base.Command;
 using ElviLio.Base.ModelView;
 using ElviLio.Base.NoteCommand;
-using ElviLio.Base.Selector;
-using ElviLio.Base.Tree;
 using ElviLio.PluginBase;
 using ElviLio.Frame.HotSpot;
-using ElviLio.Base.UndoCommand;
-using ElviLio.Base.Doing;
-using Xceed.Wpf.Toolkit;
-using ElviLio.PluginBase.Command;
 using System.Drawing;
 using System.Windows.Interop;
-using ElviLio.Base.Extension.ShowShape;
 using ElviLio.Frame.Command;
 using ElviLio.Base.Utils;
 using ElviLio.Base.Extern;
@@ -45,59 +29,29 @@ using System.IO;
 using ElviLio.Frame.OCX;
 using ElviLio.Base.GeometryModel;
 using ElviLio.Frame.Meetings;
-using PluginUI.Meetings;
 using ElviLio.Frame.UI;
 using System.Windows.Controls.Primitives;
-using M3DCLI.Command;
-using ElviLio.Frame.Cloud.Meetings;
 using System.Windows.Documents;
 using ElviLio.Frame.Manager;
 using ElviLio.Base.Native;
-using ElviLio.Base.Extension.HotSpot;
-using ElviLio.Frame.ThreeDInteraction.Assembility;
-using M3DCLI.Commands;
-using M3DCLI.ThreeDGestures;
-using ControlDataLibrary.Config;
-using MeetingServer.Model;
-using ElviLio.Frame.SCommand;
-using M3DCLI.AssemblyPartition;
-using M3DCLI.Sheets;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using ElviLio.Base.Utils;
-using ElviLio.Frame.Cloud.Utils;
 using ElviLio.Frame.Net;
-using ElviLio.Frame.WallEmbed;
-using M3DCLI.Fans;
 using ElviLio.Frame.Diagnosties;
-using M3DCLI.MaterialTable;
 using System.Web;
-using SViewBase.Collaboration.Protocol;
-using RisCaptureLib.ImageEditor;
-using RisCaptureLib;
 using Gma.QrCodeNet.Encoding.Windows.Render;
 using Gma.QrCodeNet.Encoding;
-using SViewBase.Collaboration;
 using System.IO.Compression;
 using Ionic.Zip;
-using ElviLio.Frame.Meetings.SMeeting;
 using ElviLio.SViewExtension;
-using ElviLio.Frame.NetMeeting.SMeeting.Semantic;
 using System.Xml.XPath;
-using ElviLio.OCX;
 using System.Threading.Tasks;
-using ControlDataLibrary.CtrlLayout;
-using PluginBase.InitProcess;
-using SViewBase.CtrlLayout;
 using System.Runtime.Serialization.Json;
-using ElviLio.Base.Native.Semantic;
 using System.Web.Script.Serialization;
-using ElviLio.Frame.NetMeeting.SMeeting.Command;
-using ElviLio.Frame.NetMeeting.SMeeting;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using Microsoft.Windows.Controls.Primitives;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using Point = System.Windows.Point;
 using TextBox = System.Windows.Controls.TextBox;
 using Image = System.Windows.Controls.Image;
@@ -109,8 +63,6 @@ using FontFamily = System.Windows.Media.FontFamily;
 using System.Windows.Threading;
 using System.Threading.Tasks;
 using ElviLio.Frame.Lisener;
-using ElviLio.Frame.Forms;
-using PluginUI.ModelStructure;
 using System.Security.Policy;
 using System.Windows.Resources;
 using System.IO.Compression;
@@ -309,7 +261,7 @@ namespace ElviLio.Frame
 
         private Thread openFileThread = null;
 
-        private SelectionListener _assemblyListener = null;
+        private ElviLio.Base.Selector.Listener _assemblyListener = null;
 
         private bool conferenceInitialized = false;
 
@@ -397,6 +349,7 @@ namespace ElviLio.Frame
                         measures.Add(tempMeasure);
                     }
                 }
+                json = writer.GetMeasureText(measures);
                 return json;
             }
             catch (Exception e)
@@ -564,8 +517,7 @@ namespace ElviLio.Frame
         /// </summary>
         public void LoadPMI()
         {
-            // PMI loading is gated on the measure-loaded flag, not on a PMI flag.
-            if (!viewControl.GetNViewer().GetIsMeasureLoad())
+            if (!viewControl.GetNViewer().GetIsPMILoad())
             {
                 #region 请求加载PMI
                 viewControl.PMIManager.PMILoadedEvent += new ElviLio.Base.Extern.SPMIManager.PMILoadedHandler(PMIManager_PMILoadedEvent);
@@ -936,6 +888,7 @@ namespace ElviLio.Frame
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
             {
+                loadingWait.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
             }));
         }
         #endregion

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
+using ElviLio.Frame.Utils;
 
 namespace ElviLio.Frame.Diagnosties
 {
@@ -40,8 +41,8 @@ namespace ElviLio.Frame.Diagnosties
             }
             catch (Exception e)
             {
+                // Start failed, so no process was started that could be ended here.
                 MessageBox.Show(e.ToString() + string.Format("\n命令：{0}", ProcessLine));
-                procDump.Kill();
             }
         }
 
