@@ -12,6 +12,7 @@ namespace ElviLio.Tests
     /// The meeting jobs through TeamWorkCLI, called as MeetingUserManager, MeetingFunctionInit and
     /// the tool panels call it, over the conferencing stand-in (one meeting on this machine).
     /// </summary>
+    [Collection("TeamWork")]
     public class TeamWorkCLITests : IDisposable
     {
         // The library's role bits of a member: bit n for role value n of SetUserRole.

@@ -1,7 +1,7 @@
 // Stand-in for the cloud services the viewer calls (the portal's account service and user-centre
 // pages, the model service's user space, shares and conversions, the model hub's lists, the remote
 // model server): one small HTTP server on this machine, bound to 127.0.0.1. Its endpoints are
-// registered by area (Account.cs, Space.cs, Remote.cs), each under the path the code posts to; the
+// registered by area (Account.cs, Space.cs, Remote.cs, Meeting.cs), each under the path the code posts to; the
 // prefixes the different services put before the same endpoint ("/service/", "/v5/service/",
 // "/7.1/") are dropped before routing. Replies are the JSON the viewer's parsers read ("return" "0"
 // for success, "msg" for the failure text), or the model file itself.
@@ -73,6 +73,7 @@ namespace CloudService
             new Account(this).Register();
             new Space(this).Register();
             new Remote(this).Register();
+            new Meeting(this).Register();
         }
 
         public void Map(string endpoint, Func<Request, object> handler)

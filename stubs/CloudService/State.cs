@@ -18,6 +18,8 @@ namespace CloudService
         /// The signed-in sessions: online id to user id.
         /// </summary>
         public Dictionary<string, string> Sessions = new Dictionary<string, string>();
+        public List<TimGroupRecord> TimGroups = new List<TimGroupRecord>();
+        public List<MeetingRecord> Meetings = new List<MeetingRecord>();
         public int NextId = 1;
     }
 
@@ -70,6 +72,35 @@ namespace CloudService
         public string Desc;
         public string Type;
         public string Time;
+    }
+
+    /// <summary>
+    /// A TIM group (a meeting held over TIM); state "0" while open.
+    /// </summary>
+    public class TimGroupRecord
+    {
+        public string Id;
+        public string UserId;
+        public string Host;
+        public string Name;
+        public string CreateTime;
+        public string State = "0";
+    }
+
+    /// <summary>
+    /// A meeting registered by its host, with its members by device id and the stored model (by
+    /// MD5) the host named.
+    /// </summary>
+    public class MeetingRecord
+    {
+        public string Id;
+        public string Title;
+        public string Presenter;
+        public string Password;
+        public string State = "0";
+        public string ModelMd5 = "";
+        public string ModelName = "";
+        public Dictionary<string, string> Members = new Dictionary<string, string>();
     }
 
     public class TaskRecord
