@@ -101,7 +101,6 @@ namespace ElviLio.Frame
             }
          
             {
-                // curConfSet is assumed non-null here; it is null when no settings were loaded.
                 curConfSet.LoginCount = textBoxAccount.Text;
                 curConfSet.LoginPw = textBoxPassword.Text;
                 curConfSet.ConfIndex = confIndex.ToString();
