@@ -1858,9 +1858,10 @@ namespace ElviLio.Frame.Meetings
 
             string confJsonStr = File.ReadAllText(jsonFile);
 
-            // An empty file, including a freshly created template, gives empty settings.
+            // An empty file, including a freshly created template, gives blank settings.
             if (string.IsNullOrEmpty(confJsonStr))
             {
+                settings.Site = settings.Nickname = settings.LoginCount = settings.LoginPw = settings.ConfIndex = "";
                 return settings;
             }
             else
