@@ -64,6 +64,32 @@ namespace AnimationDesignerCLI
         }
 
 
+        /// Get the number of top processes
+
+        public unsafe int GetProcessManagerCount()
+        {
+            NS_SimulationAnimation.CAnimationStepManager *pStepManager = this.m_pAnimationStepManager;
+            if (pStepManager == null)
+            {
+                return 0;
+            }
+            return pStepManager->GetProcessManagerCount();
+        }
+
+
+        /// Get a top process by its index
+
+        public unsafe CCLIProcessManager GetCLIProcessManagerByIndex(int iIndex)
+        {
+            NS_SimulationAnimation.CAnimationStepManager *pStepManager = this.m_pAnimationStepManager;
+            if (pStepManager == null)
+            {
+                return null;
+            }
+            return CCLIProcessManager.Wrap(pStepManager->GetProcessManagerByIndex(iIndex), this);
+        }
+
+
         /// Get a process, at any depth, by its ID
 
         public unsafe CCLIProcessManager GetCLIProcessManagerByID(int iProcessID)

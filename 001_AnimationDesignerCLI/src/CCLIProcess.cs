@@ -67,6 +67,37 @@ namespace AnimationDesignerCLI
         }
 
 
+        /// Get the step description
+
+        public unsafe string GetDescription()
+        {
+            NS_SimulationAnimation.CProcess *pProcess = this.m_pProcess;
+            if (pProcess == null)
+            {
+                return "";
+            }
+            return new string(pProcess->GetDescription());
+        }
+
+
+        /// Get the behavior action the step plays; null when it has none
+
+        public unsafe CLISBehaviorAction GetBehaviorAction()
+        {
+            NS_SimulationAnimation.CProcess *pProcess = this.m_pProcess;
+            if (pProcess == null)
+            {
+                return null;
+            }
+            NS_SimulationAnimation.CSBehaviorAction *pBehaviorAction = pProcess->GetBehaviorAction();
+            if (pBehaviorAction == null)
+            {
+                return null;
+            }
+            return new CLISBehaviorAction(pBehaviorAction);
+        }
+
+
         /// Copy the step, with its action, to the end of the given process
 
         public unsafe CCLIProcess Clone(CCLIProcessManager parentProcess)

@@ -93,6 +93,37 @@ namespace AnimationDesignerCLI
         }
 
 
+        /// Get the number of steps
+
+        public unsafe int GetProcessCount()
+        {
+            NS_SimulationAnimation.CProcessManager *pProcessManager = this.m_pProcessManager;
+            if (pProcessManager == null)
+            {
+                return 0;
+            }
+            return pProcessManager->GetProcessCount();
+        }
+
+
+        /// Get a step by its index in the process
+
+        public unsafe CCLIProcess GetProcessByIndex(int iIndex)
+        {
+            NS_SimulationAnimation.CProcessManager *pProcessManager = this.m_pProcessManager;
+            if (pProcessManager == null)
+            {
+                return null;
+            }
+            NS_SimulationAnimation.CProcess *pProcess = pProcessManager->GetProcessByIndex(iIndex);
+            if (pProcess == null)
+            {
+                return null;
+            }
+            return new CCLIProcess(pProcess);
+        }
+
+
         /// Get the number of child processes
 
         public unsafe int GetChildProcessManagerCount()

@@ -1,5 +1,5 @@
 using ElviLio.Base;
-using ElviLio.Base.AnimationPlayer;
+using static ElviLio.Base.AnimationManager;
 using ElviLio.Frame;
 using M3DCLI;
 using System;

@@ -105,7 +105,7 @@ namespace NS_SimulationAnimation
             }
             foreach (ProcessData step in process.m_processes)
             {
-                XElement xStep = new XElement("Process", new XAttribute("ID", step.m_id), new XAttribute("Name", step.m_name.Value));
+                XElement xStep = new XElement("Process", new XAttribute("ID", step.m_id), new XAttribute("Name", step.m_name.Value), new XAttribute("Description", step.m_desc.Value));
                 if (step.m_action != null)
                 {
                     xStep.Add(new XAttribute("BehaviorAction", step.m_action.m_id));
@@ -265,6 +265,7 @@ namespace NS_SimulationAnimation
                 step.m_manager = process;
                 step.m_id = (int)xStep.Attribute("ID");
                 step.m_name.Value = (string)xStep.Attribute("Name") ?? "";
+                step.m_desc.Value = (string)xStep.Attribute("Description") ?? "";
                 int? iAction = (int?)xStep.Attribute("BehaviorAction");
                 step.m_action = document.m_actions.FirstOrDefault(a => a.m_id == iAction);
                 process.m_processes.Add(step);

@@ -390,6 +390,21 @@ namespace NS_SimulationAnimation
             return (CProcessManager*)process.m_pNative;
         }
 
+        public int GetProcessManagerCount()
+        {
+            return Data.m_processManagers.Count;
+        }
+
+        public CProcessManager* GetProcessManagerByIndex(int iIndex)
+        {
+            List<ProcessManagerData> processes = Data.m_processManagers;
+            if (iIndex < 0 || iIndex >= processes.Count)
+            {
+                return null;
+            }
+            return (CProcessManager*)processes[iIndex].m_pNative;
+        }
+
         public CProcessManager* GetProcessManagerByID(int iID)
         {
             ProcessManagerData process = Data.AllProcessManagers().FirstOrDefault(p => p.m_id == iID);
@@ -535,6 +550,21 @@ namespace NS_SimulationAnimation
             return step == null ? null : (CProcess*)step.m_pNative;
         }
 
+        public int GetProcessCount()
+        {
+            return Data.m_processes.Count;
+        }
+
+        public CProcess* GetProcessByIndex(int iIndex)
+        {
+            List<ProcessData> steps = Data.m_processes;
+            if (iIndex < 0 || iIndex >= steps.Count)
+            {
+                return null;
+            }
+            return (CProcess*)steps[iIndex].m_pNative;
+        }
+
         public int GetChildProcessManagerCount()
         {
             return Data.m_children.Count;
@@ -637,6 +667,23 @@ namespace NS_SimulationAnimation
         {
             ProcessData data = Data;
             return data.m_manager == null ? -1 : data.m_manager.m_id;
+        }
+
+        /// <summary>
+        /// The step's description text, shown while it plays.
+        /// </summary>
+        public char* GetDescription()
+        {
+            return Data.m_desc.Pointer;
+        }
+
+        /// <summary>
+        /// The behaviour action the step plays; null when it has none.
+        /// </summary>
+        public CSBehaviorAction* GetBehaviorAction()
+        {
+            BehaviorActionData action = Data.m_action;
+            return action == null ? null : (CSBehaviorAction*)action.m_pNative;
         }
 
         /// <summary>
@@ -989,6 +1036,7 @@ namespace NS_SimulationAnimation
     internal sealed class ProcessData : EngineObject
     {
         internal readonly NativeText m_name = new NativeText();
+        internal readonly NativeText m_desc = new NativeText();
         internal ProcessManagerData m_manager;
         internal BehaviorActionData m_action;
         internal int m_id;
@@ -998,6 +1046,7 @@ namespace NS_SimulationAnimation
             ProcessData copy = new ProcessData();
             copy.m_id = iNewID;
             copy.m_name.Value = m_name.Value;
+            copy.m_desc.Value = m_desc.Value;
             if (m_action != null)
             {
                 copy.m_action = m_action.Copy(document.NextActionID());
@@ -1009,6 +1058,7 @@ namespace NS_SimulationAnimation
         internal override void Release()
         {
             m_name.Free();
+            m_desc.Free();
             base.Release();
         }
     }
