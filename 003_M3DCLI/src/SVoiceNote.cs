@@ -13,5 +13,14 @@ namespace M3DCLI
             this.Init();
             this.SetMeasureType(MEASURE_VOICE_NOTE);
         }
+
+        /// <summary>
+        /// The recorded voice, base64 encoded, as the note holds it for its text; null while the
+        /// note is not created.
+        /// </summary>
+        public string GetVoiceDataString()
+        {
+            return this.GetMeasureValue();
+        }
     }
 }
