@@ -159,6 +159,12 @@ namespace ElviLio.Base
             {
                 listener.OnExecute(this, tasks[index]);
             }
+            // A step with no action has nothing to play and no end to wait for.
+            if (tasks[index].GetCLIProcess().GetBehaviorAction() == null)
+            {
+                PlayFrom(index + 1, true);
+                return;
+            }
             _sviewControl.SAManager.GetAnimationStepManager().PlayAnimation(CLIAnimationPlayMode.AP_STEP, false, false);
         }
 
@@ -403,10 +409,13 @@ namespace ElviLio.Base
         }
 
         /// <summary>
-        /// Stops the animation and releases the control file; a later play needs OpenFile again.
+        /// Stops the animation and releases the control file, and forgets the document's play (its
+        /// steps go with the closed model); a later play needs OpenFile again.
         /// </summary>
         public void CloseFile()
         {
+            _isSWearingPartAni = false;
+            _playIndex = -1;
             if (_animationControl != null)
             {
                 _animationControl.Reset();
