@@ -1,12 +1,13 @@
 namespace M3DCLI
 {
     /// <summary>
-    /// Text note: a note measure of type MEASURE_TEXT_NOTE holding its text; the text it shows is
-    /// set apart (another user's note shows "author:text").
+    /// Text note: a note measure (type MEASURE_TEXT_NOTE). Its text is kept bare here; the note
+    /// shows the text EditText gives it, which for another user's note starts with the author.
     /// </summary>
     public class STextNote : SMeasure
     {
         private string m_text = "";
+        private bool m_isOwnCreate;
 
         public STextNote()
         {
@@ -25,48 +26,29 @@ namespace M3DCLI
         }
 
         /// <summary>
-        /// Sets the text the note shows.
+        /// Shows the text on the note in the viewer; does nothing while the note is not created.
         /// </summary>
-        public void EditText(string text)
+        public unsafe void EditText(string text)
         {
-            this.SetName(text);
+            if (this.m_nativeMeasure != null)
+            {
+                NativeMethods.note_settext((M3D.Note*)this.m_nativeMeasure, text);
+            }
         }
 
         /// <summary>
-        /// Whether this user made the note; notes read from a file keep their author's name.
+        /// True for a note made here (through Create); false for one read from a file or received
+        /// from another user.
         /// </summary>
         public bool GetIsOwnCreate()
         {
-            return string.IsNullOrEmpty(this.GetAuthor());
-        }
-    }
-
-    /// <summary>
-    /// Sequence-number note: a note measure of type MEASURE_SEQUENCE_NUMBER_NOTE showing a number.
-    /// </summary>
-    public class SSequenceNumberNote : SMeasure
-    {
-        private string m_text = "";
-
-        public SSequenceNumberNote()
-        {
-            this.Init();
-            this.SetMeasureType(MEASURE_SEQUENCE_NUMBER_NOTE);
+            return m_isOwnCreate;
         }
 
-        public string GetText()
+        public override bool Create()
         {
-            return m_text;
-        }
-
-        public void SetText(string text)
-        {
-            m_text = text;
-        }
-
-        public void EditText(string text)
-        {
-            this.SetName(text);
+            m_isOwnCreate = true;
+            return base.Create();
         }
     }
 }
