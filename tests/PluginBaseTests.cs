@@ -42,7 +42,7 @@ namespace ElviLio.Tests
             Assert.Equal(-1, manager.ExecuteCmd("NoSuchCommand"));
             Assert.Equal(-1, manager.ExecuteCmd("NoSuchCommand", new Dictionary<string, object>()));
 
-            Plugin frame = manager.GetPlugin("SViewFrame");
+            PluginBase.Plugin frame = manager.GetPlugin("SViewFrame");
             Assert.Equal("SViewFrame.dll", frame.AssebmlyName);
             CommandConfig clear = frame.GetCommandConfig("ClearMeasure");
             Assert.Equal("ElviLio.Frame.Command.ClearCommand", clear.FullClassName);

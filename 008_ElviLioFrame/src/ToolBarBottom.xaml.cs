@@ -352,7 +352,7 @@ namespace ElviLio.Frame
                 InsertControl(measureControl, mainwin);
                 measureControl.comboBoxMeasure.IsEnabled = true;
                 measureControl.Visibility = Visibility.Visible;
-                mainwin.viewControl.GetParameters().SelectionEffect = UInt32.Parse("3");
+                mainwin.viewControl.GetParameters().SelectionEffect = Int32.Parse("3");
             }
             // With load-on-demand, the two attribute groups are requested through the frame's load
             // thread. Otherwise the attributes are loaded here, and only when the model manager
@@ -388,7 +388,7 @@ namespace ElviLio.Frame
             measureControl.comboBoxMeasure.IsEnabled = false;
             InsertControl(measureControl, mainwin);
             measureControl.Visibility = Visibility.Visible;
-            mainwin.viewControl.GetParameters().SelectionEffect = UInt32.Parse("3");
+            mainwin.viewControl.GetParameters().SelectionEffect = Int32.Parse("3");
         }
 
         private void CloseClearButton()

@@ -10,7 +10,6 @@ using AnimationDesignerCLI;
 using Log4N;
 using System.Windows;
 using System.Text.RegularExpressions;
-using ElviLio.Frame.Statuses;
 using ElviLio.Frame.Utils;
 using ElviLio.Base.Extern;
 using ElviLio.SViewExtension.HotSpot;
@@ -18,7 +17,6 @@ using ElviLio.Base.Loader;
 using ElviLio.Base.Native;
 using ElviLio.Frame;
 using System.Windows.Controls;
-using ControlDataLibrary.UserControls;
 
 namespace ElviLio.Frame.Actions
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ElviLio.Base.CadLoader;
 using M3DCLI;
 using RisCaptureLib;
 using netoaster;
