@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using ElviLio.Base;
 using ElviLio.PluginBase;
 using Xunit;
@@ -177,6 +179,53 @@ namespace ElviLio.Tests
                 else
                 {
                     File.Delete(store);
+                }
+            }
+        }
+        /// <summary>
+        /// Whether the DLL holds the class and it derives from SViewBase's command base: read
+        /// reflection-only, since Mono can't load classes that name WPF types.
+        /// </summary>
+        private static bool IsCommandClass(string dll, string className)
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            ResolveEventHandler resolve = (sender, e) =>
+            {
+                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.ReflectionOnlyLoadFrom(file) : Assembly.ReflectionOnlyLoad(e.Name);
+            };
+            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += resolve;
+            try
+            {
+                Assembly assembly = AppDomain.CurrentDomain.ReflectionOnlyGetAssemblies().FirstOrDefault(a => a.GetName().Name + ".dll" == dll)
+                    ?? Assembly.ReflectionOnlyLoadFrom(Path.Combine(folder, dll));
+                for (Type type = assembly.GetType(className, false); type != null; type = type.BaseType)
+                {
+                    if (type.FullName == "ElviLio.Base.SCommand")
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= resolve;
+            }
+        }
+
+        [Fact]
+        public void EveryRegisteredCommandIsACommandClassOfItsDll()
+        {
+            var manager = new PluginManager();
+            Assert.True(manager.loadCommandConfig(Shipped("Command.xml")));
+            foreach (XElement pluginNode in XDocument.Load(Shipped("Command.xml")).Descendants("Plugin"))
+            {
+                PluginBase.Plugin plugin = manager.GetPlugin((string)pluginNode.Attribute("Name"));
+                foreach (XElement commandNode in pluginNode.Descendants("Command").Where(c => c.Attribute("ClassName") != null))
+                {
+                    CommandConfig config = plugin.GetCommandConfig((string)commandNode.Attribute("Name"));
+                    Assert.True(IsCommandClass(plugin.AssebmlyName, config.FullClassName), config.Name + " -> " + config.FullClassName);
                 }
             }
         }
