@@ -1,14 +1,18 @@
 using System.Windows;
 using ElviLio.Base;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame.Command
 {
     /// <summary>
     /// Command that opens the model at FilePath (a path or a URL, given by the caller) in the hosting frame, or the file the user picks when no path is given, and then ends.
+    /// A model opened from the user's space comes with the name it has there (RecentlyOpenName) and goes into the user's recent-files list.
     /// </summary>
     public class OpenFileCommand : SAsyncCommand
     {
         public string FilePath { get; set; }
+
+        public string RecentlyOpenName { get; set; }
 
         public override void OnExecute()
         {
@@ -34,6 +38,10 @@ namespace ElviLio.Frame.Command
                 if (FilePath != null)
                 {
                     sviewFrame.OpenModelFile(new string[] { FilePath });
+                    if (!string.IsNullOrEmpty(RecentlyOpenName))
+                    {
+                        RecentOpenManager.GetRecentOpenManager().AddRecentInfo(FilePath, RecentlyOpenName);
+                    }
                 }
             }
             this.Close();
