@@ -1,8 +1,9 @@
 // Stand-in for the cloud services (see CloudServer.cs): the user's space, for real over the files
 // this server keeps. A model is stored once under files/ by its MD5 (the MD5 is its model id); each
-// user's space holds folders and files that refer to stored models. Shares, the share list, the
-// model list and conversion tasks are kept with them. No converter is here: a conversion task is
-// done as soon as it is added, its result being the stored model itself.
+// user's space holds folders and files that refer to stored models, which its files and shares
+// download. Shares, the share list, the model list and conversion tasks are kept with them. No
+// converter is here: a conversion task is done as soon as it is added, its result being the stored
+// model itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,8 +31,10 @@ namespace CloudService
             server.Map("userspace/files", List);
             server.Map("userspace/files/reference", Reference);
             server.Map("userspace/files/upload", Upload);
+            server.Map("userspace/files/download", DownloadFile);
             server.Map("userspace/shares", Shares);
             server.Map("userspace/shares/add", AddShare);
+            server.Map("userspace/shares/download", DownloadShare);
             server.Map("share/list", Shares);
             server.Map("models", Models);
             server.Map("convert/task/add", AddTask);
@@ -173,6 +176,34 @@ namespace CloudService
             }
             File.WriteAllBytes(ModelPath(md5), content);
             return Stored(AddFile(user, md5, content.Length, request, request.FileNames["modelfile"]), false);
+        }
+
+        /// <summary>
+        /// The stored model of one file of the user's space.
+        /// </summary>
+        private object DownloadFile(Request request)
+        {
+            UserRecord user = account.Session(request);
+            if (user == null)
+            {
+                return Account.Reply("1", "not signed in");
+            }
+            FileRecord file = State.Files.FirstOrDefault(f => f.UserId == user.Id && f.Id == request.Get("user_file_id"));
+            return file == null ? Account.Reply("1", "no such file") : (object)File.ReadAllBytes(ModelPath(file.Md5));
+        }
+
+        /// <summary>
+        /// The stored model of a share (anyone's: the share list is open to every user).
+        /// </summary>
+        private object DownloadShare(Request request)
+        {
+            if (account.Session(request) == null)
+            {
+                return Account.Reply("1", "not signed in");
+            }
+            ShareRecord share = State.Shares.FirstOrDefault(x => x.Sn.ToString() == request.Get("share_id"));
+            FileRecord file = share == null ? null : State.Files.FirstOrDefault(f => f.Id == share.FileId);
+            return file == null ? Account.Reply("1", "no such share") : (object)File.ReadAllBytes(ModelPath(file.Md5));
         }
 
         private object AddShare(Request request)
