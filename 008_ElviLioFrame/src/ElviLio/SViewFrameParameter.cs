@@ -12,10 +12,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
 using ElviLio.SViewUser;
-using SViewConfig = ElviLio.Frame.SViewConfig;
-using CommonConfig = ElviLio.Frame.CommonConfig;
-using RenderConfig = ElviLio.Frame.RenderConfig;
-using LayoutJson = ElviLio.Frame.LayoutJson;
 
 namespace ElviLio
 {
