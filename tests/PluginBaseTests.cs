@@ -61,8 +61,10 @@ namespace ElviLio.Tests
             var engineer = new PluginManager();
             engineer.LoadMenuConfig(Shipped("Menu.xml"), VersionType.SVIEWENGINEER);
 
-            Assert.Equal(new[] { "CommonTab" }, Names(lite.controlList));
+            Assert.Equal(new[] { "CommonTab", "MeetingDetailsWindowOperation" }, Names(lite.controlList));
             Assert.Equal(new[] { "ViewGroup", "DisplayGroup", "CloudGroup", "ShowHideGroup" }, Names(lite.controlList[0].subControlList));
+            // The ribbon's close and meeting handlers use these without a check.
+            Assert.Equal(new[] { "OpenUserHybirdWeb", "SOpenCloudCommand", "Conference" }, Names(lite.controlList[0].subControlList[2].subControlList));
             Assert.Equal(new[] { "ViewGroup", "DisplayGroup", "MeasureGroup", "AnnotationGroup", "CloudGroup", "ShowHideGroup" }, Names(engineer.controlList[0].subControlList));
             Assert.Equal(new[] { "Undo", "Redo" }, Names(lite.qucikAccessControlList[0].subControlList));
 

@@ -92,25 +92,30 @@ namespace ElviLio.Tests
             return dir;
         }
 
+        // Each part's own dictionaries hold every key it looks up in the application's resources
+        // (FindResource throws on a missing key); SViewBase, the frame, the user part, the cloud plug-in.
         [Fact]
-        public void LanguageDictionariesHoldEveryKeySViewBaseLooksUp()
+        public void LanguageDictionariesHoldEveryKeyEachPartLooksUp()
         {
-            string baseDir = Path.Combine(RepoDir(), "006_ElviLioBase");
-            var used = new HashSet<string>();
-            foreach (string file in Directory.GetFiles(Path.Combine(baseDir, "src"), "*.cs", SearchOption.AllDirectories))
+            foreach (string part in new[] { "006_ElviLioBase", "008_ElviLioFrame", "010_ElviLioSViewUser", "002_ElviLio" })
             {
-                foreach (Match m in Regex.Matches(File.ReadAllText(file), "(?:FindString|FindResource)\\(\"([^\"]+)\"\\)"))
+                string baseDir = Path.Combine(RepoDir(), part);
+                var used = new HashSet<string>();
+                foreach (string file in Directory.GetFiles(Path.Combine(baseDir, "src"), "*.cs", SearchOption.AllDirectories))
                 {
-                    used.Add(m.Groups[1].Value);
+                    foreach (Match m in Regex.Matches(File.ReadAllText(file), "(?:FindString|Current\\.FindResource)\\(\"([^\"]+)\"\\)"))
+                    {
+                        used.Add(m.Groups[1].Value);
+                    }
                 }
-            }
-            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
-            foreach (string lang in new[] { "en_US", "zh_CN" })
-            {
-                var keys = XDocument.Load(Path.Combine(baseDir, "lang", lang + ".xaml")).Root.Elements()
-                    .Select(e => (string)e.Attribute(x + "Key")).ToList();
-                Assert.Empty(used.Except(keys));
-                Assert.Equal(keys.Count, keys.Distinct().Count());
+                XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+                foreach (string lang in new[] { "en_US", "zh_CN" })
+                {
+                    var keys = XDocument.Load(Path.Combine(baseDir, "lang", lang + ".xaml")).Root.Elements()
+                        .Select(e => (string)e.Attribute(x + "Key")).ToList();
+                    Assert.Empty(used.Except(keys).Select(k => part + ": " + k));
+                    Assert.Equal(keys.Count, keys.Distinct().Count());
+                }
             }
         }
     }
