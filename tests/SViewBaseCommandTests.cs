@@ -82,7 +82,7 @@ namespace ElviLio.Tests
             Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, command.Thread);
         }
 
-        private static string RepoDir()
+        internal static string RepoDir()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "ElviLio.sln")))
