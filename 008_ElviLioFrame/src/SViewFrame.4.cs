@@ -21,6 +21,22 @@ namespace ElviLio.Frame
     /// </summary>
     public partial class SViewFrame
     {
+        /// <summary>
+        /// The frame holding the view, found by walking up its logical parents (null outside a frame);
+        /// the plug-in commands find their frame this way.
+        /// </summary>
+        internal static SViewFrame FromView(SViewControl view)
+        {
+            for (FrameworkElement obj = view.Parent as FrameworkElement; obj != null; obj = obj.Parent as FrameworkElement)
+            {
+                if (obj is SViewFrame)
+                {
+                    return obj as SViewFrame;
+                }
+            }
+            return null;
+        }
+
         #region 成员对象
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System.Windows;
 using ElviLio.Base;
 
 namespace ElviLio.Frame.Command
@@ -12,16 +11,7 @@ namespace ElviLio.Frame.Command
         public override void OnExecute()
         {
             SViewControl sviewControl = GetManager().GetSView();
-            SViewFrame sviewFrame = null;
-            FrameworkElement obj = sviewControl.Parent as FrameworkElement;
-            for (; obj != null; obj = obj.Parent as FrameworkElement)
-            {
-                if (obj is SViewFrame)
-                {
-                    sviewFrame = obj as SViewFrame;
-                    break;
-                }
-            }
+            SViewFrame sviewFrame = SViewFrame.FromView(sviewControl);
 
             if (sviewFrame != null)
             {
