@@ -77,6 +77,12 @@ namespace ElviLio.Tests
             engineer.controlList.ForEach(walk);
             commands.AddRange(engineer.applicationList[0].ChildMenuItem.Select(a => a.Command));
             Assert.Empty(commands.Where(c => c != "" && registry.ExecuteCmd(c) != 0));
+            // The application menu's items that LayoutManager and ToolBar enable by name each run one.
+            Dictionary<string, string> items = engineer.applicationList[0].ChildMenuItem.Where(a => a.name != "").ToDictionary(a => a.name, a => a.Command);
+            foreach (string name in new[] { "menu_Open", "menu_OpenAssembly", "menu_Sample", "menu_Save", "menu_SaveAs", "menu_ScreenShot", "menu_Close", "menu_Options" })
+            {
+                Assert.NotEqual("", items[name]);
+            }
         }
 
         [Fact]

@@ -184,7 +184,7 @@ namespace ElviLio.Frame
         }
 
         /// <summary>
-        /// Only a single path is opened; readPaths keeps them all.
+        /// One path opens as it is; several open together, as OpenFiles opens them.
         /// </summary>
         public void OpenFile(string[] readPaths)
         {
@@ -193,6 +193,10 @@ namespace ElviLio.Frame
             if (readPaths.Length == 1)
             {
                 OpenFile(new ReadParameter(readPaths[0]));
+            }
+            else if (readPaths.Length > 1)
+            {
+                OpenFiles(readPaths);
             }
         }
 

@@ -301,6 +301,8 @@ namespace ElviLio
             TeamWorkAccount = GetString(_sviewFrameSetting, "TeamWorkAccount");
             TeamWorkPassword = GetString(_sviewFrameSetting, "TeamWorkPassword");
             RightMenuShowOrHideMen = GetBool(_sviewFrameSetting, "RightMenuShowOrHideMen");
+            // The language the ribbon and the frame's dictionaries are chosen by (ChangeLanguage).
+            SViewParameters.strLanguage = InternationalLang = GetInt(_sviewFrameSetting, "internationalLanguage");
 
             AllowOther3DFile = GetBool(_sviewFrameSetting, "AllowOther3DFile");
             AllowReadMultiFile = GetBool(_sviewFrameSetting, "AllowReadMultiFile");
@@ -319,8 +321,6 @@ namespace ElviLio
 
             WriteOptions("RightMenuShowOrHideMen", RightMenuShowOrHideMen.ToString());
             WriteOptions("ShowMode", ShowMode.ToString());
-            // Written under "internationalLanguage", but no load step reads that key, so
-            // InternationalLang is not restored by Load.
             WriteOptions("internationalLanguage", InternationalLang.ToString());
             WriteOptions("SaveModelPath", (SaveModelPath ?? "").ToString());
             WriteOptions("AllowOther3DFile", AllowOther3DFile.ToString());

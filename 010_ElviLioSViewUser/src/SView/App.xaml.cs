@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
+using ElviLio;
 using ElviLio.Frame;
 using ElviLio.PluginBase;
 
@@ -17,6 +18,9 @@ namespace SView
         {
             base.OnStartup(e);
             Window window = new Window();
+            // What a host gives the frame (SViewWrap.SetParameters): its layout. The frame starts
+            // with its menus and tool bars hidden and shows those the layout names.
+            SViewFrameParameter.Config = "{\"Layout\":[{\"MainMenu\":\"true\",\"ToolBar\":\"true\"}]}";
             SViewFrame frame = new SViewFrame();
             window.Content = frame;
             window.KeyDown += frame.Window_KeyDown;
