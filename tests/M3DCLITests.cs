@@ -20,7 +20,7 @@ namespace ElviLio.Tests
             stlPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".stl");
             File.WriteAllText(stlPath, "solid t\nfacet normal 0 0 1\nouter loop\nvertex 0 0 0\nvertex 2 0 0\nvertex 0 4 0\nendloop\nendfacet\nendsolid t\n");
             Viewer viewer = new Viewer();
-            Assert.True(M3D.View.View_Open(viewer.GetView(), stlPath));
+            ViewerTests.Open(viewer, stlPath);
             return viewer;
         }
 
@@ -458,7 +458,7 @@ namespace ElviLio.Tests
             callbacks.Init();
             string stl = Path.Combine(Path.GetTempPath(), "gear.stl");
             File.WriteAllText(stl, "solid gear\nendsolid gear\n");
-            Assert.True(M3D.View.View_Open(viewer.GetView(), stl));
+            ViewerTests.Open(viewer, stl);
             Assert.Equal(new[] { "begin:open", "scene:gear", "mesh:gear:True" }, raised.ToArray());
             callbacks.Clear();
             callbacks.Clear();

@@ -159,7 +159,7 @@ namespace ElviLio.Tests
             new SHotspotWriter(saved, package, package).WriteHotspotFile();
 
             var viewer = new Viewer();
-            viewer.OpenFile(package);
+            ViewerTests.Open(viewer, package);
             var manager = new SHotSpotManager(package);
             manager.SetViewer(viewer);
             manager.AddHotSpotLoadedEvent();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using M3DCLI;
 using SyriNex;
 using Xunit;
@@ -20,6 +21,19 @@ namespace ElviLio.Tests
             return path;
         }
 
+        /// <summary>Opens path and waits for the read end, which the engine sends from its reader thread.</summary>
+        internal static void Open(Viewer viewer, string path)
+        {
+            using (ManualResetEventSlim end = new ManualResetEventSlim())
+            {
+                Viewer.OpenFileFinishEventHandler ended = state => end.Set();
+                viewer.OpenFileFinishEvent += ended;
+                viewer.OpenFile(path);
+                Assert.True(end.Wait(10000));
+                viewer.OpenFileFinishEvent -= ended;
+            }
+        }
+
         /// <summary>A 100 x 100 view of the triangle, seen from +Z, its centre 1, 2, 0 under the view's centre.</summary>
         private static Viewer OpenedViewer(out string path)
         {
@@ -27,7 +41,7 @@ namespace ElviLio.Tests
             Viewer viewer = new Viewer();
             viewer.RendererInit();
             viewer.RendererResize(100, 100);
-            viewer.OpenFile(path);
+            Open(viewer, path);
             viewer.FocusScene();
             return viewer;
         }
@@ -49,9 +63,10 @@ namespace ElviLio.Tests
             viewer.OpenFileFinishEvent += state => raised.Add("end:" + state);
             string path = TriangleFile();
             string name = Path.GetFileNameWithoutExtension(path);
-            viewer.OpenFile(path);
+            Open(viewer, path);
 
-            Assert.Equal(new[] { "scene:" + name, "bom:M3D|MAIN|PATH|0\t" + name, "end:0" }, raised.ToArray());
+            SModel part = (SModel)viewer.GetTopModel().GetChildren()[0];
+            Assert.Equal(new[] { "scene:" + name, "bom:M3D|MAIN|PATH|0\t" + name + "\n" + part.GetPath() + "\t" + name, "end:0" }, raised.ToArray());
             viewer.CheckReadState(0);
             Assert.Equal(name, viewer.GetTopModel().GetName());
             Assert.Equal(path, viewer.GetCurFilePath());
@@ -61,7 +76,7 @@ namespace ElviLio.Tests
             // a missing file ends the read with a failed state, which CheckReadState throws on
             raised.Clear();
             string missing = Path.Combine(Path.GetTempPath(), "missing.stl");
-            viewer.OpenFile(missing);
+            Open(viewer, missing);
             Assert.Equal("end:-1", raised[0]);
             Exception e = Assert.Throws<Exception>(() => viewer.CheckReadState(-1));
             Assert.Contains(missing, e.Message);
@@ -74,10 +89,10 @@ namespace ElviLio.Tests
         {
             string path;
             Viewer viewer = OpenedViewer(out path);
-            SModel top = viewer.GetTopModel();
-            Assert.Equal(top.GetID(), viewer.SelectShape(50, 50, 0, 0));
+            SModel part = (SModel)viewer.GetTopModel().GetChildren()[0];
+            Assert.Equal(part.GetID(), viewer.SelectShape(50, 50, 0, 0));
             AssertAt(viewer.GetPickPosition(new Vector2(50, 50), true), 1, 2, 0);
-            Assert.Contains(top.GetID(), viewer.FrameSelectShape(0, 0, 100, 100, 0, 0, 0).ToArray());
+            Assert.Contains(part.GetID(), viewer.FrameSelectShape(0, 0, 100, 100, 0, 0, 0).ToArray());
 
             // the view's corner misses the triangle's box
             Assert.Equal(0UL, viewer.SelectShape(0, 0, 0, 0));
@@ -86,15 +101,15 @@ namespace ElviLio.Tests
             Assert.Empty(viewer.FrameSelectShape(0, 0, 10, 10, 0, 0, 0));
 
             // the selected model is moved in the view plane and then put back as it was loaded
-            viewer.AddSelectorModel(top);
-            Assert.True(top.IsSelected());
+            viewer.AddSelectorModel(part);
+            Assert.True(part.IsSelected());
             viewer.OperaDown(new float[] { 50, 50 }, 1);
             viewer.OperaMove(new float[] { 60, 50 }, 1, 2);
-            Assert.True(top.GetWorldPosition().m_x > 0.1f);
+            Assert.True(part.GetWorldPosition().m_x > 0.1f);
             viewer.RestoreSelectedModle();
-            AssertAt(top.GetWorldPosition(), 0, 0, 0);
+            AssertAt(part.GetWorldPosition(), 0, 0, 0);
             viewer.ClearSelectorModel();
-            Assert.False(top.IsSelected());
+            Assert.False(part.IsSelected());
         }
 
         [Fact]
@@ -170,11 +185,11 @@ namespace ElviLio.Tests
             Assert.Equal(0, viewer.SaveAllToSVLX(path, svlx));
 
             Viewer reopened = new Viewer();
-            reopened.OpenFile(stl);
+            Open(reopened, stl);
             AssertAt(reopened.GetSceneBox().Size(), 2, 4, 0);
             List<string> hotSpots = new List<string>();
             reopened.GetCallbackManager().HotSpotLoadedEvent += (m, data) => hotSpots.Add(data);
-            reopened.OpenFile(svlx);
+            Open(reopened, svlx);
             AssertAt(reopened.GetSceneBox().Size(), 2, 4, 0);
             Assert.NotNull(reopened.GetSVLXFileItem(".bom"));
             reopened.RequestHotSpot("");

@@ -118,7 +118,7 @@ namespace M3DCLI
             {
                 return null;
             }
-            this.AddChildren(newModel);
+            AddChildren(newModel);
             return newModel;
         }
 
@@ -260,16 +260,16 @@ namespace M3DCLI
         }
 
         /// <summary>
-        /// Builds the wrappers of a copied model's native sub-models.
+        /// Builds the wrappers of a model's native sub-models (a copy's, or a read file's).
         /// </summary>
-        unsafe private void AddChildren(SModel model)
+        unsafe internal static void AddChildren(SModel model)
         {
             int count = NativeMethods.model_getchildcount(model.GetModel());
             for (int i = 0; i < count; i++)
             {
                 SModel child = new SModel(NativeMethods.model_getchild(model.GetModel(), i));
                 model.AddChild(child);
-                this.AddChildren(child);
+                AddChildren(child);
             }
         }
 

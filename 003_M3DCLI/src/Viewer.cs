@@ -100,7 +100,8 @@ namespace M3DCLI
 
         /// <summary>
         /// Null while the scene has no top model. The same wrapper is returned until the native top
-        /// model changes.
+        /// model changes; a new one holds the wrappers of the native sub-models (the read file's
+        /// parts).
         /// </summary>
         public unsafe SModel GetTopModel()
         {
@@ -116,6 +117,7 @@ namespace M3DCLI
             else if (this.m_topModel == null || this.m_topModel.GetModel() != topModel)
             {
                 this.m_topModel = new SModel(topModel);
+                CLIModelManager.AddChildren(this.m_topModel);
             }
             return this.m_topModel;
         }

@@ -211,7 +211,7 @@ namespace M3D
             return true;
         }
 
-        /// <summary>The shape's id, name and properties as "key::value" entries joined by ";;"; empty for an unknown id.</summary>
+        /// <summary>The shape's id (a model's instance id), name and properties as "key::value" entries joined by ";;"; empty for an unknown id.</summary>
         public static string View_GetShapeProperties(SVIEW.View* view, ulong id)
         {
             ShapeState s = ViewState.Of(view) != null && id <= uint.MaxValue ? ShapeState.Find((uint)id) : null;
@@ -220,8 +220,8 @@ namespace M3D
                 return "";
             }
             System.Text.StringBuilder text = new System.Text.StringBuilder();
-            text.Append("ID::").Append(s.Id).Append(";;Name::").Append(s.Name);
             ModelState m = s as ModelState;
+            text.Append("ID::").Append(m != null ? m.InstanceId : (long)s.Id).Append(";;Name::").Append(s.Name);
             if (m != null)
             {
                 foreach (KeyValuePair<string, string> pair in m.Properties)
@@ -243,7 +243,7 @@ namespace M3D
             }
         }
 
-        /// <summary>Opens a model file as the scene and sends the load notifications; false when the file is missing.</summary>
+        /// <summary>Starts reading a model file, or the file at an http or https address, as the scene (see ViewState.Open); false without a path.</summary>
         public static bool View_Open(SVIEW.View* view, string path)
         {
             ViewState v = ViewState.Of(view);

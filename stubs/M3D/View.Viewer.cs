@@ -191,7 +191,7 @@ namespace M3D
 
         public static void View_Close(SVIEW.View* view) { ViewState v = V(view); if (v != null) v.Close(); }
 
-        /// <summary>Closes the file read into the view; false when none was open.</summary>
+        /// <summary>Closes the read of the file read into the view; the scene stays. False when none was open.</summary>
         public static bool View_CloseRead(SVIEW.View* view)
         {
             ViewState v = V(view);
@@ -200,7 +200,6 @@ namespace M3D
                 return false;
             }
             bool open = v.Top != null;
-            v.Close();
             v.ReaderOpen = false;
             return open;
         }
@@ -217,13 +216,7 @@ namespace M3D
         public static string View_GetFileCacheDir(SVIEW.View* view)
         {
             ViewState v = V(view);
-            if (v == null)
-            {
-                return null;
-            }
-            string dir = Path.Combine(Path.Combine(Path.GetTempPath(), "M3DFileCache"), v.ViewId.ToString(CultureInfo.InvariantCulture));
-            Directory.CreateDirectory(dir);
-            return dir + Path.DirectorySeparatorChar;
+            return v != null ? v.CacheDir() + Path.DirectorySeparatorChar : null;
         }
 
         // Asynchronous reading

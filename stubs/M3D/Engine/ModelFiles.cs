@@ -1,6 +1,7 @@
 // Stand-in for the native 3D engine's model file reader and writer (M3DLIB.dll): it reads the
 // triangles of an STL file (text or binary) into a model named after the file, and those of the STL
-// items of an SVLX package (a zip of items); it takes any other file as an empty model of that name,
+// items of an SVLX package (a zip of items), and puts that model as the part below a top model when
+// the scene opens the file; it takes any other file as an empty model of that name,
 // writes a model's triangles back as binary STL, and writes SVLX packages (items, the assembly list
 // and the mesh).
 namespace M3D
@@ -24,6 +25,16 @@ namespace M3D
                 ReadMesh(Path.GetExtension(path), File.ReadAllBytes(path), model.Vertices);
             }
             return model;
+        }
+
+        /// <summary>A file's model as the scene opens it: the top model, named after the file, above the file's model, its part.</summary>
+        internal static ModelState Top(ModelState part)
+        {
+            ModelState top = new ModelState();
+            top.Name = part.Name;
+            top.SvlPath = part.SvlPath;
+            top.AddChild(part, -1);
+            return top;
         }
 
         /// <summary>

@@ -114,7 +114,8 @@ namespace M3D
         internal Vector3 RotationCenter;
         internal bool CustomCenter;
         internal int RotateType;
-        internal int WalkThrough;
+        /// <summary>0 walks through the model, 1 is the plain view, as at the start.</summary>
+        internal int WalkThrough = 1;
         internal bool CameraMoved;
         private float[] lastPoints;
 
@@ -221,13 +222,13 @@ namespace M3D
 
         // The open file
 
-        /// <summary>Opens model data held in memory: an STL file or an SVLX package.</summary>
+        /// <summary>Opens model data held in memory, an STL file or an SVLX package, as a top model above its part.</summary>
         internal bool OpenBuffer(byte[] data)
         {
-            ModelState top = new ModelState();
+            ModelState part = new ModelState();
             List<KeyValuePair<string, byte[]>> items = ModelFiles.ReadItems(data);
-            ModelFiles.ReadMesh(items.Count > 0 ? ".svlx" : ".stl", data, top.Vertices);
-            return Load(top, "", items);
+            ModelFiles.ReadMesh(items.Count > 0 ? ".svlx" : ".stl", data, part.Vertices);
+            return Load(ModelFiles.Top(part), "", items);
         }
 
         /// <summary>Opens several files as one scene, each file a sub-model of it; false when none exists.</summary>
@@ -491,10 +492,15 @@ namespace M3D
             return Top != null ? Top.WorldBox(false) : default(M3DPINVOKE.NativeBox);
         }
 
-        /// <summary>The world's up axis as the model up direction names it: 1 +Z, 2 +X, any other +Y.</summary>
+        /// <summary>The world's up axis as the model up direction names it: 0 +X, 1 -X, 2 +Y, 3 -Y, 4 +Z, 5 -Z, any other +Y.</summary>
         internal Vector3 UpAxis()
         {
-            return Touch.UpDirection == 1 ? M3DMath.V3(0f, 0f, 1f) : Touch.UpDirection == 2 ? M3DMath.V3(1f, 0f, 0f) : M3DMath.V3(0f, 1f, 0f);
+            Vector3[] axes =
+            {
+                M3DMath.V3(1f, 0f, 0f), M3DMath.V3(-1f, 0f, 0f), M3DMath.V3(0f, 1f, 0f),
+                M3DMath.V3(0f, -1f, 0f), M3DMath.V3(0f, 0f, 1f), M3DMath.V3(0f, 0f, -1f),
+            };
+            return Touch.UpDirection >= 0 && Touch.UpDirection < axes.Length ? axes[Touch.UpDirection] : axes[2];
         }
 
         /// <summary>Fits the camera to box; the rotation centre follows unless one was set.</summary>
@@ -632,7 +638,7 @@ namespace M3D
         private void Turn(float dx, float dy)
         {
             float step = 0.5f * MouseSensitivity;
-            if (WalkThrough != 0 || RotateType == 1 || Touch.ViewMode == SVIEW.TouchHandler.VIEW_MODE_LOOKROUND)
+            if (WalkThrough == 0 || RotateType == 1 || Touch.ViewMode == SVIEW.TouchHandler.VIEW_MODE_LOOKROUND)
             {
                 Camera.Orbit(Camera.Position, -dx * step, -dy * step, UpAxis());
                 return;

@@ -7,9 +7,12 @@ namespace M3D
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
+    using System.Net;
     using System.Runtime.InteropServices;
     using System.Text;
+    using System.Threading;
 
     /// <summary>The load notifications a view sends, one callback each.</summary>
     public enum LoadedCallbackType
@@ -112,18 +115,58 @@ namespace M3D
         }
 
         /// <summary>
-        /// Opens a model file into the scene: the file becomes the top model (an STL file's triangles
-        /// are read into it, and those of the STL items of an SVLX package) and the load
-        /// notifications are sent. False when the file is missing; the read end reports it too.
+        /// Starts reading a model file into the scene on a reader thread of its own, as the engine
+        /// reads: the file becomes the top model above its part (an STL file's triangles are read
+        /// into the part, and those of the STL items of an SVLX package) and the load notifications
+        /// and the read end are sent from that thread, once the call has returned.
         /// </summary>
         internal bool Open(string path)
         {
+            Thread reader = new Thread(() => Read(path));
+            reader.IsBackground = true;
+            reader.Start();
+            return true;
+        }
+
+        /// <summary>
+        /// Reads a file on the reader thread. A file at an http or https address is first fetched
+        /// into the view's file cache and read from there. A missing file or address ends the read
+        /// with ReadMissing.
+        /// </summary>
+        private void Read(string path)
+        {
+            if (path.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || path.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                string[] segments = new Uri(path).Segments;
+                string local = Path.Combine(CacheDir(), Uri.UnescapeDataString(segments[segments.Length - 1]));
+                try
+                {
+                    using (WebClient web = new WebClient())
+                    {
+                        web.DownloadFile(path, local);
+                    }
+                }
+                catch (WebException e)
+                {
+                    EndRead(ReadMissing, "The file " + path + " could not be read: " + e.Message);
+                    return;
+                }
+                path = local;
+            }
             if (!File.Exists(path))
             {
                 EndRead(ReadMissing, "The file " + path + " does not exist.");
-                return false;
+                return;
             }
-            return Load(ModelFiles.Read(path), path, ModelFiles.ReadItems(File.ReadAllBytes(path)));
+            Load(ModelFiles.Top(ModelFiles.Read(path)), path, ModelFiles.ReadItems(File.ReadAllBytes(path)));
+        }
+
+        /// <summary>The view's file cache folder, made when missing.</summary>
+        internal string CacheDir()
+        {
+            string dir = Path.Combine(Path.Combine(Path.GetTempPath(), "M3DFileCache"), ViewId.ToString(CultureInfo.InvariantCulture));
+            Directory.CreateDirectory(dir);
+            return dir;
         }
     }
 
@@ -296,7 +339,8 @@ namespace M3D
         internal bool AnimationRunning;
         internal float ModelRotateSpeed;
         internal bool ModelRotating;
-        internal int UpDirection;
+        /// <summary>The model up direction as the callers send it (0 to 5: +X, -X, +Y, -Y, +Z, -Z); +Y to start.</summary>
+        internal int UpDirection = 2;
         internal int DraggerMode;
         internal int DraggerAxis;
         internal float MoveValue;
