@@ -283,6 +283,21 @@ namespace ElviLio.Tests
         }
 
         [Fact]
+        public void PropertiesGiveTheIdTheUserAttributesAreStoredUnder()
+        {
+            // OcxHelper stores a model's attributes under GetInstanceId(); PropertyInfo looks them up
+            // under the "ID" of the model's properties.
+            var viewer = new Viewer();
+            ViewerTests.Open(viewer, NewPackage());
+            var part = (SModel)viewer.GetTopModel().GetChildren()[0];
+            var attributes = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
+            attributes.AddInstanceAttribute(part.GetInstanceId(), "owner", "works");
+            string id = ViewNatives.GetProperties(viewer, part.GetID()).Split(new[] { ";;" }, StringSplitOptions.None)[0];
+            Assert.StartsWith("ID::", id);
+            Assert.Equal("works", attributes.GetInstanceAttributes(Convert.ToInt32(id.Substring(4)))["owner"].attributeValue);
+        }
+
+        [Fact]
         public void UserDefinedAttributesFromLooseFileAndJson()
         {
             var attributes = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using CloudService;
+using ElviLio.Base;
+using Ionic.Zip;
 using M3DCLI;
 using SyriNex;
 using Xunit;
@@ -198,6 +201,125 @@ namespace ElviLio.Tests
 
             // with no scene there is nothing to save
             Assert.Equal(-1, new Viewer().SaveAllToSTL("", stl));
+        }
+
+        [Fact]
+        public void AnSvlxOpensOffTheCallingThreadAndKeepsItsModelWhenTheReadCloses()
+        {
+            // As SViewControl.OpenFile drives AsynReader: the mesh-loaded handler is on before the
+            // open and closes the read (AsynLoad); the model-loaded listener comes on only after the
+            // open returns. The caller holds a lock until then, which the handler waits for.
+            string stl = TriangleFile();
+            string svlx = Path.ChangeExtension(stl, ".svlx");
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.AddFile(stl, "");
+                zip.Save(svlx);
+            }
+            Viewer viewer = new Viewer();
+            object opening = new object();
+            Action modelLoaded = null;
+            int loadedOn = 0, ends = 0;
+            ManualResetEventSlim ended = new ManualResetEventSlim();
+            viewer.GetCallbackManager().MeshLoadedEvent += (m, data, lod, ok) =>
+            {
+                lock (opening)
+                {
+                }
+                viewer.AsynReadCloseFile();
+                if (modelLoaded != null)
+                {
+                    modelLoaded();
+                }
+            };
+            viewer.OpenFileFinishEvent += state => { ends++; ended.Set(); };
+            lock (opening)
+            {
+                viewer.OpenFile(svlx);
+                modelLoaded = () => loadedOn = Thread.CurrentThread.ManagedThreadId;
+            }
+            Assert.True(ended.Wait(10000));
+            Assert.NotEqual(0, loadedOn);
+            Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, loadedOn);
+            Assert.Equal(1, ends);
+            AssertAt(viewer.GetSceneBox().Size(), 2, 4, 0);
+        }
+
+        [Fact]
+        public void BytesOpenedInMemoryGiveATopModelWithItsPart()
+        {
+            // AsynReader.AsynLoad counts the top model's parts after SModelManager's in-memory open.
+            byte[] data = File.ReadAllBytes(TriangleFile());
+            Viewer viewer = new Viewer();
+            fixed (byte* p = &data[0])
+            {
+                viewer.OpenFile((sbyte*)p, data.Length);
+            }
+            SModel top = viewer.GetTopModel();
+            Assert.Equal(1, top.GetChildren().Count);
+            Assert.Equal(4f, ((SModel)top.GetChildren()[0]).GetWorldBoudingBox().GetYLength(), 3);
+        }
+
+        [Fact]
+        public void AUrlServedByTheCloudServiceOpens()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "url" + Guid.NewGuid().ToString("N"));
+            using (CloudServer server = new CloudServer(dir))
+            {
+                server.Start();
+                string md5 = "0123456789abcdef0123456789abcdef";
+                File.Copy(TriangleFile(), Path.Combine(dir, "files", md5));
+                server.State.Files.Add(new FileRecord { Md5 = md5, FileName = "gear.stl" });
+                Viewer viewer = new Viewer();
+                Open(viewer, server.Url + "files/" + md5 + "/gear.stl");
+                Assert.Equal("gear", viewer.GetTopModel().GetName());
+                AssertAt(viewer.GetSceneBox().Size(), 2, 4, 0);
+                // the path the viewer gives after a remote load is that of the local copy
+                Assert.True(File.Exists(viewer.GetCurFilePath()));
+            }
+        }
+
+        [Fact]
+        public void WalkingStartsWithZeroAndStopsWithOne()
+        {
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            Assert.Equal(SViewControlModelTypes.ViewMode, viewer.GetWalkThrough());
+            Vector3 start = new Vector3(), position = new Vector3(), zoom = new Vector3();
+            Quaternion rotation = new Quaternion();
+            viewer.GetCameraState(start, rotation, zoom);
+            Action drag = () =>
+            {
+                viewer.OperaDown(new float[] { 50, 50 }, 1);
+                viewer.OperaMove(new float[] { 230, 50 }, 1, 1);
+                viewer.OperaUp(new float[] { 230, 50 }, 1);
+            };
+
+            // walking, a drag turns the camera about itself; in the plain view, about the scene
+            viewer.SetWalkThrough(SViewControlModelTypes.Walkthrough);
+            drag();
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, start.m_x, start.m_y, start.m_z);
+            viewer.SetWalkThrough(SViewControlModelTypes.ViewMode);
+            drag();
+            viewer.GetCameraState(position, rotation, zoom);
+            Assert.NotEqual(start.m_z, position.m_z, 1);
+        }
+
+        [Fact]
+        public void UpIndexFourIsPlusZ()
+        {
+            // SViewControl.SetDefaultModelDirection hands on the walk-through panel's index
+            // (0..5: +X, -X, +Y, -Y, +Z, -Z); walking up follows it.
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            Vector3 start = new Vector3(), position = new Vector3(), zoom = new Vector3();
+            Quaternion rotation = new Quaternion();
+            viewer.GetCameraState(start, rotation, zoom);
+            SWalkthroughHandler.SetUpDirection(viewer, 4);
+            SWalkthroughHandler.MoveUpAndDown(viewer, 2);
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, start.m_x, start.m_y, start.m_z + 2);
         }
     }
 }
