@@ -118,7 +118,7 @@ namespace M3D
         /// Starts reading a model file into the scene on a reader thread of its own, as the engine
         /// reads: the file becomes the top model above its part (an STL file's triangles are read
         /// into the part, and those of the STL items of an SVLX package) and the load notifications
-        /// and the read end are sent from that thread, once the call has returned.
+        /// and the read end are sent from that thread, not within the call.
         /// </summary>
         internal bool Open(string path)
         {
