@@ -159,7 +159,7 @@ namespace ElviLio.Tests
             new SHotspotWriter(saved, package, package).WriteHotspotFile();
 
             var viewer = new Viewer();
-            viewer.OpenFile(package);
+            ViewerTests.Open(viewer, package);
             var manager = new SHotSpotManager(package);
             manager.SetViewer(viewer);
             manager.AddHotSpotLoadedEvent();
@@ -280,6 +280,21 @@ namespace ElviLio.Tests
             Assert.Equal("4", attributes.GetInstanceAttribute(5, "mass"));
             Assert.Null(attributes.GetInstanceAttributes(9));
             Assert.Null(attributes.GetInstanceAttributes(1));
+        }
+
+        [Fact]
+        public void PropertiesGiveTheIdTheUserAttributesAreStoredUnder()
+        {
+            // OcxHelper stores a model's attributes under GetInstanceId(); PropertyInfo looks them up
+            // under the "ID" of the model's properties.
+            var viewer = new Viewer();
+            ViewerTests.Open(viewer, NewPackage());
+            var part = (SModel)viewer.GetTopModel().GetChildren()[0];
+            var attributes = SUserDefinedAttributeManager.GetUserDefinedAttributeManager();
+            attributes.AddInstanceAttribute(part.GetInstanceId(), "owner", "works");
+            string id = ViewNatives.GetProperties(viewer, part.GetID()).Split(new[] { ";;" }, StringSplitOptions.None)[0];
+            Assert.StartsWith("ID::", id);
+            Assert.Equal("works", attributes.GetInstanceAttributes(Convert.ToInt32(id.Substring(4)))["owner"].attributeValue);
         }
 
         [Fact]

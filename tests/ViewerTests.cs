@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using CloudService;
+using ElviLio.Base;
+using Ionic.Zip;
 using M3DCLI;
 using SyriNex;
 using Xunit;
@@ -20,6 +24,19 @@ namespace ElviLio.Tests
             return path;
         }
 
+        /// <summary>Opens path and waits for the read end, which the engine sends from its reader thread.</summary>
+        internal static void Open(Viewer viewer, string path)
+        {
+            using (ManualResetEventSlim end = new ManualResetEventSlim())
+            {
+                Viewer.OpenFileFinishEventHandler ended = state => end.Set();
+                viewer.OpenFileFinishEvent += ended;
+                viewer.OpenFile(path);
+                Assert.True(end.Wait(10000));
+                viewer.OpenFileFinishEvent -= ended;
+            }
+        }
+
         /// <summary>A 100 x 100 view of the triangle, seen from +Z, its centre 1, 2, 0 under the view's centre.</summary>
         private static Viewer OpenedViewer(out string path)
         {
@@ -27,7 +44,7 @@ namespace ElviLio.Tests
             Viewer viewer = new Viewer();
             viewer.RendererInit();
             viewer.RendererResize(100, 100);
-            viewer.OpenFile(path);
+            Open(viewer, path);
             viewer.FocusScene();
             return viewer;
         }
@@ -49,9 +66,10 @@ namespace ElviLio.Tests
             viewer.OpenFileFinishEvent += state => raised.Add("end:" + state);
             string path = TriangleFile();
             string name = Path.GetFileNameWithoutExtension(path);
-            viewer.OpenFile(path);
+            Open(viewer, path);
 
-            Assert.Equal(new[] { "scene:" + name, "bom:M3D|MAIN|PATH|0\t" + name, "end:0" }, raised.ToArray());
+            SModel part = (SModel)viewer.GetTopModel().GetChildren()[0];
+            Assert.Equal(new[] { "scene:" + name, "bom:M3D|MAIN|PATH|0\t" + name + "\n" + part.GetPath() + "\t" + name, "end:0" }, raised.ToArray());
             viewer.CheckReadState(0);
             Assert.Equal(name, viewer.GetTopModel().GetName());
             Assert.Equal(path, viewer.GetCurFilePath());
@@ -61,7 +79,7 @@ namespace ElviLio.Tests
             // a missing file ends the read with a failed state, which CheckReadState throws on
             raised.Clear();
             string missing = Path.Combine(Path.GetTempPath(), "missing.stl");
-            viewer.OpenFile(missing);
+            Open(viewer, missing);
             Assert.Equal("end:-1", raised[0]);
             Exception e = Assert.Throws<Exception>(() => viewer.CheckReadState(-1));
             Assert.Contains(missing, e.Message);
@@ -74,10 +92,10 @@ namespace ElviLio.Tests
         {
             string path;
             Viewer viewer = OpenedViewer(out path);
-            SModel top = viewer.GetTopModel();
-            Assert.Equal(top.GetID(), viewer.SelectShape(50, 50, 0, 0));
+            SModel part = (SModel)viewer.GetTopModel().GetChildren()[0];
+            Assert.Equal(part.GetID(), viewer.SelectShape(50, 50, 0, 0));
             AssertAt(viewer.GetPickPosition(new Vector2(50, 50), true), 1, 2, 0);
-            Assert.Contains(top.GetID(), viewer.FrameSelectShape(0, 0, 100, 100, 0, 0, 0).ToArray());
+            Assert.Contains(part.GetID(), viewer.FrameSelectShape(0, 0, 100, 100, 0, 0, 0).ToArray());
 
             // the view's corner misses the triangle's box
             Assert.Equal(0UL, viewer.SelectShape(0, 0, 0, 0));
@@ -86,15 +104,15 @@ namespace ElviLio.Tests
             Assert.Empty(viewer.FrameSelectShape(0, 0, 10, 10, 0, 0, 0));
 
             // the selected model is moved in the view plane and then put back as it was loaded
-            viewer.AddSelectorModel(top);
-            Assert.True(top.IsSelected());
+            viewer.AddSelectorModel(part);
+            Assert.True(part.IsSelected());
             viewer.OperaDown(new float[] { 50, 50 }, 1);
             viewer.OperaMove(new float[] { 60, 50 }, 1, 2);
-            Assert.True(top.GetWorldPosition().m_x > 0.1f);
+            Assert.True(part.GetWorldPosition().m_x > 0.1f);
             viewer.RestoreSelectedModle();
-            AssertAt(top.GetWorldPosition(), 0, 0, 0);
+            AssertAt(part.GetWorldPosition(), 0, 0, 0);
             viewer.ClearSelectorModel();
-            Assert.False(top.IsSelected());
+            Assert.False(part.IsSelected());
         }
 
         [Fact]
@@ -170,11 +188,11 @@ namespace ElviLio.Tests
             Assert.Equal(0, viewer.SaveAllToSVLX(path, svlx));
 
             Viewer reopened = new Viewer();
-            reopened.OpenFile(stl);
+            Open(reopened, stl);
             AssertAt(reopened.GetSceneBox().Size(), 2, 4, 0);
             List<string> hotSpots = new List<string>();
             reopened.GetCallbackManager().HotSpotLoadedEvent += (m, data) => hotSpots.Add(data);
-            reopened.OpenFile(svlx);
+            Open(reopened, svlx);
             AssertAt(reopened.GetSceneBox().Size(), 2, 4, 0);
             Assert.NotNull(reopened.GetSVLXFileItem(".bom"));
             reopened.RequestHotSpot("");
@@ -183,6 +201,125 @@ namespace ElviLio.Tests
 
             // with no scene there is nothing to save
             Assert.Equal(-1, new Viewer().SaveAllToSTL("", stl));
+        }
+
+        [Fact]
+        public void AnSvlxOpensOffTheCallingThreadAndKeepsItsModelWhenTheReadCloses()
+        {
+            // As SViewControl.OpenFile drives AsynReader: the mesh-loaded handler is on before the
+            // open and closes the read (AsynLoad); the model-loaded listener comes on only after the
+            // open returns. The caller holds a lock until then, which the handler waits for.
+            string stl = TriangleFile();
+            string svlx = Path.ChangeExtension(stl, ".svlx");
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.AddFile(stl, "");
+                zip.Save(svlx);
+            }
+            Viewer viewer = new Viewer();
+            object opening = new object();
+            Action modelLoaded = null;
+            int loadedOn = 0, ends = 0;
+            ManualResetEventSlim ended = new ManualResetEventSlim();
+            viewer.GetCallbackManager().MeshLoadedEvent += (m, data, lod, ok) =>
+            {
+                lock (opening)
+                {
+                }
+                viewer.AsynReadCloseFile();
+                if (modelLoaded != null)
+                {
+                    modelLoaded();
+                }
+            };
+            viewer.OpenFileFinishEvent += state => { ends++; ended.Set(); };
+            lock (opening)
+            {
+                viewer.OpenFile(svlx);
+                modelLoaded = () => loadedOn = Thread.CurrentThread.ManagedThreadId;
+            }
+            Assert.True(ended.Wait(10000));
+            Assert.NotEqual(0, loadedOn);
+            Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, loadedOn);
+            Assert.Equal(1, ends);
+            AssertAt(viewer.GetSceneBox().Size(), 2, 4, 0);
+        }
+
+        [Fact]
+        public void BytesOpenedInMemoryGiveATopModelWithItsPart()
+        {
+            // AsynReader.AsynLoad counts the top model's parts after SModelManager's in-memory open.
+            byte[] data = File.ReadAllBytes(TriangleFile());
+            Viewer viewer = new Viewer();
+            fixed (byte* p = &data[0])
+            {
+                viewer.OpenFile((sbyte*)p, data.Length);
+            }
+            SModel top = viewer.GetTopModel();
+            Assert.Equal(1, top.GetChildren().Count);
+            Assert.Equal(4f, ((SModel)top.GetChildren()[0]).GetWorldBoudingBox().GetYLength(), 3);
+        }
+
+        [Fact]
+        public void AUrlServedByTheCloudServiceOpens()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "url" + Guid.NewGuid().ToString("N"));
+            using (CloudServer server = new CloudServer(dir))
+            {
+                server.Start();
+                string md5 = "0123456789abcdef0123456789abcdef";
+                File.Copy(TriangleFile(), Path.Combine(dir, "files", md5));
+                server.State.Files.Add(new FileRecord { Md5 = md5, FileName = "gear.stl" });
+                Viewer viewer = new Viewer();
+                Open(viewer, server.Url + "files/" + md5 + "/gear.stl");
+                Assert.Equal("gear", viewer.GetTopModel().GetName());
+                AssertAt(viewer.GetSceneBox().Size(), 2, 4, 0);
+                // the path the viewer gives after a remote load is that of the local copy
+                Assert.True(File.Exists(viewer.GetCurFilePath()));
+            }
+        }
+
+        [Fact]
+        public void WalkingStartsWithZeroAndStopsWithOne()
+        {
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            Assert.Equal(SViewControlModelTypes.ViewMode, viewer.GetWalkThrough());
+            Vector3 start = new Vector3(), position = new Vector3(), zoom = new Vector3();
+            Quaternion rotation = new Quaternion();
+            viewer.GetCameraState(start, rotation, zoom);
+            Action drag = () =>
+            {
+                viewer.OperaDown(new float[] { 50, 50 }, 1);
+                viewer.OperaMove(new float[] { 230, 50 }, 1, 1);
+                viewer.OperaUp(new float[] { 230, 50 }, 1);
+            };
+
+            // walking, a drag turns the camera about itself; in the plain view, about the scene
+            viewer.SetWalkThrough(SViewControlModelTypes.Walkthrough);
+            drag();
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, start.m_x, start.m_y, start.m_z);
+            viewer.SetWalkThrough(SViewControlModelTypes.ViewMode);
+            drag();
+            viewer.GetCameraState(position, rotation, zoom);
+            Assert.NotEqual(start.m_z, position.m_z, 1);
+        }
+
+        [Fact]
+        public void UpIndexFourIsPlusZ()
+        {
+            // SViewControl.SetDefaultModelDirection hands on the walk-through panel's index
+            // (0..5: +X, -X, +Y, -Y, +Z, -Z); walking up follows it.
+            string path;
+            Viewer viewer = OpenedViewer(out path);
+            Vector3 start = new Vector3(), position = new Vector3(), zoom = new Vector3();
+            Quaternion rotation = new Quaternion();
+            viewer.GetCameraState(start, rotation, zoom);
+            SWalkthroughHandler.SetUpDirection(viewer, 4);
+            SWalkthroughHandler.MoveUpAndDown(viewer, 2);
+            viewer.GetCameraState(position, rotation, zoom);
+            AssertAt(position, start.m_x, start.m_y, start.m_z + 2);
         }
     }
 }
