@@ -378,6 +378,7 @@ namespace ElviLio.Base
                 // this thread can call back into the control, because the lock is reentrant.
                 FireBaseLoaded(this, null);
                 GetNViewer().OpenFileFinishEvent += OpenFileFinishCB;
+                GetNViewer().GetCallbackManager().BeginLoadEvent += FireLoadingEvent;
             }
         }
         /// <summary>
@@ -2186,6 +2187,26 @@ namespace ElviLio.Base
                     if (FileLoadBeginEvent != null)
                         FileLoadBeginEvent(this, null);
                 }));
+        }
+
+        /// <summary>
+        /// The engine has begun loading the file the view reads. Like the load begin, the host gets
+        /// FileLoadingEvent about 100 ms later on the UI thread; scheduled after the load begin's, it
+        /// follows it. Nothing is scheduled while no handler is attached.
+        /// </summary>
+        private void FireLoadingEvent(CLICallbackManager callbackManager, string loadType)
+        {
+            if (FileLoadingEvent != null)
+            {
+                System.Timers.Timer t = new System.Timers.Timer(100);
+                t.Elapsed += (sender, e) =>
+                {
+                    t.Stop();
+                    this.Dispatcher.BeginInvoke(
+                        System.Windows.Threading.DispatcherPriority.Normal, (Action)(() => FileLoadingEvent?.Invoke(this, null)));
+                };
+                t.Enabled = true;
+            }
         }
 
         public void FireLoadEndEvent(string loadEndEventInfo)

@@ -1133,6 +1133,8 @@ namespace ElviLio.Frame
             ElviLio.Base.Utils.UIHelper.DoEvents();
             SviewFrameParameter.OCXSetConfigByJSon(SViewFrameParameter.Config);
             viewControl.FileLoadEndEvent += new ElviLio.Base.SViewBase_FileLoadEnd(ViewControl_FileLoadEndEvent);
+            // A remote model has opened: the ActiveX host hears of it as OnOpenFinished.
+            viewControl.FileLoadFinishedEvent += (sender, viewID, fileUri, modelID) => OcxHelper.OnOpenFinishedEndEvent(viewID, fileUri, modelID);
             viewControl.RightMouseDownEvent += new ElviLio.Base.SViewBase_RightMouseDown(ViewControl_RightMouseDownEvent);
             // The conference button is always hidden in a 64-bit process.
             if (Environment.Is64BitProcess)

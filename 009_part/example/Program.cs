@@ -1,7 +1,9 @@
 // The ActiveX host's part, done by hand: it creates the form that hosts the frame and the wrapper,
 // hands the wrapper the form and a document, opens a model by path through Open, selects and
-// focuses a part once the model has loaded, and prints the events the document received.
-// Usage: SViewWrapExample <model file> [part name]; the part name defaults to the file's name.
+// focuses a part once the model has loaded, then, given a remote model server, asks it for the
+// file of that name through OpenRemote, and prints the events the document received.
+// Usage: SViewWrapExample <model file> [part name [remote model server]]; the part name defaults
+// to the file's name.
 using System;
 using System.IO;
 using System.Linq;
@@ -15,7 +17,7 @@ static class Program
     {
         if (args.Length == 0)
         {
-            Console.WriteLine("usage: SViewWrapExample <model file> [part name]");
+            Console.WriteLine("usage: SViewWrapExample <model file> [part name [remote model server]]");
             return 1;
         }
         string partName = args.Length > 1 ? args[1] : Path.GetFileNameWithoutExtension(args[0]);
@@ -49,6 +51,12 @@ static class Program
             wrap.SelectModels(0, svlPath);
             wrap.FocusModel(0, svlPath);
             Console.WriteLine("selected: " + wrap.GetSelectedModels(0));
+            if (args.Length > 2)
+            {
+                wrap.SetServerAddress(args[2]);
+                wrap.OpenRemote("{\"SViewCommand\":{\"Action\":{\"Operator\":\"Add\",\"Files\":[{\"File\":{\"Name\":\""
+                    + Path.GetFileName(args[0]) + "\",\"Assemblys\":[{\"Assembly\":{\"Name\":\"*\"}}]}}]},\"Other\":{}}}");
+            }
         };
         timer.Start();
         Application.Run(form);

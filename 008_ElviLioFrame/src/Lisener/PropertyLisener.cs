@@ -12,7 +12,8 @@ namespace ElviLio.Frame.Lisener
     /// <summary>
     /// Selection listener for the main frame. A selected hotspot image shows its text in the
     /// property panel and plays its linked animation and model view. Other selected models rebuild
-    /// the context menu.
+    /// the context menu. Each model selected or deselected is passed on to the ActiveX host with
+    /// its root name (OcxHelper.OnModelSelectedEndEvent).
     /// </summary>
     class PropertyLisener : Selector.Listener
     {
@@ -117,6 +118,7 @@ namespace ElviLio.Frame.Lisener
                         this.mainwin.volumeWeightInfo.getVolumeWeightdata();
                     }
                 }
+                OcxHelper.OnModelSelectedEndEvent(GetTopModelName((M3DCLI.SModel)shape), shape.GetSVLPath(), true);
             }
         }
 
@@ -303,6 +305,8 @@ namespace ElviLio.Frame.Lisener
                     mainwin.GetAssemblyViewControl().ClosePropertyList();
                     ToolAssemblyViewControl.IsShowPorperty = false;
                 }
+                if (shape is M3DCLI.SModel)
+                    OcxHelper.OnModelSelectedEndEvent(GetTopModelName((M3DCLI.SModel)shape), shape.GetSVLPath(), false);
             }
         }
 

@@ -437,8 +437,10 @@ namespace ElviLio.Frame.Loader
                                 string result = jsonSerializer.Serialize(info);
 
                                 // Only the file name is passed on; the JSON built above from info
-                                // is not used by this call.
+                                // is not used by this call. FileLoadFinished then tells of the
+                                // model opened: the one view (0), the address asked, the model's id.
                                 sViewFrame.OpenFilesLoadEndEvent(info.FileName);
+                                sViewFrame.GetViewControl().FileLoadFinished(0, sender.GetUrl(), info.ModelID);
                             }
                         }
                     }
