@@ -16,7 +16,8 @@ namespace ElviLio.Tests
     /// The meeting jobs that hold no WPF type: the history record's JSON (MeetingRecord, internal to
     /// SViewFrame, reached by reflection), the meeting service's endpoints parsed as the meeting
     /// code reads them, the model found by MD5 (MeetingUtility.GetFileMD5), and the opened model
-    /// handed on as a file macro and received by the joining side. MeetingUserManager, the
+    /// uploaded (MeetingUtility.UploadMeetingModel), handed on as a file macro and received by the
+    /// joining side, who lacks it and downloads it. MeetingUserManager, the
     /// processor and the windows hold the frame (WPF) and are followed through the code.
     /// </summary>
     [Collection("TeamWork")]
@@ -95,27 +96,38 @@ namespace ElviLio.Tests
         }
 
         [Fact]
-        public void MeetingModelIsDownloadedAndFoundByItsMD5()
+        public void ModelTheHostOpensIsUploadedAndReachesTheAttendeeWhoLacksIt()
         {
+            // The signed-in host (WeChatForm's sign-in) registers the meeting (AddConfInfoToServer)
+            // and opens a model in it: CreateCofUploadModel uploads it, then records the file macro.
+            string onlineId = JObject.Parse(PostData.HttpPost(server.Url + "user/login", "type=wechat&code=ann&device_type=PC&device_id=AA:BB"))["online_id"].ToString();
+            PostData.HttpPost(server.Url + "meeting/create", "meetingid=7&title=Review&presenter=Ann&password=");
             byte[] model = { 5, 4, 3, 2, 1, 0 };
             string local = Path.Combine(dir, "pump.svl");
             File.WriteAllBytes(local, model);
             string md5 = FileMD5(local);
             Assert.Equal("da070caf98ba9f41423e278a6fff3f52", md5);
             Assert.Equal("", FileMD5("http://host/pump.svl"));
-            File.WriteAllBytes(Path.Combine(dir, "files", md5), model);
+            Call("ElviLio.Frame.Conference.MeetingUtility", "UploadMeetingModel", server.Url, onlineId, "7", local, md5);
+            CLIFileMacro macro = CLIFileMacro.CreateOpen(Path.GetFileName(local), md5);
 
-            PostData.HttpPost(server.Url + "meeting/create", "meetingid=7&title=Review&presenter=Ann&modelid=" + md5 + "&modelname=pump.svl");
+            // The attendee, without the file, asks the meeting service for it (MeetingUserManager.OpenFileCB).
             JObject info = JObject.Parse(PostData.HttpPost(server.Url + "meeting/info", "meetingid=7"));
-            Assert.Equal(md5, info["meeting"]["modelid"].ToString());
-
-            string downloaded = Path.Combine(dir, "download.svl");
+            Assert.Equal("0", info["return"].ToString());
+            string downloaded = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "download")).FullName, macro.GetFileName());
             using (WebClient client = new WebClient())
             {
                 client.DownloadFile(server.Url + "meeting/download?modelid=" + info["meeting"]["modelid"] + "&type=0", downloaded);
             }
-            Assert.Equal(md5, FileMD5(downloaded));
+            Assert.Equal(model, File.ReadAllBytes(downloaded));
+            Assert.Equal(macro.GetFileMD5(), FileMD5(downloaded));
             Assert.Equal("1", JObject.Parse(PostData.HttpPost(server.Url + "meeting/info", "meetingid=8"))["return"].ToString());
+
+            // A model the service holds already passes the reference check alone and becomes the next
+            // meeting's model.
+            PostData.HttpPost(server.Url + "meeting/create", "meetingid=8&title=Next&presenter=Ann&password=");
+            Call("ElviLio.Frame.Conference.MeetingUtility", "UploadMeetingModel", server.Url, onlineId, "8", local, md5);
+            Assert.Equal(md5, JObject.Parse(PostData.HttpPost(server.Url + "meeting/info", "meetingid=8"))["meeting"]["modelid"].ToString());
         }
 
         [Fact]

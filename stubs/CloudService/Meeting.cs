@@ -1,7 +1,7 @@
 // Stand-in for the cloud services (see CloudServer.cs): the meeting service. TIM sign-in is plain
 // (a user id is handed out once and its signature is a fresh token, not a TIM signature); TIM groups
 // and the meetings the hosts register (members by device id) are kept. A meeting's model is a stored
-// model (files/, by MD5), named by the host when it registers the meeting.
+// model (files/, by MD5), the one the host last uploaded to its space for the meeting (Space.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,8 +102,6 @@ namespace CloudService
                 Title = request.Get("title") ?? "",
                 Presenter = request.Get("presenter") ?? "",
                 Password = request.Get("password") ?? "",
-                ModelMd5 = request.Get("modelid", "modelmd5") ?? "",
-                ModelName = request.Get("modelname") ?? "",
             });
             return Account.Reply("0", "");
         }

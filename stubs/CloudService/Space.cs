@@ -108,8 +108,18 @@ namespace CloudService
             return file;
         }
 
-        private static Dictionary<string, object> Stored(FileRecord file, bool existed)
+        /// <summary>
+        /// The reply to a stored upload; an upload for a meeting (its "meetingid") makes the file
+        /// that meeting's model.
+        /// </summary>
+        private Dictionary<string, object> Stored(FileRecord file, bool existed, Request request)
         {
+            MeetingRecord meeting = State.Meetings.Find(m => m.Id == request.Get("meetingid"));
+            if (meeting != null)
+            {
+                meeting.ModelMd5 = file.Md5;
+                meeting.ModelName = file.FileName;
+            }
             Dictionary<string, object> reply = Account.Reply("0", "");
             reply["is_exist"] = existed ? "1" : "0";
             reply["user_file_id"] = file.Id;
@@ -140,7 +150,7 @@ namespace CloudService
             {
                 file = AddFile(user, md5, new FileInfo(ModelPath(md5)).Length, request, request.Get("file_name") ?? request.Get("name"));
             }
-            return Stored(file, existed);
+            return Stored(file, existed, request);
         }
 
         /// <summary>
@@ -175,7 +185,7 @@ namespace CloudService
                 return Account.Reply("1101", "space full");
             }
             File.WriteAllBytes(ModelPath(md5), content);
-            return Stored(AddFile(user, md5, content.Length, request, request.FileNames["modelfile"]), false);
+            return Stored(AddFile(user, md5, content.Length, request, request.FileNames["modelfile"]), false, request);
         }
 
         /// <summary>

@@ -89,7 +89,7 @@ namespace CloudService
 
     /// <summary>
     /// A meeting registered by its host, with its members by device id and the stored model (by
-    /// MD5) the host named.
+    /// MD5) the host uploaded for it.
     /// </summary>
     public class MeetingRecord
     {

@@ -8,6 +8,7 @@ using System.Runtime.Serialization.Json;
 using System.IO;
 using System.Security.Cryptography;
 using System.Windows.Media.Media3D;
+using ElviLio.SViewUser;
 
 namespace ElviLio.Frame.Conference
 {
@@ -126,6 +127,31 @@ namespace ElviLio.Frame.Conference
             }
 
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Uploads the meeting's model to the cloud service in the user space's upload form: the
+        /// reference check, then the file itself when the service does not hold it yet. The meeting
+        /// id goes with it, so that meeting/info names this model and meeting/download sends it.
+        /// </summary>
+        static public void UploadMeetingModel(string serviceUrl, string onlineId, string meetingId, string filePath, string md5)
+        {
+            string fileName = Path.GetFileName(filePath);
+            HttpUploader http = new HttpUploader();
+            http.SetFieldValue("online_id", onlineId);
+            http.SetFieldValue("meetingid", meetingId);
+            http.SetFieldValue("file_md5sum", md5);
+            http.SetFieldValue("file_size", new FileInfo(filePath).Length.ToString());
+            http.SetFieldValue("file_name", fileName);
+            http.SetFieldValue("name", fileName);
+            string result;
+            if (http.Upload(serviceUrl + "userspace/files/reference", out result)
+                && JSONHelper.ParseFromJson<UploadResJson>(result).ResponseFlag == "1001")
+            {
+                http.SetFile("modelfile", filePath);
+                http.SetFieldValue("folder_id", "0");
+                http.Upload(serviceUrl + "userspace/files/upload", out result);
+            }
         }
 
     }

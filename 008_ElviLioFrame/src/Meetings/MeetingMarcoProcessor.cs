@@ -13,7 +13,7 @@ namespace ElviLio.Frame.Meetings
     /// meeting's callbacks, so the received macros reach the tool panels' ReceiveMacroCB and the
     /// member, role and close events reach the meeting windows. It keeps the members
     /// (ConfList, iConfMemNum), the meeting's history record (meetingRec), and hands the opened
-    /// model to the meeting as a file macro (name and MD5) that the others open by MD5.
+    /// model to the meeting (uploaded, then a file macro with name and MD5) that the others open by MD5.
     /// </summary>
     public class MeetingMarcoProcessor
     {
@@ -97,7 +97,9 @@ namespace ElviLio.Frame.Meetings
         }
 
         /// <summary>
-        /// Hands the opened model to the meeting: a file macro with its name and MD5.
+        /// Hands the opened model to the meeting: uploads it to the meeting service, for the
+        /// members who lack it (meeting/info, meeting/download), then records a file macro with its
+        /// name and MD5.
         /// </summary>
         public void CreateCofUploadModel()
         {
@@ -107,8 +109,11 @@ namespace ElviLio.Frame.Meetings
                 return;
             }
             string md5 = MeetingUtility.GetFileMD5(path);
+            MeetingUserManager manager = sViewFrame.GetMeetingUserManager();
+            MeetingUtility.UploadMeetingModel(sViewFrame.GetServiceUrl(), ElviLio.SViewUser.LoginUserGlobal.OnlineId,
+                manager.GetCTeamWorkCLIApi().GetConferenceObject().GetConferenceID(), path, md5);
             CLIFileMacro macro = CLIFileMacro.CreateOpen(Path.GetFileName(path), md5);
-            sViewFrame.GetMeetingUserManager().GetMacroManager().Record(macro);
+            manager.GetMacroManager().Record(macro);
             lastUploadMD5 = md5;
         }
 
