@@ -7,8 +7,7 @@ namespace ElviLio.Tests
 {
     /// <summary>
     /// The licence file check (License over LicenseCheckLib, whose stand-in refuses every licence)
-    /// and the licence gate LicMan. Left out of the test build (Tests.csproj) until SViewFrame
-    /// compiles whole, since License and LicMan come into its build only then.
+    /// and the licence gate LicMan.
     /// </summary>
     public class LicenceFileTests
     {

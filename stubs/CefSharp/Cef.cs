@@ -53,9 +53,8 @@ namespace CefSharp
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public FrameLoadEndEventArgs(IFrame frame, int httpStatusCode) { Frame = frame; HttpStatusCode = httpStatusCode; }
+        public FrameLoadEndEventArgs(IFrame frame) { Frame = frame; }
         public IFrame Frame { get; private set; }
-        public int HttpStatusCode { get; private set; }
         public string Url { get { return Frame.Url; } }
     }
 
@@ -68,13 +67,11 @@ namespace CefSharp
 
     public class LoadErrorEventArgs : EventArgs
     {
-        public LoadErrorEventArgs(IFrame frame, CefErrorCode errorCode, string errorText, string failedUrl)
+        public LoadErrorEventArgs(IFrame frame, CefErrorCode errorCode)
         {
-            Frame = frame; ErrorCode = errorCode; ErrorText = errorText; FailedUrl = failedUrl;
+            Frame = frame; ErrorCode = errorCode;
         }
         public IFrame Frame { get; private set; }
         public CefErrorCode ErrorCode { get; private set; }
-        public string ErrorText { get; private set; }
-        public string FailedUrl { get; private set; }
     }
 }

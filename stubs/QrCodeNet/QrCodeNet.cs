@@ -10,10 +10,7 @@ namespace Gma.QrCodeNet.Encoding
 {
     public enum ErrorCorrectionLevel
     {
-        L,
-        M,
-        Q,
-        H
+        L
     }
 
     public class BitMatrix
@@ -75,9 +72,7 @@ namespace Gma.QrCodeNet.Encoding.Windows.Render
 {
     public enum QuietZoneModules
     {
-        Zero = 0,
-        Two = 2,
-        Four = 4
+        Zero = 0
     }
 
     /// <summary>

@@ -139,8 +139,6 @@ namespace TeamWork
         internal string TimUserSig = "";
         internal string TimNickname = "";
         internal string TimTheme;
-        internal string TimPassword;
-        internal string TimHostId;
         internal string TimTime;
         internal IntPtr View;
         internal IntPtr Sink;

@@ -711,15 +711,13 @@ namespace TeamWorkCLI
             }
         }
 
-        /// <summary>Theme, password, host and start time of the next conference created in TIM mode.</summary>
+        /// <summary>Theme and start time of the next conference created in TIM mode (the password and host are not kept).</summary>
         public static void SetTIMConfInfo(CTeamWorkApi* pApi, char* pTheme, char* pPassword, char* pHostId, char* pTime)
         {
             ApiState api = Library.Api(pApi);
             if (api != null)
             {
                 api.TimTheme = NativeText.Read(pTheme);
-                api.TimPassword = NativeText.Read(pPassword);
-                api.TimHostId = NativeText.Read(pHostId);
                 api.TimTime = NativeText.Read(pTime);
             }
         }

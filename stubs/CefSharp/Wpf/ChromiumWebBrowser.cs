@@ -1,9 +1,7 @@
 // Stand-in for CefSharp.Wpf.ChromiumWebBrowser (the embedded Chromium browser, not served here). It
-// keeps the address it is sent to and the objects bound for script, raises the load events a page
-// load raises (start, then end, or an error for an address that is not absolute), and draws no page and
-// runs no script.
+// keeps the address it is sent to, raises the load events a page load raises (start, then end, or an
+// error for an address that is not absolute), and draws no page, runs no script and shows no tools.
 using System;
-using System.Collections.Generic;
 using System.Windows.Controls;
 
 namespace CefSharp.Wpf
@@ -17,7 +15,6 @@ namespace CefSharp.Wpf
         }
 
         private string address;
-        private readonly Dictionary<string, object> jsObjects = new Dictionary<string, object>();
 
         public event EventHandler<FrameLoadStartEventArgs> FrameLoadStart;
         public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
@@ -29,11 +26,8 @@ namespace CefSharp.Wpf
             set { address = value; Load(); }
         }
 
-        public bool IsShowingDevTools { get; private set; }
-
         public void RegisterJsObject(string name, object objectToBind, bool camelCaseJavascriptNames)
         {
-            jsObjects[name] = objectToBind;
         }
 
         public void ExecuteScriptAsync(string script)
@@ -61,12 +55,10 @@ namespace CefSharp.Wpf
 
         public void ShowDevTools()
         {
-            IsShowingDevTools = true;
         }
 
         public void CloseDevTools()
         {
-            IsShowingDevTools = false;
         }
 
         private void Load()
@@ -76,10 +68,10 @@ namespace CefSharp.Wpf
             Uri uri;
             if (!Uri.TryCreate(address, UriKind.Absolute, out uri))
             {
-                LoadError?.Invoke(this, new LoadErrorEventArgs(frame, CefErrorCode.InvalidUrl, "invalid url", address));
+                LoadError?.Invoke(this, new LoadErrorEventArgs(frame, CefErrorCode.InvalidUrl));
                 return;
             }
-            FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(frame, 200));
+            FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(frame));
         }
     }
 }
