@@ -124,6 +124,21 @@ namespace M3DCLI
                 NativeMethods.measure_setcreateid(this.m_nativeMeasure, createID);
             }
         }
+        /// <summary>
+        /// Has the engine measure between the two shapes, as SMeasureAngle.CreateTempMeasure does;
+        /// shape IDs are cast to int for the native call. On failure the previous native pointer
+        /// stays and false is returned.
+        /// </summary>
+        public unsafe bool CreateTempMeasure()
+        {
+            M3D.Measure* pcreateApi = NativeMethods.measure_create_secondMeasure((int)this.m_firstShape, (int)this.m_secondShape, this.m_fristAnChorShape, this.m_secondAnChorShape, this.GetMeasureType(), NativeMethods.viewer_getview(this.m_viewer.GetView()));
+            if (pcreateApi == null)
+            {
+                return false;
+            }
+            this.m_nativeMeasure = pcreateApi;
+            return true;
+        }
         public void SetFristPnt(Vector3 firstPnt)
         {
             this.m_firstPnt = firstPnt;

@@ -22,5 +22,17 @@ namespace M3DCLI
         {
             return this.GetMeasureValue();
         }
+
+        /// <summary>
+        /// Gives the created note its recorded voice, base64 encoded; does nothing while the note
+        /// is not created.
+        /// </summary>
+        public unsafe void SetVoiceDataString(string voiceData)
+        {
+            if (this.m_nativeMeasure != null)
+            {
+                NativeMethods.note_settext((M3D.Note*)this.m_nativeMeasure, voiceData);
+            }
+        }
     }
 }

@@ -105,8 +105,9 @@ namespace ElviLio.Base.MeasureCommand
         }
 
         /// <summary>
-        /// Starts a new measurement of the given SMeasure type. Types without a command in this
-        /// part leave the current command unset and do nothing.
+        /// Starts a new measurement of the given SMeasure type, on a new measure of the command's
+        /// kind over this view's viewer. MEASURE_NONE has no command: it leaves the current
+        /// command unset and does nothing.
         /// </summary>
         public void ExcuateCmmand(MeasureCommandType measureCommandType, int measureType)
         {
@@ -116,7 +117,8 @@ namespace ElviLio.Base.MeasureCommand
             {
                 _sviewControl.GetCommandManager().AddCommand(_currentCommand);
 
-                SMeasure measure = new SMeasureProperty();
+                SMeasure measure = _currentCommand.NewMeasure();
+                measure.SetView(_sviewControl.GetNViewer());
                 measure.SetMeasureType(measureType);
 
                 _currentCommand.Measure = measure;
@@ -126,8 +128,8 @@ namespace ElviLio.Base.MeasureCommand
         }
 
         /// <summary>
-        /// Each command is created once and then reused; only the property and edit types have a
-        /// command, the others return null.
+        /// Each command is created once and then reused; MEASURE_NONE has no command and returns
+        /// null.
         /// </summary>
         private SMeasureCommand GetCommand(MeasureCommandType type)
         {
@@ -141,6 +143,22 @@ namespace ElviLio.Base.MeasureCommand
                 else if (type == MeasureCommandType.MEASURE_EDIT)
                 {
                     command = new MeasureEditCommand(_sviewControl);
+                }
+                else if (type == MeasureCommandType.MEASURE_DIST)
+                {
+                    command = new MeasureDistanceCommand(_sviewControl);
+                }
+                else if (type == MeasureCommandType.MEASURE_ANGLE)
+                {
+                    command = new MeasureAngleCommand(_sviewControl);
+                }
+                else if (type == MeasureCommandType.MEASURE_CIRCULAR || type == MeasureCommandType.MEASURE_RADIUS)
+                {
+                    command = new MeasureDiametreCommand(_sviewControl, type);
+                }
+                else if (type == MeasureCommandType.MEASURE_VOICE_NOTE)
+                {
+                    command = new MeasureVoiceNoteCommand(_sviewControl);
                 }
                 _commandsMap.Add(type, command);
             }

@@ -57,6 +57,15 @@ namespace ElviLio.Base.MeasureCommand
 
         public SMeasure Measure { get; set; } = null;
 
+        /// <summary>
+        /// The measure a new measurement of this command is taken on; the manager gives it the
+        /// viewer and the SMeasure type.
+        /// </summary>
+        public virtual SMeasure NewMeasure()
+        {
+            return new SMeasureProperty();
+        }
+
         public void SaveMeasure(SMeasure measure)
         {
             sviewControl.GetMeasureManager().Add(measure);
