@@ -609,14 +609,14 @@ namespace ElviLio.Frame
         private void ShowModel(SModel model)
         {
             if (model == null) return;
-            // Only the model itself is made visible. The parent chain is walked without changing
-            // any state.
+            // The model and the assemblies above it are made visible, since a hidden assembly
+            // hides what it holds.
             model.SetVisible(true);
 
             SModel parent;
             for (parent = model.GetParent(); parent != null; parent = parent.GetParent())
             {
-
+                parent.SetVisible(true);
             }
         }
 

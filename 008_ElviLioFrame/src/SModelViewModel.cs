@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -33,7 +34,7 @@ namespace ElviLio.Frame
         public ulong SModelID { get; private set; }
 
         /// <summary>
-        /// 子结点在第一次读取时由子模型生成
+        /// 子结点在第一次读取时由子模型生成 (none for a leaf, whose GetChildren is null)
         /// </summary>
         public ObservableCollection<SModelViewModel> Children
         {
@@ -42,7 +43,7 @@ namespace ElviLio.Frame
                 if (_children == null)
                 {
                     _children = new ObservableCollection<SModelViewModel>(
-                        Smodel.GetChildren().OfType<SModel>().Select(child => new SModelViewModel(child, SViewFrame)));
+                        (Smodel.GetChildren() ?? new ArrayList()).OfType<SModel>().Select(child => new SModelViewModel(child, SViewFrame)));
                 }
                 return _children;
             }

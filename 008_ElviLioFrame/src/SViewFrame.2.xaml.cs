@@ -238,6 +238,13 @@ namespace ElviLio.Frame
             }
             if (shape is SModel && _AssemblyTree != null)
             {
+                // The viewer shows or hides the model and all below it; a shown model's assemblies
+                // are shown too, since a hidden assembly hides what it holds.
+                SetVisible((SModel)shape, isChecked);
+                for (SModel parent = ((SModel)shape).GetParent(); isChecked && parent != null; parent = parent.GetParent())
+                {
+                    parent.SetVisible(true);
+                }
                 if (isChecked)
                 {
                     _AssemblyTree.ExecuteType = 4u;
