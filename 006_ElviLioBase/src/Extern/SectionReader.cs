@@ -5,7 +5,8 @@ using System;
 namespace ElviLio.Base.Extern
 {
     /// <summary>
-    /// Reads the .section entry that SectionWriter writes and sets the three-plane section.
+    /// Reads the .section entry that SectionWriter writes, sets the three-plane section and opens
+    /// its enabled planes.
     /// </summary>
     public class SectionReader
     {
@@ -46,6 +47,16 @@ namespace ElviLio.Base.Extern
             sections.SetShowClipPlane((bool)sectionObject["showClipPlane"]);
             sections.SetShowCappingPlane((bool)sectionObject["showCappingPlane"]);
             sections.SetReversePlane((bool)sectionObject["reversePlane"]);
+            bool enableXY = (bool)sectionObject["enableXY"], enableXZ = (bool)sectionObject["enableXZ"], enableYZ = (bool)sectionObject["enableYZ"];
+            if (enableXY || enableXZ || enableYZ)
+            {
+                // The planes open as the clip-plane panel opens them: the X, Y and Z directions
+                // cut along the YZ, XZ and XY planes (reversed with reversePlane), each through the
+                // middle of the model, where the panel's sliders start (5, sent as 50).
+                int direction = (bool)sectionObject["reversePlane"] ? -1 : 1;
+                viewControl.SetMultiClipPlane(enableYZ ? direction : 0, enableXZ ? direction : 0, enableXY ? direction : 0, 50, 50, 50,
+                    (bool)sectionObject["showClipPlane"], (bool)sectionObject["showCappingPlane"], (bool)sectionObject["showPlaneRect"]);
+            }
             return 0;
         }
     }

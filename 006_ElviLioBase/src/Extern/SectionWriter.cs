@@ -27,9 +27,11 @@ namespace ElviLio.Base.Extern
                 return -1;
             CLISectionManager sections = new CLISectionManager(viewer);
             JObject sectionObject = new JObject();
-            sectionObject.Add("enableXY", new JValue(sections.GetEnableXY()));
-            sectionObject.Add("enableXZ", new JValue(sections.GetEnableXZ()));
-            sectionObject.Add("enableYZ", new JValue(sections.GetEnableYZ()));
+            // A plane counts as enabled while it is open and shown (planes 0 XY, 1 XZ, 2 YZ), so
+            // a package saved without a section opens none when it is read.
+            sectionObject.Add("enableXY", new JValue(sections.GetEnableXY() && sections.GetSectionPlane(0).Visible()));
+            sectionObject.Add("enableXZ", new JValue(sections.GetEnableXZ() && sections.GetSectionPlane(1).Visible()));
+            sectionObject.Add("enableYZ", new JValue(sections.GetEnableYZ() && sections.GetSectionPlane(2).Visible()));
             sectionObject.Add("showPlaneRect", new JValue(sections.GetShowPlaneRect()));
             sectionObject.Add("showClipPlane", new JValue(sections.GetShowClipPlane()));
             sectionObject.Add("showCappingPlane", new JValue(sections.GetShowCappingPlane()));
