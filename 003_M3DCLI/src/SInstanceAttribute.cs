@@ -25,6 +25,14 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// The entries as the view file gave them (path, plcPathID, visible, matrix, color).
+        /// </summary>
+        public Dictionary<string, string> GetAttribute()
+        {
+            return m_attribute;
+        }
+
+        /// <summary>
         /// The placement path ID; null when the view did not give one.
         /// </summary>
         public string GetPlcPath()

@@ -80,6 +80,26 @@ namespace M3DCLI
         }
 
         /// <summary>
+        /// The camera settings (name to value) the view's camera holds, as SetCamera takes them;
+        /// empty without a view.
+        /// </summary>
+        public unsafe Dictionary<string, string> GetCamera()
+        {
+            Dictionary<string, string> camera = new Dictionary<string, string>();
+            M3D.ModelView* nativeModelView = this.nativeModelView;
+            if (nativeModelView != null)
+            {
+                M3D.Model* cameraNode = (M3D.Model*)M3DCLI.Module1.ibz(nativeModelView);
+                int count = NativeMethods.model_getpropertycount(cameraNode);
+                for (int i = 0; i < count; i++)
+                {
+                    camera[NativeMethods.model_getpropertykey(cameraNode, i)] = NativeMethods.model_getpropertyvalue(cameraNode, i);
+                }
+            }
+            return camera;
+        }
+
+        /// <summary>
         /// Records how one model instance looks in this view. The entry is keyed by the instance's
         /// plcPathID when that is a number, and replaces an earlier entry with that key.
         /// </summary>

@@ -536,11 +536,7 @@ namespace ElviLio.Frame
                 xmlString = _sViewFrame.viewControl.GetNViewer().GetFileCacheTempManager().GetFileCacheDir();
                 xmlString += "ViewImages";
             }
-            // Side effect: xmlFilePath is overwritten with the image folder path, which later
-            // SaveToFile and image name building in the rename handler then use.
-            xmlFilePath = xmlString;
-
-            string name1 = xmlFilePath;
+            string name1 = xmlString;
             string name2 = name;
             if (name.Contains(":"))
             {
@@ -551,11 +547,11 @@ namespace ElviLio.Frame
                 if (name3.Length == 3)
                 {
                     string name5 = name3[2];
-                    name1 = xmlFilePath + "." + name5 + ".png";
+                    name1 = xmlString + "." + name5 + ".png";
                 }
                 else if (name3.Length == 1 && !name2.Contains('_'))
                 {
-                    name1 = xmlFilePath + "." + name2 + ".png";
+                    name1 = xmlString + "." + name2 + ".png";
                 }
                 else
                 {
@@ -570,7 +566,7 @@ namespace ElviLio.Frame
 
                 if (!System.IO.File.Exists(name1))
                 {
-                    name1 = xmlFilePath + "." + name2 + ".png";
+                    name1 = xmlString + "." + name2 + ".png";
                 }
             }
 

@@ -7,7 +7,8 @@ namespace ElviLio.Base.ModelView
 {
     /// <summary>
     /// 视图写对象: turns model views into the JSON that SModelViewReader decodes (model_views,
-    /// views and, with IsSaveOther, the view_pmis, view_notes and view_sections links).
+    /// views with their camera and instance attributes and, with IsSaveOther, the view_pmis,
+    /// view_notes and view_sections links).
     /// </summary>
     public class SModelViewWriter
     {
@@ -41,6 +42,16 @@ namespace ElviLio.Base.ModelView
                 viewObject.Add("name", modelView.GetName());
                 viewObject.Add("usageType", (int)modelView.GetSvlUseType());
                 viewObject.Add("isActivated", modelView.IsInitView());
+                // The view's camera and its instances' looks, which make the read view restore
+                // them.
+                if (modelView.GetUpDataCameraState())
+                {
+                    viewObject.Add("camera", JObject.FromObject(modelView.GetCamera()));
+                }
+                if (modelView.GetUpDataModelState() && modelView.GetInstanceAttributeDictionary() != null)
+                {
+                    viewObject.Add("insAttributes", GetInsAttributes(modelView.GetInstanceAttributeDictionary()));
+                }
                 viewsArray.Add(viewObject);
                 if (IsSaveOther)
                 {
@@ -62,6 +73,30 @@ namespace ElviLio.Base.ModelView
                 root.Add("view_sections", sectionsArray);
             }
             return root.ToString();
+        }
+
+        /// <summary>
+        /// The instances keyed by their paths, each with the entries SModelViewReader reads back
+        /// (plcPath, visible, matix, color).
+        /// </summary>
+        private JObject GetInsAttributes(Dictionary<int, SInstanceAttribute> instances)
+        {
+            string[][] names = { new[] { "plcPath", "plcPathID" }, new[] { "visible", "visible" }, new[] { "matix", "matrix" }, new[] { "color", "color" } };
+            JObject insAttributesObject = new JObject();
+            foreach (SInstanceAttribute instance in instances.Values)
+            {
+                Dictionary<string, string> attribute = instance.GetAttribute();
+                JObject insObject = new JObject();
+                foreach (string[] name in names)
+                {
+                    if (attribute.ContainsKey(name[1]))
+                    {
+                        insObject.Add(name[0], attribute[name[1]]);
+                    }
+                }
+                insAttributesObject[attribute["path"]] = insObject;
+            }
+            return insAttributesObject;
         }
 
         private JObject GetLinks(int viewId, string key, ArrayList ids)

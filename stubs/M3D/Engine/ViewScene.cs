@@ -970,6 +970,14 @@ namespace M3D
                 view.Camera.Orthographic = Camera.Projection == 0;
                 view.Camera.Fov = Camera.Fov;
                 view.Camera.Local = M3DMath.Compose(Camera.Position, Camera.Rotation, M3DMath.V3(1f, 1f, 1f));
+                // The camera node gives the camera as properties too, as a view file sets them.
+                Dictionary<string, string> p = view.Camera.Properties;
+                p["projection"] = Camera.Projection.ToString(CultureInfo.InvariantCulture);
+                p["fov"] = Camera.Fov.ToString("R", CultureInfo.InvariantCulture);
+                p["distance"] = Camera.Distance.ToString("R", CultureInfo.InvariantCulture);
+                p["position"] = Floats(Camera.Position.m_x, Camera.Position.m_y, Camera.Position.m_z);
+                p["rotation"] = Floats(Camera.Rotation.m_w, Camera.Rotation.m_x, Camera.Rotation.m_y, Camera.Rotation.m_z);
+                p["zoom"] = Floats(Camera.Zoom.m_x, Camera.Zoom.m_y, Camera.Zoom.m_z);
             }
             if (models && Top != null)
             {
@@ -986,9 +994,10 @@ namespace M3D
         /// <summary>Shows a view: its camera and the models as it stores them; it becomes the current view.</summary>
         internal void ShowView(ModelViewState view, bool animate)
         {
-            if (view.ViewCamera != null)
+            CameraState camera = view.ViewCamera ?? CameraOf(view.Camera.Properties);
+            if (camera != null)
             {
-                Camera.CopyFrom(view.ViewCamera);
+                Camera.CopyFrom(camera);
             }
             foreach (KeyValuePair<ModelState, Matrix3x4> placement in view.Placements)
             {
@@ -1000,6 +1009,40 @@ namespace M3D
             }
             CurrentView = view;
             RequestRedraw(animate ? 1000 : 0);
+        }
+
+        /// <summary>The camera a view's camera node gives as properties (as StoreView sets them); null when it gives none or they don't read.</summary>
+        private static CameraState CameraOf(Dictionary<string, string> p)
+        {
+            string[] keys = { "projection", "fov", "distance", "position", "rotation", "zoom" };
+            foreach (string key in keys)
+            {
+                if (!p.ContainsKey(key))
+                {
+                    return null;
+                }
+            }
+            try
+            {
+                CameraState c = new CameraState();
+                c.Projection = int.Parse(p["projection"], CultureInfo.InvariantCulture);
+                c.Fov = float.Parse(p["fov"], CultureInfo.InvariantCulture);
+                c.Distance = float.Parse(p["distance"], CultureInfo.InvariantCulture);
+                float[] v = ParseFloats(p["position"], 3);
+                c.Position = M3DMath.V3(v[0], v[1], v[2]);
+                v = ParseFloats(p["rotation"], 4);
+                c.Rotation.m_w = v[0];
+                c.Rotation.m_x = v[1];
+                c.Rotation.m_y = v[2];
+                c.Rotation.m_z = v[3];
+                v = ParseFloats(p["zoom"], 3);
+                c.Zoom = M3DMath.V3(v[0], v[1], v[2]);
+                return c;
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
         }
 
         /// <summary>The scene's view with this id: the default view or one of the top model's.</summary>
