@@ -55,6 +55,17 @@ namespace ElviLio.Base
         public bool OpenFile()
         {
             _isSWearingPartAni = false;
+            AddCallBacks();
+            return GetAnimationTasksCount() > 0;
+        }
+
+        /// <summary>
+        /// Registers the play-end and update callbacks once. A play calls it too, since the
+        /// animation panel and the step list play without OpenFile; without the play-end callback
+        /// only the first step would play.
+        /// </summary>
+        private void AddCallBacks()
+        {
             if (_updateViewCB == null)
             {
                 _updateViewCB = new CLIUpdateViewCB(UpdateViewCallBack);
@@ -63,7 +74,6 @@ namespace ElviLio.Base
                 callBack.AddUpdateViewCB(_updateViewCB);
                 callBack.AddPlayEndCB(_playEndCB);
             }
-            return GetAnimationTasksCount() > 0;
         }
 
         public bool IsPlaying()
@@ -165,6 +175,7 @@ namespace ElviLio.Base
                 PlayFrom(index + 1, true);
                 return;
             }
+            AddCallBacks();
             _sviewControl.SAManager.GetAnimationStepManager().PlayAnimation(CLIAnimationPlayMode.AP_STEP, false, false);
         }
 

@@ -436,8 +436,13 @@ namespace ElviLio.Frame
             if (volumeWeightInfo == null)
             {
                 volumeWeightInfo = new VolumeWeightInfo(this);
-                volumeWeightInfo.SetValue(Grid.ColumnProperty, 5);
-                gridLeftTree.Children.Add(volumeWeightInfo);
+            }
+            // Over the view, in the panel host the measure panels show in (the left tree's column
+            // is 0 wide unless a tree tab is shown); a panel inserted there clears the host, so the
+            // panel goes in again when it is not there.
+            if (!gridControl.Children.Contains(volumeWeightInfo))
+            {
+                gridControl.Children.Add(volumeWeightInfo);
             }
             volumeWeightInfo.Visibility = Visibility.Visible;
             volumeWeightInfo.getVolumeWeightdata();

@@ -240,9 +240,10 @@ namespace ElviLio.Frame.Lisener
 
             AnimationDesignerCLI.CCLIProcessManager processManager =
                 saManager.GetAnimationStepManager().GetCLIProcessManagerByID(processID);
-            string name = processManager.GetName();
+            // A hot spot made through CreateHostSpot names process 0, which may be no process.
             if (processManager != null)
             {
+                string name = processManager.GetName();
                 outCCLIProcess = processManager.GetProcessByID(stepID);
             }
 
@@ -251,7 +252,7 @@ namespace ElviLio.Frame.Lisener
                 return outCCLIProcess;
             }
 
-            for (int i = 0; i < processManager.GetChildProcessManagerCount(); i++)
+            for (int i = 0; processManager != null && i < processManager.GetChildProcessManagerCount(); i++)
             {
                 AnimationDesignerCLI.CCLIProcessManager childProcessManager =
                     processManager.GetChildProcessManagerByIndex(i);
