@@ -38,7 +38,7 @@ namespace ElviLio.Tests
         }
 
         /// <summary>A 100 x 100 view of the triangle, seen from +Z, its centre 1, 2, 0 under the view's centre.</summary>
-        private static Viewer OpenedViewer(out string path)
+        internal static Viewer OpenedViewer(out string path)
         {
             path = TriangleFile();
             Viewer viewer = new Viewer();

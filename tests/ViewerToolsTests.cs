@@ -16,23 +16,10 @@ namespace ElviLio.Tests
     /// </summary>
     public class ViewerToolsTests
     {
-        /// <summary>A 100 x 100 view of one triangle (0, 0, 0), (2, 0, 0), (0, 4, 0), seen from +Z.</summary>
-        private static Viewer TriangleViewer()
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".stl");
-            File.WriteAllText(path, "solid t\nfacet normal 0 0 1\nouter loop\nvertex 0 0 0\nvertex 2 0 0\nvertex 0 4 0\nendloop\nendfacet\nendsolid t\n");
-            Viewer viewer = new Viewer();
-            viewer.RendererInit();
-            viewer.RendererResize(100, 100);
-            viewer.OpenFile(path);
-            viewer.FocusScene();
-            return viewer;
-        }
-
         [Fact]
         public void DistanceCommandMeasuresBetweenTwoPickedPointsAndAVoiceNoteKeepsItsRecording()
         {
-            Viewer viewer = TriangleViewer();
+            Viewer viewer = ViewerTests.OpenedViewer(out string path);
             // As MeasureDistanceCommand picks: a point on the surface under the view's centre
             // (1, 2, 0), then the mesh corner (feature point) nearest to 0.1, 0.2.
             SMeasureDistance distance = new SMeasureDistance();
@@ -57,7 +44,7 @@ namespace ElviLio.Tests
         [Fact]
         public void AViewWrittenAndReadBackKeepsItsCamera()
         {
-            Viewer viewer = TriangleViewer();
+            Viewer viewer = ViewerTests.OpenedViewer(out string path);
             SModelView saved = new SModelView((int)SModelViewType.UserView, "front");
             Assert.True(viewer.UpdateViewByCurrentScene(saved));
             Vector3 position = new Vector3(), zoom = new Vector3();
