@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
 
@@ -47,6 +48,22 @@ namespace ElviLio.Tests
             }
             Assert.Contains(Tuple.Create("SViewFrame", "ribbonimages/soliddrawmode.png"), named);
             Assert.Empty(named.Where(n => !Resources(n.Item1).Contains(n.Item2)));
+        }
+
+        // A video tile's InitializeComponent reads these five through ComponentResourceManager(typeof(VideoControl)),
+        // under the class's full name; the tile shows image 0 or 1 of each list.
+        [Fact]
+        public void VideoTileResourcesAreReadUnderItsClassName()
+        {
+            var resources = new ResourceManager("ElviLio.Frame.Conference.VideoControl", Assembly.Load("SViewFrame"));
+            foreach (string image in new[] { "panel_Video.BackgroundImage", "toolStripButton_Cam.Image", "toolStripButton_Audio.Image" })
+                Assert.IsType<System.Drawing.Bitmap>(resources.GetObject(image));
+            foreach (string list in new[] { "imageList1.ImageStream", "imageList2.ImageStream" })
+            {
+                var images = new ImageList { ImageStream = (ImageListStreamer)resources.GetObject(list) };
+                Assert.Equal(2, images.Images.Count);
+                Assert.Equal(new System.Drawing.Size(16, 16), images.Images[1].Size);
+            }
         }
     }
 }
