@@ -131,14 +131,15 @@ namespace ElviLio.Tests
             try
             {
                 Assert.Equal(0, api.NewConference("Review", "", "Ann"));
-                manager.SetRecord(true);
                 manager.Record(CLIFileMacro.CreateOpen("pump.svl", "0123456789abcdef0123456789abcdef"));
                 Assert.Equal(1, manager.SendMacros());
                 string id = api.GetConferenceObject().GetConferenceID();
                 api.LeaveConference();
+                manager.SetRecord(false); // as MeetingFunctionInit.LeaveMeeting does
 
-                // Whoever joins later gets the meeting's model first.
+                // Whoever joins later gets the meeting's model first, and records from the start too.
                 Assert.Equal(0, api.JoinInConference(id, "", "Bob"));
+                Assert.True(manager.IsRecord());
                 Assert.True(manager.ReceiveCount() > 0);
                 manager.Excute();
                 CLIFileMacro file = Assert.IsType<CLIFileMacro>(Assert.Single(received));

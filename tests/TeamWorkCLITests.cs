@@ -233,7 +233,6 @@ namespace ElviLio.Tests
         {
             CreateMeeting("");
             CLICMacrosManager manager = api.GetMacroManager();
-            manager.SetRecord(true);
             CLICSectionMacro section = new CLICSectionMacro();
             section.SetShow(true);
             section.SetPercentage("X", "50");

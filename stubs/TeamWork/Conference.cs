@@ -412,6 +412,9 @@ namespace TeamWork
             MacrosManagerState manager = MacrosManagerState.Of((void*)api.MacrosManager);
             if (manager != null)
             {
+                // A meeting records its members' operations from the start; the application turns
+                // recording off when it leaves (IsRecord is its "in a meeting" state).
+                manager.Enabled = true;
                 foreach (IntPtr macro in meeting.InitMacros)
                 {
                     manager.Receive.Add((IntPtr)MacroState.Of((void*)macro).AllocateCopy());
