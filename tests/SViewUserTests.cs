@@ -56,6 +56,10 @@ namespace ElviLio.Tests
             Assert.Equal("0", good.ResponseFlag);
             Assert.False(string.IsNullOrEmpty(good.onlineid));
             Assert.Equal("ann@example.org", good.UserInfo.nickname);
+            // The user id the sign-in keeps (LoginUserGlobal.UserId) is the one the session belongs to.
+            GetInfoJson info = JSONHelper.ParseFromJson<GetInfoJson>(PostData.HttpPost(UserUtility.GetServicePath() + "user/getinfo", "online_id=" + good.onlineid));
+            Assert.False(string.IsNullOrEmpty(good.userid));
+            Assert.Equal(info.user_id, good.userid);
 
             LoginJson wrong = SignIn("ann@example.org", "guess", false);
             Assert.Equal("1", wrong.ResponseFlag);

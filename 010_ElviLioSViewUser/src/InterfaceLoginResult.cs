@@ -13,6 +13,8 @@ namespace ElviLio.SViewUser
 
         String onlineid { get; set; }
 
+        String userid { get; set; }
+
         UserEnt UserInfo { get; set; }
     }
 

@@ -72,6 +72,7 @@ namespace ElviLio.SViewUser
                 // stored before control returns to the caller of ShowDialog.
                 DialogResult = true;
                 LoginUserGlobal.OnlineId = result.onlineid;
+                LoginUserGlobal.UserId = result.userid;
             }
             else
             {

@@ -142,6 +142,7 @@ namespace ElviLio.SViewUser
             {
                 //设置登陆成功信息
                 LoginUserGlobal.OnlineId = loginResult.onlineid;
+                LoginUserGlobal.UserId = loginResult.userid;
                 LoginUserGlobal.UserInfo = loginResult.UserInfo;
                 if (!string.IsNullOrWhiteSpace(LoginUserGlobal.OnlineId))
                 {

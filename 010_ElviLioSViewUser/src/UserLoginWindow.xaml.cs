@@ -212,6 +212,7 @@ namespace ElviLio.SViewUser
             if (result.ResponseFlag == "0")
             {
                 LoginUserGlobal.OnlineId = result.onlineid;
+                LoginUserGlobal.UserId = result.userid;
                 LoginUserGlobal.UserInfo = result.UserInfo;
                 if (!string.IsNullOrWhiteSpace(LoginUserGlobal.OnlineId))
                 {
@@ -500,6 +501,7 @@ namespace ElviLio.SViewUser
             if (result.ResponseFlag == "0")
             {
                 LoginUserGlobal.OnlineId = result.onlineid;
+                LoginUserGlobal.UserId = result.userid;
                 LoginUserGlobal.UserInfo = result.UserInfo;
                 if (!string.IsNullOrWhiteSpace(LoginUserGlobal.OnlineId))
                 {

@@ -19,6 +19,8 @@ namespace ElviLio.SViewUser.Utils
 
             mineMenuUrls.Add(UrlEnum.URL_Mine_MySpace, mineMenuUrl + "/windows/myspace?onlineid={0}");
             mineMenuUrls.Add(UrlEnum.URL_Mine_MyConvert, mineMenuUrl + "/windows/converting?onlineid={0}");
+            mineMenuUrls.Add(UrlEnum.URL_Mine_MyShare, mineMenuUrl + "/windows/myshare?onlineid={0}");
+            mineMenuUrls.Add(UrlEnum.URL_Mine_MyFavorite, mineMenuUrl + "/windows/collection?onlineid={0}");
             mineMenuUrls.Add(UrlEnum.URL_Find_ModelLibrary, mineMenuUrl + "/windows/sample?onlineid={0}");
             mineMenuUrls.Add(UrlEnum.URL_Mine_MyUserInfo, mineMenuUrl + "/windows/info?onlineid={0}");
 

@@ -72,6 +72,9 @@ namespace ElviLio.SViewUser
         [DataMember(Name = "online_id")]
         public string onlineid { get; set; }
 
+        [DataMember(Name = "user_id")]
+        public string userid { get; set; }
+
         [DataMember(Name = "user")]
         public UserEnt UserInfo { get; set; }
     }
@@ -90,6 +93,9 @@ namespace ElviLio.SViewUser
 
         [DataMember(Name = "onlineid")]
         public string onlineid { get; set; }
+
+        [DataMember(Name = "user_id")]
+        public string userid { get; set; }
 
         [DataMember(Name = "user")]
         public UserEnt UserInfo { get; set; }
