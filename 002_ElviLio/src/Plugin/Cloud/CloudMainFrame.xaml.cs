@@ -90,11 +90,23 @@ namespace ElviLio.Plugin.Cloud
             this.webBrowserUserSpace.Source = new Uri(this.cloudUrl);
 
             this.webBrowserUserSpace.LoadCompleted += this.webBrowserUserSpace_LoadCompleted;
+            this.webBrowserUserSpace.Navigating += this.webBrowserUserSpace_Navigating;
 
+        }
+
+        private void webBrowserUserSpace_Navigating(object sender, System.Windows.Navigation.NavigatingCancelEventArgs e)
+        {
+            this.webBrowserUserSpace.ObjectForScripting = null;
         }
 
         private void webBrowserUserSpace_LoadCompleted(object sender, System.Windows.Navigation.NavigationEventArgs e)
         {
+            Uri trustedUri = new Uri(this.serverAddr);
+            if (e.Uri == null || !e.Uri.IsAbsoluteUri || Uri.Compare(e.Uri, trustedUri, UriComponents.SchemeAndServer, UriFormat.Unescaped, StringComparison.OrdinalIgnoreCase) != 0)
+            {
+                this.webBrowserUserSpace.ObjectForScripting = null;
+                return;
+            }
             SViewAppJSHelper jsHelper = new SViewAppJSHelper(this);
             //第一步,让js远程调用c# 应用SViewApp对象
             this.webBrowserUserSpace.ObjectForScripting = jsHelper;
