@@ -104,7 +104,11 @@ namespace M3DCLI
 
         unsafe public void AddCurve(SCurve curve)
         {
-            M3D.GeometryGroup.GeometryGroup_AddCurve(m_geoManager, curve.GetCurve());
+            M3D.GeometryGroup * pGeoMgr=m_geoManager;
+            if((void*)pGeoMgr!=null)
+            {
+                M3D.GeometryGroup.GeometryGroup_AddCurve(pGeoMgr, curve.GetCurve());
+            }
         }
 
         unsafe public void RemoveCurve(SCurve polyLine)
