@@ -333,14 +333,18 @@ namespace M3DCLI{
         /// <param name="subModel">Sub model.</param>
         public unsafe void RemoveChild(SModel subModel)
         {
-            // Only the first occurrence is removed, and the removed child's parentModel still
-            // points here.
+            // Only the first occurrence is removed. The child's parentModel is cleared once it is
+            // no longer listed here.
             if (this.nativeModel != null)
             {
                 ArrayList children = this.children;
                 if (children != null)
                 {
                     children.Remove(subModel);
+                    if (subModel != null && subModel.parentModel == this && !children.Contains(subModel))
+                    {
+                        subModel.parentModel = null;
+                    }
                 }
             }
         }
