@@ -344,6 +344,11 @@ namespace M3DCLI
 			return result;
 		}
 
+		private static unsafe IntPtr MapAddress(STexture texture)
+		{
+			return texture != null ? new IntPtr((void*)texture.GetNative()) : IntPtr.Zero;
+		}
+
 		public unsafe float GetUvRotate()
 		{
 			BaseMaterial* nativePtr = this.m_native;
@@ -412,19 +417,19 @@ namespace M3DCLI
 			}
 			// The pointers are wrapped in IntPtr so the check compares addresses only, with no
 			// native equality call.
-			if (new IntPtr((void*)this.GetDiffuseMap().GetNative()) != new IntPtr((void*)spmt.GetDiffuseMap().GetNative()))
+			if (MapAddress(this.GetDiffuseMap()) != MapAddress(spmt.GetDiffuseMap()))
 			{
 				return false;
 			}
-			if (new IntPtr((void*)this.GetEmissiveMap().GetNative()) != new IntPtr((void*)spmt.GetEmissiveMap().GetNative()))
+			if (MapAddress(this.GetEmissiveMap()) != MapAddress(spmt.GetEmissiveMap()))
 			{
 				return false;
 			}
-			if (new IntPtr((void*)this.GetSpecularMap().GetNative()) != new IntPtr((void*)spmt.GetSpecularMap().GetNative()))
+			if (MapAddress(this.GetSpecularMap()) != MapAddress(spmt.GetSpecularMap()))
 			{
 				return false;
 			}
-			if (new IntPtr((void*)this.GetNormalMap().GetNative()) != new IntPtr((void*)spmt.GetNormalMap().GetNative()))
+			if (MapAddress(this.GetNormalMap()) != MapAddress(spmt.GetNormalMap()))
 			{
 				return false;
 			}
