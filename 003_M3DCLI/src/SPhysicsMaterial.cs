@@ -464,6 +464,11 @@ namespace M3DCLI
 			return result;
 		}
 
+		private static unsafe IntPtr MapPtr(STexture texture)
+		{
+			return texture != null ? new IntPtr((void*)texture.GetNative()) : IntPtr.Zero;
+		}
+
 		/// <summary>
 		/// Checks run in a fixed order and stop at the first mismatch. Colours and scalars use
 		/// Equals, so NaN equals NaN and any tiny difference fails. Texture maps must point to the
@@ -535,15 +540,15 @@ namespace M3DCLI
 					{
 						result2 = false;
 					}
-					else if (new IntPtr((void*)this.GetDiffuseMap().GetNative()) != new IntPtr((void*)spmt.GetDiffuseMap().GetNative()))
+					else if (MapPtr(this.GetDiffuseMap()) != MapPtr(spmt.GetDiffuseMap()))
 					{
 						result2 = false;
 					}
-					else if (new IntPtr((void*)this.GetNormalMap().GetNative()) != new IntPtr((void*)spmt.GetNormalMap().GetNative()))
+					else if (MapPtr(this.GetNormalMap()) != MapPtr(spmt.GetNormalMap()))
 					{
 						result2 = false;
 					}
-					else if (new IntPtr((void*)this.GetMetalnessRoughnessMap().GetNative()) != new IntPtr((void*)spmt.GetMetalnessRoughnessMap().GetNative()))
+					else if (MapPtr(this.GetMetalnessRoughnessMap()) != MapPtr(spmt.GetMetalnessRoughnessMap()))
 					{
 						result2 = false;
 					}
