@@ -1517,16 +1517,16 @@ namespace ElviLio.Base {
 
                 //write 动画为文件
                 manager.WriteToFile(strAnimationPath);
-                AddAnimationToSVLX(strAnimationPath);
+                int iAddResult = AddAnimationToSVLX(strAnimationPath);
 
                 string strAniPath = strAnimationPath.Substring(0, i);
                 strAniPath += "_sares";
-                // The resource folders are removed after packing so that the next collection
-                // produces fresh, non-duplicated resources.
-                DeleteDirectory(strAniPath);
+                // The resource folders are removed after successful packing so that the next
+                // collection produces fresh, non-duplicated resources.
+                if (iAddResult == 0) DeleteDirectory(strAniPath);
                 //将儿子动画的目录删除
                 string strAnimationPath2 = strAniPath.Replace("_sares", "_ChildrenAnimation");
-                DeleteDirectory(strAnimationPath2);
+                if (iAddResult == 0) DeleteDirectory(strAnimationPath2);
                 ClearAnimationPath2();
                 flag = true;
             }
@@ -1641,15 +1641,15 @@ namespace ElviLio.Base {
                     int i = strAnimationPath.LastIndexOf('.');
                     strAnimationPath = strAnimationPath.Substring(0, i) + ".animation";
                     animation.SaveAs(strAnimationPath);
-                    AddAnimationToSVLX(strAnimationPath);
+                    int iAddResult = AddAnimationToSVLX(strAnimationPath);
 
                     //删除动画资源文件夹，保证再次搜集动画信息时生成新不重复（svlx与当前显示的不能同步）
                     string strAniPath = strAnimationPath.Substring(0, i);
                     strAniPath += "_sares";
-                    DeleteDirectory(strAniPath);
+                    if (iAddResult == 0) DeleteDirectory(strAniPath);
                     //将儿子动画的目录删除
                     string strAnimationPath2 = strAniPath.Replace("_sares", "_ChildrenAnimation");
-                    DeleteDirectory(strAnimationPath2);
+                    if (iAddResult == 0) DeleteDirectory(strAnimationPath2);
                 }
             }
             // Always returns false regardless of outcome.
@@ -1701,16 +1701,15 @@ namespace ElviLio.Base {
                 {
                     if (Directory.Exists(s))
                     {
-                        // A subfolder is created under the destination, but its contents are
-                        // copied into the destination itself, so nested files are flattened one
-                        // level. Copy errors are swallowed.
+                        // A subfolder is created under the destination and its contents are
+                        // copied into it. Copy errors are swallowed.
                         folderName = s.Substring(s.LastIndexOf("\\") + 1);
                         string desfolderdir = desdir + "\\" + folderName;
                         if (!Directory.Exists(desfolderdir))
                         {
                             Directory.CreateDirectory(desfolderdir);
                         }
-                        CopyDirectory(s, desdir);
+                        CopyDirectory(s, desfolderdir);
                     }
                     else
                     {
@@ -1763,13 +1762,13 @@ namespace ElviLio.Base {
                             // These folders are stored under the same "sares" and
                             // "ChildrenAnimation" prefixes that ExtractAnimation looks for;
                             // renaming either side breaks the round trip.
-                            zip.AddDirectory(ss, @"./sares");
+                            zip.UpdateDirectory(ss, @"./sares");
                         }
                         //将儿子动画加入最终解析出来的文件
                         string strAnimationPath2 = ss.Replace("_sares", "_ChildrenAnimation");
                         if (Directory.Exists(strAnimationPath2))
                         {
-                            zip.AddDirectory(strAnimationPath2, @"./ChildrenAnimation");
+                            zip.UpdateDirectory(strAnimationPath2, @"./ChildrenAnimation");
                         }
                         zip.Save();
                     }
