@@ -74,11 +74,10 @@ namespace ElviLio.Base.Extern
 
                     // File.Copy without overwrite fails when the target exists, so an older copy
                     // is deleted first.
-                    if (File.Exists(logoPicTargetPath))
+                    if (File.Exists(logoPicTargetPath) && strLogoImagePath != logoPicTargetPath)
                         File.Delete(logoPicTargetPath);
 
-                    // When the source already is the staged copy, the delete above has removed it
-                    // and no copy follows.
+                    // When the source already is the staged copy, it is kept and no copy follows.
                     if (strLogoImagePath != logoPicTargetPath)
                         File.Copy(strLogoImagePath, logoPicTargetPath); //图像复制到image目录下
                 }
@@ -129,7 +128,7 @@ namespace ElviLio.Base.Extern
             File.WriteAllText(jsonFilePath, outputJson);
 
             //将配置文件加入svlx
-            AddImageToSVLX(jsonFilePath);
+            nRet = AddImageToSVLX(jsonFilePath);
 
             // The index file sits beside the archive, not in the staging folder, so it has to be
             // removed separately.
@@ -172,7 +171,7 @@ namespace ElviLio.Base.Extern
                         {
                             // The whole seal folder is added, which includes files copied by
                             // earlier calls that are still in it.
-                            svlxZipFile.AddFile(file.FullName, "./seal");
+                            svlxZipFile.UpdateFile(file.FullName, "./seal");
                         }
                     }
 
@@ -181,10 +180,11 @@ namespace ElviLio.Base.Extern
             }
             catch (Exception)
             {
+                nRet = -1;
             }
 
-            // The staging folder is deleted whether or not the archive was saved.
-            if (Directory.Exists(imageLocalFilePath))
+            // The staging folder is deleted only when the archive was saved.
+            if (nRet == 0 && Directory.Exists(imageLocalFilePath))
                 Directory.Delete(imageLocalFilePath, true);
 
             return nRet;
