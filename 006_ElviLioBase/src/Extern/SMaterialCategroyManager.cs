@@ -321,9 +321,10 @@ namespace ElviLio.Base.Extern
                     foreach (var item in data.DetailList)
                     {
                         // SingleOrDefault throws when two incoming sub-categories share a name.
-                        // When none matches, data1 is null and the next line throws.
+                        // When none matches, the stored sub-category keeps its list.
                         var data1 = categroyData.DetailList.SingleOrDefault((p) => { return p.DetailName == item.DetailName; });
-                        item.DetailCategroyList = data1.DetailCategroyList;
+                        if (data1 != null)
+                            item.DetailCategroyList = data1.DetailCategroyList;
                     }
                 }
             }
