@@ -297,7 +297,7 @@ namespace ElviLio.Base.Extern
 
         /// <summary>
         /// An after-move event is sent even when no model moved, with an empty list. The returned
-        /// bInsert is never set in the loop, so this overload always returns false.
+        /// bInsert is true when at least one model moved.
         /// </summary>
         public bool MoveTo(List<SModel> modelList, SModel parentModel)
         {
@@ -315,6 +315,7 @@ namespace ElviLio.Base.Extern
             {          
                 if (this.cliModelManager.MoveTo(modelList[i], parentModel))
                 {
+                    bInsert = true;
                     MovemodelIdList.Add(modelList[i].GetID());
                 }
             }
@@ -499,20 +500,25 @@ namespace ElviLio.Base.Extern
         #endregion
 
         /// <summary>
-        /// The new model is cached before the old one is uncached. The before-replace event always
-        /// fires, but the after-replace event fires only when the native replace returns a model.
+        /// The old model is uncached before the native replace, and the new one is cached after it.
+        /// The before-replace event always fires, but the after-replace event fires only when the
+        /// native replace returns a model.
         /// </summary>
         public SModel ReplaceWith(SModel model, string fileName, bool bRelease = true)
         {
             viewControl.Selector.Clear();
             if (beforeReplaceEvent != null) beforeReplaceEvent(model.GetID());
+            viewControl.NativeShapeManager.UnCache(model, true);
             SModel newModel = this.cliModelManager.ReplaceWith(model, fileName, bRelease);
            
             if (newModel != null)
             {
                 viewControl.NativeShapeManager.Cache(newModel, true);
-                viewControl.NativeShapeManager.UnCache(model, true);
                 if (afterReplaceEvent != null) afterReplaceEvent(newModel.GetID());
+            }
+            else
+            {
+                viewControl.NativeShapeManager.Cache(model, true);
             }
             return newModel;
         }
