@@ -192,6 +192,8 @@ namespace ElviLio.Base.GeometryModel
         {
             if (data is SBaseGeoData)
             {
+                if ((int)((SBaseGeoData)data).GetType() == 501)
+                    RemoveTreeData((SGeoGroup)data);
                 this.RemoveGeoDataByID(geoRoot, ((SBaseGeoData)data).GetID());
                 this.RemoveGeoData(data as SBaseGeoData);
             }
@@ -383,7 +385,14 @@ namespace ElviLio.Base.GeometryModel
             // and curves the removal also drops the native object, and AddGeoDataByID creates it
             // again under the new parent.
             RemoveGeoDataByID(dataId);
-            AddGeoDataByID(geoRoot, parentId, data);
+            object parent = GetGeoDataByID(parentId);
+            if (data is ScanBody && parent is SGeoGroup && sviewControl.ModelManager.hasScanBody((ScanBody)data))
+            {
+                ((ScanBody)data).SetParentID(parentId);
+                ((SGeoGroup)parent).addChildren(data);
+            }
+            else
+                AddGeoDataByID(geoRoot, parentId, data);
         }
 
         /// <summary>  
@@ -530,7 +539,8 @@ namespace ElviLio.Base.GeometryModel
                     {
                         if ((int)((SBaseGeoData)o).GetType() == 501)
                         {
-                            AddGeoDataByID(((SGeoGroup)o), parentId, data);
+                            if (AddGeoDataByID(((SGeoGroup)o), parentId, data))
+                                return true;
                         }
                     }
                 }
@@ -676,7 +686,7 @@ namespace ElviLio.Base.GeometryModel
                 {
                     if ((int)((SBaseGeoData)data).GetType() == 501) /*GROUP*/
                     {
-                        SetGeoDataVisible((SGeoGroup)data, visible);
+                        SetScanBodyVisible((SGeoGroup)data, visible);
                     }
                 }
                 else if (data is ScanBody)
