@@ -26,12 +26,24 @@ namespace ElviLio.Base.Group
             Type = "default";
         }
 
+        private static ulong lastGroupID;
+        private static readonly object groupIDLock = new object();
+
         public void AllotGroupID()
         {
             // Ticks are 100 ns units, so dividing by 10,000,000 gives whole seconds. For example,
-            // 638,000,000,000,000,000 ticks gives 63,800,000,000. Two groups created within the
-            // same second get the same ID, and GroupArray.Add then rejects the second one.
-            ID = Convert.ToUInt64(DateTime.Now.Ticks/10000000);
+            // 638,000,000,000,000,000 ticks gives 63,800,000,000. A group created within the same
+            // second as the previous one takes the next number after the last ID handed out.
+            lock (groupIDLock)
+            {
+                ulong id = Convert.ToUInt64(DateTime.Now.Ticks/10000000);
+                if (id <= lastGroupID)
+                {
+                    id = lastGroupID + 1;
+                }
+                lastGroupID = id;
+                ID = id;
+            }
         }
         private bool isVisible = true;
 
