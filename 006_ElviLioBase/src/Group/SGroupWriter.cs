@@ -36,10 +36,26 @@ namespace ElviLio.Base.Group
                 return -1;
 
             var groupArray = _groupManager.getGroupArray();
-            // With no groups nothing is written, so an old .group entry in the package is left as
-            // it was.
+            // With no groups any old .group entry is removed from the package, once groups were
+            // loaded; groups never loaded (load on demand) stay in the package as they are.
             if (groupArray == null || groupArray.Count == 0)
             {
+                if (viewControl.GetParameters().IsUseLoadOnDemand && !viewControl.GetNViewer().GetIsGroupLoad())
+                    return 0;
+                try
+                {
+                    using (ZipFile svlZip = new ZipFile(svlxFileName, Encoding.UTF8))
+                    {
+                        int entryCount = svlZip.Count;
+                        RemoveFile(svlZip, "group");
+                        if (svlZip.Count != entryCount)
+                            svlZip.Save();
+                    }
+                }
+                catch (Exception)
+                {
+                    return -1;
+                }
                 return 0;
             }
 
@@ -192,7 +208,7 @@ namespace ElviLio.Base.Group
 
             // The temp file sits beside the package and is zipped under the package's base name.
             File.WriteAllText(groupFile, strJson);
-            AddFileToSVLX();
+            nRet = AddFileToSVLX();
             return nRet;
         }
         private int AddFileToSVLX()
@@ -216,10 +232,12 @@ namespace ElviLio.Base.Group
             }
             catch (Exception ex)
             {
+                nRet = -1;
             }
 
-            // Deleted even if zipping failed, so the data then survives only in memory.
-            File.Delete(groupFile);
+            // Kept if zipping failed, so the data survives in the temp file.
+            if (nRet == 0)
+                File.Delete(groupFile);
             return nRet;
         }
 
