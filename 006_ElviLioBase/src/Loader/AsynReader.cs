@@ -130,12 +130,13 @@ namespace ElviLio.Base.Loader
         public SModel AsynAddModel(ReadParameter readParameter, ModelLoadedResponseHandler modelLoadedHander)
         {
             SModel readModel = null;
+            System.Timers.Timer updatetimer = null;
             try
             {
                 this.onModelLoadedResponseHandler = modelLoadedHander;
                 // Reports the read percentage every 100 ms on a thread-pool thread until the model
                 // is attached.
-                System.Timers.Timer updatetimer = new System.Timers.Timer(100);
+                updatetimer = new System.Timers.Timer(100);
                 updatetimer.Elapsed += new ElapsedEventHandler(UpdateTimer_Elapsed);
                 updatetimer.AutoReset = true;
                 updatetimer.Enabled = true;
@@ -160,7 +161,7 @@ namespace ElviLio.Base.Loader
                 }
                 ViewControl.ModelManager.AsynAddModelInLast(readModel, ViewControl.GetTopModel());
                 AsseblyLoadedEvent?.Invoke(this, null);
-                // The timer is stopped only on success; an exception leaves it running.
+                // The timer is stopped here on success, and in the catch on an exception.
                 updatetimer.Stop();
                 updatetimer.Close();
                 //设置file文件中的default light
@@ -178,6 +179,11 @@ namespace ElviLio.Base.Loader
             }
             catch (Exception e)
             {
+                if (updatetimer != null)
+                {
+                    updatetimer.Stop();
+                    updatetimer.Close();
+                }
                 string strTitle = ControlResource.FindString("Warning");
                 UIHelper.ShowWarning(ViewControl, (string)Application.Current.FindResource("Memory_Warning_stop_Fill_model"), strTitle);
             }
