@@ -94,8 +94,8 @@ namespace ElviLio.Base.Loader
                 //压缩文件指定文件夹
                 using (ZipFile zip = new ZipFile())
                 {
-                    // AddDirectory already adds the whole tree; the loops below add the same items
-                    // again.
+                    // AddDirectory already adds the whole tree; the loops below only refresh the
+                    // same entries in place.
                     zip.AddDirectory(srcZipFileDir);
 
                     DirectoryInfo d = new DirectoryInfo(srcZipFileDir);
@@ -104,11 +104,11 @@ namespace ElviLio.Base.Loader
 
                     foreach (FileInfo file in fileList)
                     {
-                        zip.AddFile(file.FullName);
+                        zip.UpdateFile(file.FullName, "");
                     }
                     foreach (DirectoryInfo folder in folderList)
                     {
-                        zip.AddDirectory(folder.FullName);
+                        zip.UpdateDirectory(folder.FullName, folder.Name);
                     }
 
                     zip.Save(DestZipFileAssress);
@@ -116,9 +116,10 @@ namespace ElviLio.Base.Loader
             }
             catch (Exception err)
             {
-                // Errors are only shown to the user and not rethrown, so callers cannot detect a
-                // failed zip.
+                // Errors are shown to the user and then rethrown, so callers can detect a failed
+                // zip.
                 UIHelper.ShowError(sViewControl, "Error", "ZipFile Error..."+ err.Message.ToString());
+                throw;
             }
         }
 
