@@ -97,11 +97,11 @@ namespace ElviLio.Base.Loader
                     DirectoryInfo[] childDirs = dir_info.GetDirectories();
                     foreach (FileInfo item in files)
                     {
-                        zipFile.AddFile(item.FullName);
+                        zipFile.UpdateFile(item.FullName, "");
                     }
                     foreach (DirectoryInfo item in childDirs)
                     {
-                        zipFile.AddDirectory(item.FullName);
+                        zipFile.UpdateDirectory(item.FullName, item.Name);
                     }                    
                     zipFile.Save(DestZipFileAssress);
                 }
