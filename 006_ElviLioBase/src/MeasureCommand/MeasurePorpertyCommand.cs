@@ -135,13 +135,17 @@ namespace ElviLio.Base.MeasureCommand
         }
 
         /// <summary>
-        /// Model properties have only step 0, so ModelPorpertyStep1 is never reached from here.
+        /// Model properties pick the model in step 0 and place the note in step 1.
         /// </summary>
         private void ModelPorperty(SMotionEvent e)
         {
             if (measureStep == 0)
             {
                 ModelPorpertyStep0(e);
+            }
+            else if (measureStep == 1)
+            {
+                ModelPorpertyStep1(e);
             }
         }
         private void ModelPorpertyStep0(SMotionEvent e)
@@ -162,6 +166,7 @@ namespace ElviLio.Base.MeasureCommand
                 // The model is added to the selector directly instead of through SetShapeSelected,
                 // so the viewer preselect highlight is not set here.
                 sviewControl.Selector.AddShape(sviewControl.NativeShapeManager.GetShape(shapeid));
+                measureStep++;
             }
             UiShowEnd(measure);
         }
@@ -353,9 +358,12 @@ namespace ElviLio.Base.MeasureCommand
             }
             else
             {
-                // Outside dialog mode this clear also resets measureStep to 0, which undoes the
-                // increment made by the step-0 pick.
-                ClearTmpSource();
+                // Outside dialog mode the temporary source is cleared only when nothing was
+                // picked, so a successful step-0 pick moves on to the anchor step.
+                if (measure.GetPropertyShape() == 0)
+                {
+                    ClearTmpSource();
+                }
             }
         }
         private void ShowPropertiesDialog(SMeasureProperty measure)
