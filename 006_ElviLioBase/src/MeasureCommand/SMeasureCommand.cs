@@ -168,9 +168,8 @@ namespace ElviLio.Base.MeasureCommand
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     {
                         UInt32 limitdistance = SParameters.GetLimitDistance();
-                        // Both axes must reach the limit, so a purely horizontal or vertical move
-                        // of any length still counts as a click.
-                        if (System.Math.Abs(e.X - _previousX) >= limitdistance && System.Math.Abs(e.Y - _previousY) >= limitdistance)
+                        // Reaching the limit on either axis means the move is no longer a click.
+                        if (System.Math.Abs(e.X - _previousX) >= limitdistance || System.Math.Abs(e.Y - _previousY) >= limitdistance)
                         {
                             _clickflag = false;
                         }
@@ -271,7 +270,7 @@ namespace ElviLio.Base.MeasureCommand
                                             {
                                                 // Measure can be null here when no measurement is in
                                                 // progress.
-                                                Measure.SetNeedClip(false);
+                                                Measure?.SetNeedClip(false);
                                             }
                                             return ret;
                                         }
