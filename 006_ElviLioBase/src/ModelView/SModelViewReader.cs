@@ -122,17 +122,23 @@ namespace ElviLio.Base.ModelView
                     // every BeginRecord is paired with EndRecord.
                     _modelViewManager.ViewControl.GetUnDoRecorder().BeginRecord(Utils.ControlResource.FindString("UnDoName_ImportView"));
 
-                    foreach (JObject viewObject in viewsJArray)
+                    try
                     {
-                        result = DecodeModelView(viewObject);
-                        // result keeps the last view's code, so isCreateView is what lets any
-                        // successful view count as success.
-                        if(result == 0)
+                        foreach (JObject viewObject in viewsJArray)
                         {
-                            isCreateView = true;
+                            result = DecodeModelView(viewObject);
+                            // result keeps the last view's code, so isCreateView is what lets any
+                            // successful view count as success.
+                            if(result == 0)
+                            {
+                                isCreateView = true;
+                            }
                         }
                     }
-                    _modelViewManager.ViewControl.GetUnDoRecorder().EndRecord(true);
+                    finally
+                    {
+                        _modelViewManager.ViewControl.GetUnDoRecorder().EndRecord(true);
+                    }
                 }
                 if(isCreateView)
                 {
