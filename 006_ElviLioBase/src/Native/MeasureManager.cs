@@ -78,12 +78,11 @@ namespace ElviLio.Base.Native
                 if (types.Contains(measure.GetMeasureType()))
                 {
                     ulong id = measure.GetID();
-                    // Delete runs before Remove here, so Remove then calls RemoveShape and Delete
-                    // a second time on the same measure.
-                    measure.Delete();
+                    // Shape and selection are detached before the native measure is deleted once.
                     sviewControl.NativeShapeManager.RemoveShape(id);
                     sviewControl.Selector.RemoveShape(measure);
-                    Remove(measure);
+                    measures.Remove(measure);
+                    measure.Delete();
                     ret = true;
 
                     break;
