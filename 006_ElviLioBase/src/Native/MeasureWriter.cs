@@ -44,8 +44,8 @@ namespace ElviLio.Base.Native
             // The temporary file is written next to the package first, because AddMeasureToSVLX
             // adds it to the zip from disk.
             File.WriteAllText(measureFile, GetMeasureText(_measureManager.GetMeasures()));
-            AddMeasureToSVLX();
-            // Always returns 0; failures while updating the zip are swallowed in AddMeasureToSVLX.
+            res = AddMeasureToSVLX();
+            // Returns 0 on success, or a non-zero value when updating the zip failed in AddMeasureToSVLX.
             return res;
         }
         /// <summary>
@@ -187,7 +187,7 @@ namespace ElviLio.Base.Native
             }
             catch (Exception)
             {
-
+                res = -1;
             }
             // This runs even when the zip update threw, so a failed save leaves no .measure file
             // behind.
