@@ -116,7 +116,7 @@ namespace ElviLio.Base
         }
 
         /// <summary>
-        /// Removes faces and edges but leaves the body ids themselves in the id cache.
+        /// Removes bodies, faces and edges from the id cache.
         /// </summary>
         private void UnCacheSingle(SModel model)
         {
@@ -129,6 +129,7 @@ namespace ElviLio.Base
                 {
                     foreach (SBody body in model.GetBodies())
                     {
+                        NativeShapeCache.Remove(body.GetID());
                         if (body.GetFaces() != null)
                         {
                             foreach (SFace face in body.GetFaces())
