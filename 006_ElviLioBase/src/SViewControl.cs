@@ -818,11 +818,11 @@ namespace ElviLio.Base
                 {
                     // The type name must match SModel exactly, so derived types in the source list
                     // never count as colour or name sources.
-                    if (shape.GetType().ToString() != "M3DCLI.SModel")
+                    if (shape == null || shape.GetType().ToString() != "M3DCLI.SModel")
                     {
                         continue;
                     }
-                    if (((SModel)shape).GetSelfColor().Equals(parentModel.GetSelfColor()))
+                    if (((SModel)shape).GetSelfColor() != null && ((SModel)shape).GetSelfColor().Equals(parentModel.GetSelfColor()))
                     {
                         selectingShapes.Add(parentModel);
                         break;
@@ -858,12 +858,12 @@ namespace ElviLio.Base
                 var sourceShapeArray = sourceShapes.ToArray();
                 foreach (var shape in sourceShapeArray)
                 {
-                    if (shape.GetType().ToString() != "M3DCLI.SModel")
+                    if (shape == null || shape.GetType().ToString() != "M3DCLI.SModel")
                     {
                         continue;
                     }
 
-                    if (((SModel)shape).GetName().Equals(parentModel.GetName()))
+                    if (((SModel)shape).GetName() != null && ((SModel)shape).GetName().Equals(parentModel.GetName()))
                     {
                         selectingShapes.Add(parentModel);
                         break;
