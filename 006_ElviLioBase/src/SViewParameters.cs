@@ -1731,8 +1731,7 @@ namespace ElviLio.Base
             set
             {
                 _isShowAxisText = value;
-                // The value sent is IsShowAxis, not IsShowAxisText.
-                setNativeParameter("axisImage", IsShowAxis);
+                setNativeParameter("axisImage", IsShowAxisText);
             }
         }
 
