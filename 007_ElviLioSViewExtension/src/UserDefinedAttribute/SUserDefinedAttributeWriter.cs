@@ -61,7 +61,7 @@ namespace ElviLio.SViewExtension.UserDefinedAttribute
             // from disk.
             File.WriteAllText(attributeFile,json);
             //将attribute文件添加至svlx中
-            AddFileToSVLX();
+            iRet = AddFileToSVLX();
             return iRet;
         }
         /// <summary>
@@ -87,7 +87,9 @@ namespace ElviLio.SViewExtension.UserDefinedAttribute
                 }
             }
             catch (Exception)
-            { }
+            {
+                iRet = -1;
+            }
             // Runs even when the zip update failed, so the temporary file never stays on disk.
             File.Delete(attributeFile);
             return iRet;
