@@ -80,8 +80,9 @@ namespace ElviLio.Frame.Actions
             {
                 //获取批注形状
                 SAnnotation annotation = sviewFrame.viewControl.GetNoteManager ().GetNoteById (ulong.Parse (annoId));
-                // GetNoteById may return null for an unknown ID, and this call is then made on
-                // null.
+                // GetNoteById may return null for an unknown ID, and the edit then fails.
+                if (annotation == null)
+                    return false;
                 annotation.SetText (Text);
                 //批注过程数据记录
                 SViewControl viewControl = sviewFrame.viewControl;
