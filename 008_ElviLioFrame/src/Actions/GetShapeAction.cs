@@ -84,8 +84,12 @@ namespace ElviLio.Frame.Actions
         private bool SetShapeName()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(PlcPath);
-            // Casting through object throws if the shape is not an SModel; a missing shape gives
-            // null and SetName then throws.
+            if (shape == null)
+            {
+                return false;
+            }
+            // Casting through object throws if the shape is not an SModel; a missing shape makes
+            // the action fail.
             SModel smodel = (SModel)(object)shape;
             smodel.SetName(Name);
             return true;
@@ -176,6 +180,10 @@ namespace ElviLio.Frame.Actions
         private bool SetModelWorldPosition()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(PlcPath);
+            if (shape == null)
+            {
+                return false;
+            }
             SModel smodel = (SModel)(object)shape;
             Vector3 v3 = new Vector3();
             // With a null Position the model goes to the default vector; z is never set from
