@@ -74,6 +74,10 @@ namespace ElviLio.Frame.Actions
             //测量类型（0=Base 1=距离，2=角度）
 
             int type = SMeasure.MEASURE_TYPE_BASE;
+            if (Type == 1)
+                type = SMeasure.MEASURE_TYPE_PNT_PNT_DISTANCE;
+            else if (Type == 2)
+                type = SMeasure.MEASURE_TYPE_LINE_LINE_ANGLE;
 
             measure = new SMeasureDistance ();
             measure.SetMeasureType (type);
