@@ -43,8 +43,10 @@ namespace ElviLio.Frame.Actions
             {
                 case (int)FileType.SVLX:
                     SVLXWriter svlx = new SVLXWriter(sviewFrame.viewControl);
-                    // The result of SaveAs is not used, so a failed write still reports true.
+                    // A failed write reports false.
                     bool resSaveAs = svlx.SaveAs(FilePath);
+                    if (!resSaveAs)
+                        return false;
                     break;
                 // MODEL, PMI and SFC have no action and return true.
                 case (int)FileType.MODEL:
@@ -86,7 +88,8 @@ namespace ElviLio.Frame.Actions
 
                     break;
             }
-            // Returns true whenever viewControl exists, whether or not anything was written.
+            // Returns true whenever viewControl exists and no SVLX write failed, whether or not
+            // anything was written.
             return true;
         }
     }
