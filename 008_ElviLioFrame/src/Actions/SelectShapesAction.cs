@@ -44,9 +44,9 @@ namespace ElviLio.Frame.Actions
 
         private bool SelectShapes()
         {
-            // Float IDs are joined with the current culture, so fractional or very large IDs will
-            // not parse back as ulong.
-            string ids = string.Join(";", IDs);
+            // Float IDs are truncated to whole numbers and joined as plain digits, so they parse
+            // back as ulong.
+            string ids = string.Join(";", IDs.ConvertAll(id => ((ulong)id).ToString()));
             switch (Convert.ToInt32(Type))
             {
                 case (int)SelectIDType.Annotation:
