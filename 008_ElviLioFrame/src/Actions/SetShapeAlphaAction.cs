@@ -35,7 +35,9 @@ namespace ElviLio.Frame.Actions
         private bool SetShapeAlpha()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
-            SModel model = (SModel)shape;
+            SModel model = shape as SModel;
+            if (model == null)
+                return false;
             // Alpha is passed through unchanged, with no range check here.
             model.SetAlpha(Alpha);
             return true;
