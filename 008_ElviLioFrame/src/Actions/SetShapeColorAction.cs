@@ -33,7 +33,9 @@ namespace ElviLio.Frame.Actions
         private bool SetShapeColor()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
-            SModel model = (SModel)shape;
+            SModel model = shape as SModel;
+            if (model == null)
+                return false;
             // When Colors is null the model gets a freshly constructed Color with no channels
             // assigned.
             Color color = new Color();
