@@ -35,7 +35,9 @@ namespace ElviLio.Frame.Actions
         private bool SetShapeSelected()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
-            SModel model = (SModel)shape;
+            SModel model = shape as SModel;
+            if (model == null)
+                return false;
             // Selected true highlights the model, false clears its highlight.
             model.SetSelected(Selected);
             return true;
