@@ -77,9 +77,9 @@ namespace ElviLio.Frame.Command.AnnotationCommand
                             if (measure is SThreeDGestureNote)
                             {
                                 OcxHelper.OperationChangedEndEvent(guid, "Gesture", "Remove", true);
-                                // An empty guid returns from the whole method, so later shapes in
-                                // the list are skipped and Close is not reached.
-                                if (string.IsNullOrEmpty(guid)) return;
+                                // An empty guid skips only the recording for this shape; later
+                                // shapes in the list are still processed.
+                                if (string.IsNullOrEmpty(guid)) continue;
                                 if (currentWindow.GetMeetingUserManager().IsRecord())
                                 {
                                     CLICGestureNoteMacro macroManager = CLICGestureNoteMacro.CreateDeleteGestureNote(guid);
@@ -96,7 +96,7 @@ namespace ElviLio.Frame.Command.AnnotationCommand
                             guid = currentShape.GetGUID();
                             // The annotation is already deleted and its event already raised
                             // before this check, so only the recording is skipped.
-                            if (string.IsNullOrEmpty(guid)) return;
+                            if (string.IsNullOrEmpty(guid)) continue;
                             if (currentWindow.GetMeetingUserManager().IsRecord())
                             {
                                 CLICTextNoteMacro macroManager = CLICTextNoteMacro.CreateDeleteTextNote(guid);
