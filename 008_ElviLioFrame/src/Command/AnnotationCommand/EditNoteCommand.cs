@@ -42,9 +42,10 @@ namespace ElviLio.Frame.Command.AnnotationCommand
             {
                 NoteControl Note = new NoteControl(currentWindow);
                 List<SShape> shapes = currentWindow.viewControl.Selector.GetShapes();
-                // With nothing selected the method returns without calling Close.
+                // With nothing selected the command closes without editing.
                 if (shapes.Count == 0)
                 {
+                    this.Close();
                     return;
                 }
                 else if (shapes.Count > 1)
@@ -146,10 +147,9 @@ namespace ElviLio.Frame.Command.AnnotationCommand
                         OcxHelper.OperationChangedEndEvent(annontation.GetCreateID().ToString(), "Note", "Edit", true);
                     }
 
-                    // The edit is recorded even if the dialog was cancelled, and then the macro
-                    // carries a null text.
+                    // The edit is recorded only when the dialog was confirmed with a text.
                     string measureGuid = annontation.GetGUID();
-                    if (currentWindow.GetMeetingUserManager().IsRecord())
+                    if (Note.noteText != null && currentWindow.GetMeetingUserManager().IsRecord())
                     {
                         CLICMacrosManager macroManager = currentWindow.GetMeetingUserManager().GetMacroManager();
                         CLICTextNoteMacro textNoteMacro = CLICTextNoteMacro.CreateEditTextNote(measureGuid, Note.noteText);
