@@ -22,8 +22,8 @@ namespace ElviLio.Frame.Command.AnnotationCommand
         public override void OnExecute()
         {
             _sviewControl = this.GetManager().GetSView();
-            // The frame is stored in a local variable, not in the sviewFrame field, so Close never
-            // runs the panel cleanup.
+            // The frame is also stored in the sviewFrame field, so Close can
+            // run the panel cleanup.
             SViewFrame currentWindow = null;
             DependencyObject reNode = (_sviewControl as FrameworkElement).Parent as FrameworkElement;
             while (reNode != null)
@@ -35,6 +35,7 @@ namespace ElviLio.Frame.Command.AnnotationCommand
                 }
                 reNode = (reNode as FrameworkElement).Parent as FrameworkElement;
             }
+            sviewFrame = currentWindow;
 
             if (currentWindow != null)
             {
