@@ -92,8 +92,12 @@ namespace ElviLio.Frame
                 data.strName = meeting.info.theme;
                 data.strHost = meeting.info.host;
                 data.strStartTime = meeting.info.starttime;
-                // A start time that cannot be parsed throws here and ends the whole load.
-                data.StartTime = DateTime.Parse(meeting.info.starttime);
+                // A start time that cannot be parsed leaves StartTime unset, so the row sorts last.
+                DateTime startTime;
+                if (DateTime.TryParse(meeting.info.starttime, out startTime))
+                {
+                    data.StartTime = startTime;
+                }
 
                 listView.Items.Add(data);
 
