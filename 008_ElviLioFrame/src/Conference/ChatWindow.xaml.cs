@@ -71,8 +71,8 @@ namespace ElviLio.Frame.Conference
 
         }
         /// <summary>
-        /// Unregisters only when the window is collected, so the callback stays active while the
-        /// window is merely hidden.
+        /// Unregisters when the window is collected unless DesdroyWindow already did, so the
+        /// callback stays active while the window is merely hidden.
         /// </summary>
         ~ChatWindow()
         {
@@ -91,6 +91,11 @@ namespace ElviLio.Frame.Conference
         public void DesdroyWindow()
         {
             m_bIsDisdroyWindow = true;
+            if (TeamWorkCLIApi != null && receiveChatMsgCB != null)
+            {
+                TeamWorkCLIApi.GetNotifyCB().RemoveReceiveChatMsgCB(receiveChatMsgCB);
+                receiveChatMsgCB = null;
+            }
             Close();
         }
 
