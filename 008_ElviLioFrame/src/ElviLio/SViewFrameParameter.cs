@@ -325,8 +325,8 @@ namespace ElviLio
             WriteOptions("SaveModelPath", (SaveModelPath ?? "").ToString());
             WriteOptions("AllowOther3DFile", AllowOther3DFile.ToString());
             WriteOptions("AllowReadMultiFile", AllowReadMultiFile.ToString());
-            // This assumes a view control exists, unlike the guarded call in Save.
-            WriteOptions("AllowShowFPS", _sViewFrame.viewControl.DrawFPS.ToString());
+            // Uses the view control's value when one exists, otherwise the stored field.
+            WriteOptions("AllowShowFPS", _sViewFrame.viewControl != null ? _sViewFrame.viewControl.DrawFPS.ToString() : AllowShowFPS.ToString());
             WriteOptions("AllowShowReadProgress", AllowShowReadProgerss.ToString());
         }
         private void SaveConfSetting()
@@ -434,9 +434,9 @@ namespace ElviLio
 
             #region Render
             List<RenderConfig> render = SViewConfig.render;
-            if (render != null && render.Count > 0)
+            if (render != null && render.Count > 0 && _sViewFrame.viewControl != null)
             {
-                // Unlike the common section, this does not check for a view control.
+                // Like the common section, this is applied only when a view control exists.
                 SViewParameters pm = _sViewFrame.viewControl.GetParameters();
 
                 RenderConfig renderJson = render.First<RenderConfig>();
@@ -494,7 +494,7 @@ namespace ElviLio
                     pm.BackgroundImage = renderJson.BackgroundImagePath;
                 }
             }
-            else
+            else if (_sViewFrame.viewControl != null)
             {
                 // With no "render" list, the whole JSON is read again as one flat RenderConfig.
                 // This lets a host send the render keys at the top level. Only this form also
