@@ -574,6 +574,12 @@ namespace ElviLio.Frame
             rect = null;
             circleRect = null;
             triangleRect = null;
+            button1 = null;
+            button2 = null;
+            button3 = null;
+            targetButtonPoint1 = new Point();
+            targetButtonPoint2 = new Point();
+            targetButtonPoint3 = new Point();
             CreateNewCurStroke();
             mainwin.viewControl.Refresh();
             myCanvas.Children.Clear();
@@ -823,7 +829,7 @@ namespace ElviLio.Frame
             circleRect = null;
             triangleRect = null;
             linepoints.Clear();
-            curStroke.linePointsArrayList.Clear();
+            CreateNewCurStroke();
             myCanvas.Children.Clear();
 
         }
