@@ -19,7 +19,7 @@ namespace ElviLio.Frame.Helpers
             try
             {
                 FileInfo fileInfo = new FileInfo(filepath);
-                if (fileInfo == null)
+                if (fileInfo == null || (!fileInfo.Exists && !Directory.Exists(filepath)))
                     return null;
                 // True only when the Directory bit is set. Any other attribute mix counts as a
                 // file.
