@@ -333,9 +333,9 @@ namespace ElviLio.Frame.HotSpot
 
             SShape relationShape = null;
 
-            // Only the first link is used. First() throws on a hotspot with no Links element or an
-            // empty one, so every hotspot needs at least one link.
-            if (linkList.First().Contains("INS:"))
+            // Only the first link is used. A hotspot with no Links element or an empty one gets no
+            // related shape.
+            if (linkList.Count > 0 && linkList.First().Contains("INS:"))
             {
                 //从关联名称中找出实例ID
                 string insStr = linkList.First().Substring(linkList.First().LastIndexOf(":") + 1);
