@@ -2106,7 +2106,8 @@ namespace ElviLio.Frame
 
             // LoadParameters refreshes the stored values before KeyBoard is read. An empty
             // KeyBoard string leaves the dictionary empty, so only configuration gestures apply.
-            if (desingPar != null) desingPar.LoadParameters();
+            if (desingPar == null) return;
+            desingPar.LoadParameters();
             string strKeyBoard = desingPar.KeyBoard;
             if (strKeyBoard.Equals("")) return;
             string[] keyBoardPairs = strKeyBoard.Split(new char[] { ';' });
