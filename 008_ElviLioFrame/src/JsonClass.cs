@@ -231,12 +231,19 @@ namespace ElviLio.Frame {
         /// This type's DataMember names match their keys apart from the "return" and "msg"
         /// mappings.
         /// </summary>
+        [DataMember(Name = "id")]
         public string id { get; set; }
+        [DataMember(Name = "type")]
         public string type { get; set; }
+        [DataMember(Name = "img")]
         public string img { get; set; }
+        [DataMember(Name = "file")]
         public string file { get; set; }
+        [DataMember(Name = "name")]
         public string name { get; set; }
+        [DataMember(Name = "size")]
         public string size { get; set; }
+        [DataMember(Name = "desc")]
         public string desc { get; set; }
     }
     //判断是否存在文件及用户空间id
