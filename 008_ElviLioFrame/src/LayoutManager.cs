@@ -468,6 +468,9 @@ namespace ElviLio.Frame
             menuItem = ((FrameworkElement)ElviLio.PluginBase.PluginToolBar.MainRibbonMenu).FindName("menu_Sample") as RibbonApplicationMenuItem;
             if (menuItem != null) menuItem.IsEnabled = false;
 
+            menuItem = ((FrameworkElement)ElviLio.PluginBase.PluginToolBar.MainRibbonMenu).FindName("menu_OpenAssembly") as RibbonApplicationMenuItem;
+            if (menuItem != null) menuItem.IsEnabled = false;
+
             menuItem = ((FrameworkElement)ElviLio.PluginBase.PluginToolBar.MainRibbonMenu).FindName("menu_Save") as RibbonApplicationMenuItem;
             if (menuItem != null) menuItem.IsEnabled = false;
 
