@@ -250,7 +250,7 @@ namespace ElviLio.Frame.Loader
         /// <param name="model"></param>
         public void SetInitVisible(SModel model)
         {
-            if (AssemblyNames == null || model == null)
+            if (AssemblyNames == null || AssemblyNames.Count == 0 || model == null)
             {
                 return;
             }
@@ -261,7 +261,7 @@ namespace ElviLio.Frame.Loader
             foreach (string assemblyname in AssemblyNames)
             {
                 // This is a substring test, so a name such as "A" matches every model whose name
-                // contains "A". An empty list hides the top model and then every descendant.
+                // contains "A".
                 if (model.GetName().Contains(assemblyname))
                 {
                     model.SetOrigVisible(true);
