@@ -761,9 +761,9 @@ namespace ElviLio.Frame
                     // guid存在就是删除存在的，如果guid不存在就是要创建的，因为创建的没注册guid所以为null
                     string guid = measure.GetGUID();
                     // A measure without a GUID was never registered, so it gets no delete macro.
-                    // Returning here also ends the loop, so any measures after it in the list are
-                    // not removed.
-                    if (string.IsNullOrEmpty(guid)) return;
+                    // The loop then goes on, so any measures after it in the list are still
+                    // removed.
+                    if (string.IsNullOrEmpty(guid)) continue;
                     if (mainwin.GetMeetingUserManager().IsRecord())
                     {
                         CLIMeasureDistanceMacro macro = CLIMeasureDistanceMacro.CreateDeleteMeasureDistance(guid);
@@ -924,9 +924,9 @@ namespace ElviLio.Frame
                     // guid存在就是删除存在的，如果guid不存在就是要创建的，因为创建的没注册guid所以为null
                     string guid = measure.GetGUID();
                     // A measure without a GUID was never registered, so it gets no delete macro.
-                    // Returning here also ends the loop, so any measures after it in the list are
-                    // not removed.
-                    if (string.IsNullOrEmpty(guid)) return;
+                    // The loop then goes on, so any measures after it in the list are still
+                    // removed.
+                    if (string.IsNullOrEmpty(guid)) continue;
                     if (mainwin.GetMeetingUserManager().IsRecord())
                     {
                         CLICMacrosManager macroManager = mainwin.GetMeetingUserManager().GetMacroManager();
