@@ -241,8 +241,8 @@ namespace ElviLio.Frame
         }
 
         /// <summary>
-        /// Looks up the model in samples first, then in downloads. OpenModel does not load the
-        /// views file.
+        /// Looks up the model in samples first, then in downloads. The views file is then loaded
+        /// into the opened model once it is in.
         /// </summary>
         private void OpenModel(string strView, string viewModelName)
         {
@@ -259,11 +259,13 @@ namespace ElviLio.Frame
                 else
                 {
                     OpenFile(downPath);
+                    mainwin.LoadUserViewsOnLoadEnd(strView);
                 }
             }
             else
             {
                 OpenFile(realPath);
+                mainwin.LoadUserViewsOnLoadEnd(strView);
             }
         }
     }

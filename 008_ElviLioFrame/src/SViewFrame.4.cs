@@ -229,6 +229,22 @@ namespace ElviLio.Frame
         }
 
         /// <summary>
+        /// Loads a views file into the model being opened once the file is in, as the file is
+        /// read on a reader thread.
+        /// </summary>
+        public void LoadUserViewsOnLoadEnd(string viewsPath)
+        {
+            SViewBase_FileLoadEnd loadViews = null;
+            loadViews = (sender, info) =>
+            {
+                viewControl.FileLoadEndEvent -= loadViews;
+                viewControl.LoadAllUserViews(viewsPath);
+                modelViewList.RefreshListView();
+            };
+            viewControl.FileLoadEndEvent += loadViews;
+        }
+
+        /// <summary>
         /// Every load end (local or remote): the scene (lights) and layers of the model, and with
         /// load on demand the extended data the list names.
         /// </summary>
