@@ -301,7 +301,7 @@ namespace ElviLio.Frame
                             info.OperateImageUrl = info.ctrlDisAblePath;
                             if (mySelfUserId == info.UserId)
                             {
-                                mainwin.GetMeetingUserManager().HasAuthority = true;
+                                mainwin.GetMeetingUserManager().HasAuthority = false;
                             }
                             info.Role = 0;
                         } 
