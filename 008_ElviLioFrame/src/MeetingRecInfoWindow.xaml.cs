@@ -233,7 +233,7 @@ namespace ElviLio.Frame
             SViewUtility.MyMessageBox(message);
         }
         /// <summary>
-        /// Opens only the model. The strView file is not loaded here.
+        /// Opens the model, then loads the strView file into it once it is in.
         /// </summary>
         private void OpenModel(string strView, string viewModelName)
         {
@@ -259,7 +259,7 @@ namespace ElviLio.Frame
             {
                 OpenFile(myModelPath);
             }
-            
+            mainwin.LoadUserViewsOnLoadEnd(strView);
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
