@@ -89,8 +89,8 @@ namespace ElviLio.Frame
             this.traneAnim.BeginAnimation(TranslateTransform.XProperty, null);
             
 
-            this.sviewframe.GetMeetingUserManager().ShowCompleted(this);
             this.Visibility = Visibility.Collapsed;
+            this.sviewframe.GetMeetingUserManager().ShowCompleted(this);
         }
 
         private void Label_MouseDown(object sender, MouseButtonEventArgs e)

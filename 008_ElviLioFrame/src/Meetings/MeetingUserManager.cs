@@ -187,6 +187,7 @@ namespace ElviLio.Frame.Meetings
                         // Up to three requests are shown at once; when all three panels are busy
                         // the request is only queued in ApplyList and shown later by
                         // ShowCompleted.
+                        bool isQueued = false;
                         if (!sViewFrame.applyControl1.IsBusy)
                         {
                             sViewFrame.applyControl1.Visibility = Visibility.Visible;
@@ -202,6 +203,10 @@ namespace ElviLio.Frame.Meetings
                             sViewFrame.applyControl3.Visibility = Visibility.Visible;
                             sViewFrame.applyControl3.Show(info);
                         }
+                        else
+                        {
+                            isQueued = true;
+                        }
 
                         // A user already in ApplyList is not added again, so the list holds at
                         // most one entry per user ID.
@@ -214,10 +219,13 @@ namespace ElviLio.Frame.Meetings
                         }
 
                         ApplyList.Add(info);
-                        // index counts the requests already handed out for display; ShowCompleted
-                        // advances it to pick the next queued entry. It is never reset here, so
-                        // entries removed from ApplyList can shift which entry it points at.
-                        index++;
+                        // index holds the position of the last request handed out for display;
+                        // ShowCompleted advances it to pick the next queued entry. Entries removed
+                        // from ApplyList (OnApplyMemberLeave) can shift which entry it points at.
+                        if (!isQueued)
+                        {
+                            index = ApplyList.Count - 1;
+                        }
                     }
                 }
             }));
@@ -561,9 +569,8 @@ namespace ElviLio.Frame.Meetings
                 //先登录
                 TeamWorkCLIApi.Login();
             }
-            // Writing happens only on first login. If the request failed, TIMInfo can still be
-            // null here and that null is written.
-            if (isFirstLogin)
+            // Writing happens only on first login, and only when the server supplied an account.
+            if (isFirstLogin && TIMInfo != null)
             {
                 //创建管理员账户成功后，将管理员ID保存到本地
                 WriteTIMFile(TIMInfo);
