@@ -161,8 +161,8 @@ namespace ElviLio.Frame.Net
         /// <param name="ce"></param>
         private void DownloadCompleted(object sender, AsyncCompletedEventArgs ce)
         {
-            // In save-only mode every completion just reports success, without touching the queue
-            // or opening anything.
+            // In save-only mode a completion removes the task, starts the next one and reports the
+            // result, without opening anything.
             if (!this.isDownloadFile)
             {
                 if (ce.Error == null && !ce.Cancelled)
@@ -187,15 +187,35 @@ namespace ElviLio.Frame.Net
                 }
                 else
                 {
+                    lock (lockobj)
+                    {
+                        this.RemoveTask((DownloadTask)sender);
+                        StartNextTask();
+                        //Loading progress bar close
+                        onExecuteDownLoadlistFinish();
+                    }
                     //Load Error
                     String content = ControlResource.FindString("DownloadFailure");
-                    UIHelper.ShowInfo(sViewFrame, Application.Current.FindResource("MsgInfo") as string, content + ce.Error.Message);
+                    UIHelper.ShowInfo(sViewFrame, Application.Current.FindResource("MsgInfo") as string, content + (ce.Error != null ? ce.Error.Message : ""));
                 }
             }
             else
             {
-                string result = ControlResource.FindString("ModelSaveSuccessfully");
-                UIHelper.ShowInfo(sViewFrame, Application.Current.FindResource("MsgInfo") as string, result);
+                lock (lockobj)
+                {
+                    this.RemoveTask((DownloadTask)sender);
+                    StartNextTask();
+                }
+                if (ce.Error == null && !ce.Cancelled)
+                {
+                    string result = ControlResource.FindString("ModelSaveSuccessfully");
+                    UIHelper.ShowInfo(sViewFrame, Application.Current.FindResource("MsgInfo") as string, result);
+                }
+                else
+                {
+                    String content = ControlResource.FindString("DownloadFailure");
+                    UIHelper.ShowInfo(sViewFrame, Application.Current.FindResource("MsgInfo") as string, content + (ce.Error != null ? ce.Error.Message : ""));
+                }
             }
 
 
@@ -382,15 +402,11 @@ namespace ElviLio.Frame.Net
 
             void DownloadCompleted(object sender, AsyncCompletedEventArgs ce)
             {
-                // Failed or cancelled transfers are dropped here, so the manager's error branch
-                // never runs for file downloads.
-                if (ce.Error == null && !ce.Cancelled)
+                // Failed or cancelled transfers are passed on too, so the manager can advance the
+                // queue and report the error.
+                if (downloadManager != null)
                 {
-                    if (downloadManager != null)
-                    {
-                        downloadManager.DownloadCompleted(this, ce);
-                    }
-
+                    downloadManager.DownloadCompleted(this, ce);
                 }
             }
 
