@@ -196,6 +196,7 @@ namespace ElviLio.Frame
             // since placement follows.
             Measure_MeasureChangedTip(3);
             InsertMessageBox insert = GetInsertWinow();
+            noteText = null;
             insert.ShowDialog();
             Measure_MeasureChangedTip(1);
             return noteText;
@@ -516,6 +517,7 @@ namespace ElviLio.Frame
             {
                 SAnnotation sNote = (SAnnotation)shape;
                 string checkText = sNote.GetText();
+                noteText = null;
                 // This branch reads noteText, filled by the dialog event, rather than the text
                 // box; the value is shared with the text note path.
                 if (sNote.GetAnnotationType().Equals(SAnnotation.ANNOTATION_TYPE_BASE))
@@ -545,11 +547,10 @@ namespace ElviLio.Frame
                     OcxHelper.OperationChangedEndEvent(sNote.GetCreateID().ToString(), "Note", "Edit", true);
                 }
                 string guid = sNote.GetGUID();
-                if (mainwin.GetMeetingUserManager().IsRecord())//4.0新增 记录文字注释
+                if (noteText != null && mainwin.GetMeetingUserManager().IsRecord())//4.0新增 记录文字注释
                 {
                     TeamWorkCLI.CLICMacrosManager macroManager = mainwin.GetMeetingUserManager().GetMacroManager();
-                    // Recorded as a text note edit macro even for ORDER annotations, and with
-                    // noteText, which may be null.
+                    // Recorded as a text note edit macro, also for ORDER annotations.
                     TeamWorkCLI.CLICTextNoteMacro editMacro = TeamWorkCLI.CLICTextNoteMacro.CreateEditTextNote(guid, noteText);
                     string editMacroDescription = ControlResource.FindString("textNoteMacroEdit");
                     editMacro.SetDescription(editMacroDescription);
