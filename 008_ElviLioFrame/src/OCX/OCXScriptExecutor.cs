@@ -66,11 +66,11 @@ namespace ElviLio.Frame.OCX
                 //检测解析后的类名是否为空
                 if (!string.IsNullOrEmpty(scriptStr))
                 {
-                    // An unknown type name makes GetType return null and CreateInstance throw. A
+                    // An unknown type name makes GetType return null and gives "". A
                     // type that is not an IFrameOCXScript gives "". The type needs a public
                     // parameterless constructor.
                     Type type = assembly.GetType(scriptStr);//字符串 ocxScript 为类名
-                    IFrameOCXScript ins = Activator.CreateInstance(type) as IFrameOCXScript;
+                    IFrameOCXScript ins = type == null ? null : Activator.CreateInstance(type) as IFrameOCXScript;
                     if (ins != null)
                     {
                         //参数赋值
