@@ -286,8 +286,9 @@ namespace ElviLio.Frame
                                 foreach (KeyValuePair<string, SUserDefinedAttribute> item in attrMap)
                                 {
                                     // User-defined attributes go into the same dictionary as plain
-                                    // attributes, so a name that appears in both throws.
-                                    attributes.Add(item.Key, item.Value.attributeValue);
+                                    // attributes; a plain attribute of the same name is kept.
+                                    if (!attributes.ContainsKey(item.Key))
+                                        attributes.Add(item.Key, item.Value.attributeValue);
                                 }
                             }
                         }
@@ -298,12 +299,11 @@ namespace ElviLio.Frame
                     }
                     else
                     {
-                        attributes.Add(key, temp.Last());
+                        attributes[key] = temp.Last();
                     }
                 }
-                // This block is inside the loop, so the grid is rebuilt once per entry, and the
-                // last entry decides the final state. An input with no "::" entries leaves the
-                // grid unchanged.
+            }
+                // The grid is rebuilt once after all entries have been sorted.
                 Dictionary<string, Dictionary<string, string>> infomation = new Dictionary<string, Dictionary<string, string>>();
                 infomation.Add(ControlResource.FindString("Property"), attributes);
                 infomation.Add(ControlResource.FindString("Geometry"), geometry);
@@ -343,7 +343,6 @@ namespace ElviLio.Frame
                 _propertyGrid.NameColumnWidth = 80;
                 _propertyGrid.SelectedObject = data;
                 this._propertyGrid.CollapseAllProperties();
-            }
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
