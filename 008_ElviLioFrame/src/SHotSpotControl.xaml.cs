@@ -268,7 +268,7 @@ namespace ElviLio.Frame
         /// </summary>
         private void ClearStackPanel()
         {
-            hotSpotList.Clear();
+            hotSpotList = new List<SHotSpot>();
             stackStackPanel.Children.Clear();
         }
 
