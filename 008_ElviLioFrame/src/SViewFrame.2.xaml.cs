@@ -148,6 +148,15 @@ namespace ElviLio.Frame
         }
 
 
+        private static string GetSvpCacheKey(FileInfo info)
+        {
+            using (var md5 = MD5.Create())
+            {
+                var bytes = md5.ComputeHash(Encoding.UTF8.GetBytes(info.FullName.ToLowerInvariant() + "|" + info.LastWriteTimeUtc.Ticks + "|" + info.Length));
+                return BitConverter.ToString(bytes).Replace("-", "");
+            }
+        }
+
         public void UnzipSvp(string[] rPath)
         {
             for (var i = 0; i < rPath.Length; i++)
@@ -161,7 +170,7 @@ namespace ElviLio.Frame
                 FileInfo readFileInfo = new FileInfo(readPath);
                 if (readFileInfo.Extension.ToLower().Equals(".svp"))
                 {
-                    var unZipDir = SViewUtility.CacheDirectory + readFileInfo.Name;
+                    var unZipDir = SViewUtility.CacheDirectory + readFileInfo.Name + "_" + GetSvpCacheKey(readFileInfo);
                     if (!Directory.Exists(unZipDir))
                     {
                         var file = readFileInfo.FullName;
@@ -174,6 +183,8 @@ namespace ElviLio.Frame
                                 var entryName = entry.FileName;
                                 foreach (var chr in Path.GetInvalidFileNameChars())
                                 {
+                                    if (chr == '/' || chr == '\\')
+                                        continue;
                                     entryName = entryName.Replace(chr, '_');
                                 }
                                 entry.FileName = entryName;
