@@ -99,6 +99,8 @@ namespace ElviLio.Frame
                 return;
             }
 
+            if (curConfSet == null)
+                curConfSet = new ConfSetting();
             curConfSet.Site = textBoxSite.Text;
             curConfSet.Nickname = textBoxConferenceName.Text;
             curConfSet.LoginCount = textBoxAccount.Text;
@@ -126,7 +128,8 @@ namespace ElviLio.Frame
                 textBoxSite.Text = "http://conference.example";
                 textBoxAccount.Text = "demo_account";
                 textBoxPassword.Text = "PASSWORD_PLACEHOLDER";
-                textBoxConferenceName.Text = curConfSet.Nickname;
+                if (curConfSet != null)
+                    textBoxConferenceName.Text = curConfSet.Nickname;
             }
         }
     }
