@@ -605,6 +605,12 @@ namespace ElviLio.Frame
                     // visible. GetAnimationControl creates the panel on first use, so the panel
                     // exists after this block.
                     GetAnimationControl().IsTeamWork = true;
+                    // A received Play opens the panel as the sender's button did; every operation
+                    // is then applied by AnimationControl.ReceiveMacroCB.
+                    if (((CLIAnimationMacro)macro).GetOperation() == "Play")
+                    {
+                        AnimaitonPlay();
+                    }
                     GetAnimationControl().IsTeamWork = false;
                 }
             }
