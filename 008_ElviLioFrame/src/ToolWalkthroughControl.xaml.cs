@@ -106,10 +106,10 @@ namespace ElviLio.Frame
                 // lines so that their values are the ones left in place.
                 comboboxWalkthroughAngle.SelectedIndex = 5;
                 comboboxWalkthroughUpward.SelectedIndex = 2;
-                // Runs after the combo resets above, so this field of view replaces the 70 degrees
-                // the handler just set.
-                mainwin.viewControl.SetCameraFov(2.0f);
-                mainwin.viewControl.SetDefaultModelDirection(70);
+                // Runs after the combo resets above, so this field of view and direction are the
+                // ones left in place.
+                mainwin.viewControl.SetCameraFov(70.0f);
+                mainwin.viewControl.SetDefaultModelDirection(2);
             }
         }
         public void SetRecord(bool walkModel)
