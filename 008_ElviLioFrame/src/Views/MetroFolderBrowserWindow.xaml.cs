@@ -89,6 +89,7 @@ namespace ElviLio.Frame.Views
                 if (this.textBox.Text == "")
                 {
                     Base.Utils.UIHelper.ShowInfo(sviewFrame, System.Windows.Application.Current.FindResource("MsgInfo") as string, "图片名称不能为空！");
+                    return;
                 }
                 else
                 {
