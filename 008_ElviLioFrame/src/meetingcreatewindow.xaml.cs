@@ -64,7 +64,9 @@ namespace ElviLio.Frame
 
             if (bRet)
             {
-                if (!curConfSet.Nickname.Equals(NickNameTextBox.Text.Trim()))
+                if (curConfSet == null)
+                    curConfSet = new ConfSetting();
+                if (!string.Equals(curConfSet.Nickname, NickNameTextBox.Text.Trim()))
                 {
                     curConfSet.Nickname = NickNameTextBox.Text;
                     mainwin.meetingUserManager.WriteConfJsonFile(curConfSet);
