@@ -83,7 +83,6 @@ namespace ElviLio.Frame
 
             if (mainwin == null)
                 return;
-            this.Hide();
 
             ElviLio.Frame.Meetings.MeetingObjectUtility.MeetingData Item =
                                           (ElviLio.Frame.Meetings.MeetingObjectUtility.MeetingData)listView.SelectedItems[0];
@@ -101,6 +100,7 @@ namespace ElviLio.Frame
                 }
                 strConfPwd = Item.strPwd;
             }
+            this.Hide();
 
             if (mainwin.GetMeetingUserManager().IsUserTimConf)
             {
@@ -227,7 +227,7 @@ namespace ElviLio.Frame
             }
 
             this.Hide();
-            if (!curConfSet.Nickname.Equals(ConfName))
+            if (curConfSet != null && !curConfSet.Nickname.Equals(ConfName))
             {
                 curConfSet.Nickname = ConfName;
                 mainwin.meetingUserManager.WriteConfJsonFile(curConfSet);
