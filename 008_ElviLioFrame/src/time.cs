@@ -26,9 +26,11 @@ namespace ElviLio.Frame
         private static void OnTimedEvent(Object sender, EventArgs e)
         {
             // Stopping the timer during the handler keeps the handler from overlapping itself when
-            // the work takes longer than the interval. It restarts at the end, but an exception
-            // before that would leave it stopped.
+            // the work takes longer than the interval. It restarts at the end, even when the work
+            // throws.
             aTimer.Stop();
+            try
+            {
             TeamWorkCLI.CTeamWorkCLIApi tws = TeamWorkCLI.CTeamWorkCLIApi.GetInstance();
             TeamWorkCLI.CLICMacrosManager tms = tws.GetMacroManager();
             int rc = tms.ReceiveCount();
@@ -53,8 +55,11 @@ namespace ElviLio.Frame
 
                 TimerExeTimes = 0;
             }
-
-            aTimer.Start();
+            }
+            finally
+            {
+                aTimer.Start();
+            }
         }
     }
 }
