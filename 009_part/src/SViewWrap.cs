@@ -324,6 +324,7 @@ partial class SViewWrap:IDisposable
     /// </summary>
     public Boolean OpenAnimation(Int32 viewID, String strAnimationFilePath)
     {
+        if (null == sviewFrameControl) return false;
         bool bResult = sviewFrameControl.GetViewControl().GetAnimationPlayerManager().OpenFile(strAnimationFilePath);
         sviewFrameControl.GetViewControl().Refresh();
         return bResult;
@@ -633,11 +634,13 @@ partial class SViewWrap:IDisposable
 
     public void SetMoseHover(Boolean isHover)
     {
-        sviewFrameControl.GetViewControl().GetParameters().AllowHover = isHover;
+        if (null != sviewFrameControl)
+            sviewFrameControl.GetViewControl().GetParameters().AllowHover = isHover;
     }
 
     public String PickShape(Int32 viewID, Single x, Single y,Int32 pickType)
     {
+        if (null == sviewFrameControl) return null;
         return sviewFrameControl.GetViewControl().PickShape((float)x, (float)y,pickType);
     }
     public void SetModelVisible(Int32 viewID,String svlPath, Boolean visible)
@@ -718,13 +721,15 @@ partial class SViewWrap:IDisposable
     public Boolean AddRemoteModel(String remoteFile)
     {
 
-        sviewFrameControl.GetViewControl().Refresh();
+        if (null != sviewFrameControl)
+            sviewFrameControl.GetViewControl().Refresh();
         return true;
     }
 
     public Boolean RemoveRemoteModel(String remoteFile)
     {
-        sviewFrameControl.GetViewControl().Refresh();
+        if (null != sviewFrameControl)
+            sviewFrameControl.GetViewControl().Refresh();
         return true;
     }
     public void ClearRemoteModel()
@@ -758,6 +763,7 @@ partial class SViewWrap:IDisposable
     /// </summary>
     public Boolean DoActions(Int32 viewID,String actions)
     {
+        if (null == mainForm) return false;
         bool ret = OcxHelper.DoActions(viewID,actions, mainForm.SViewFrameControl);
         sviewFrameControl.GetViewControl().Refresh();
         return ret;
@@ -790,7 +796,8 @@ partial class SViewWrap:IDisposable
 
     public void FocusScene()
     {
-        OcxHelper.FocusScene(mainForm.SViewFrameControl);
+        if (null != mainForm)
+            OcxHelper.FocusScene(mainForm.SViewFrameControl);
     }
     public String GetLoadedRemoteList()
     {
@@ -811,11 +818,13 @@ partial class SViewWrap:IDisposable
     }
     public void CloseMoveModel()
     {
-        OcxHelper.CloseMoveModelOperate(mainForm.SViewFrameControl);
+        if (null != mainForm)
+            OcxHelper.CloseMoveModelOperate(mainForm.SViewFrameControl);
     }
     public void ResetMoveModel()
     {
-        OcxHelper.ResetMoveModel(mainForm.SViewFrameControl);
+        if (null != mainForm)
+            OcxHelper.ResetMoveModel(mainForm.SViewFrameControl);
     }
 
     public void SetModelPlaceMatrix(Int32 viewID, String modelID, String matrixJson)
@@ -1371,6 +1380,14 @@ partial class SViewWrap:IDisposable
         if (disposing)
         {
             this.ReleaseResources();
+            OcxHelper.ModelMoveEndDelegate -= modelMoveEndEvent;
+            OcxHelper.OperationChangedEndDelegate -= operationChangedEndEvent;
+            OcxHelper.OnModelSelectedEndDelegate -= onModelSelectedEndEvent;
+            OcxHelper.OnOpenFinishedEndDelegate -= onOpenFinishedEndEvent;
+            OcxHelper.OnActionBeforeDelegate -= onActionBeforeEndEvent;
+            OcxHelper.OnActionAfterDelegate -= onActionAfterEndEvent;
+            OcxHelper.OnCommandBeforeDelegate -= onCommandBeforeEndEvent;
+            OcxHelper.OnCommandAfterDelegate -= onCommandAfterEndEvent;
         }
     }
     /// <summary>
