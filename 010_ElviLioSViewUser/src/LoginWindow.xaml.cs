@@ -44,17 +44,17 @@ namespace ElviLio.SViewUser
             bool mail = CheckMail();
             if (b == true)
             {
-                // Values go into the form body unescaped, so an account or password containing '&'
-                // or '=' changes the fields the service receives.
-                str = String.Format("type=phonePass&phone={0}&password={1}&device_type=PC&device_id={2}", phonenum, password, mac);
+                // Values are escaped before going into the form body, so an account or password
+                // containing '&' or '=' stays within its own field.
+                str = String.Format("type=phonePass&phone={0}&password={1}&device_type=PC&device_id={2}", Uri.EscapeDataString(phonenum), Uri.EscapeDataString(password), mac);
             }
             else if (mail == true)
             {
-                str = String.Format("type=email&email={0}&password={1}&device_type=PC&device_id={2}", phonenum, password, mac);
+                str = String.Format("type=email&email={0}&password={1}&device_type=PC&device_id={2}", Uri.EscapeDataString(phonenum), Uri.EscapeDataString(password), mac);
             }
             else
             {
-                str= String.Format("type=namePass&user_name={0}&password={1}&device_type=PC&device_id={2}", phonenum, password, mac);
+                str= String.Format("type=namePass&user_name={0}&password={1}&device_type=PC&device_id={2}", Uri.EscapeDataString(phonenum), Uri.EscapeDataString(password), mac);
             }
             string json = ElviLio.SViewUser.PostData.HttpPost(UserUtility.GetServicePath() + "user/login", str);
             // A null or empty reply is taken as an unreachable service, not a failed sign-in.
