@@ -77,6 +77,14 @@ namespace ElviLio.SViewUser
                 _sviewControl.GetParameters().UserName = LoginUserGlobal.UserInfo.nickname;
             }
 
+            //登录成功后显示主界面，登录窗体正在关闭
+            if (sender is UserLoginWindow && result == 1)
+            {
+                _loginWindow = null;
+                _mainWindow.Show();
+                return;
+            }
+
             Close();
         }
 
