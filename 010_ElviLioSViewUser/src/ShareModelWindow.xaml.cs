@@ -168,8 +168,8 @@ namespace ElviLio.SViewUser
         {
             String strSendArgs = String.Format("online_id={0}&share_type={1}&user_file_id={2}" +
                                                "&folder_id={3}&title={4}&share_desc={5}",
-                                               onlineID, "0", userFileId, "0", fileName,
-                                               tbDesc.Text);
+                                               onlineID, "0", userFileId, "0", Uri.EscapeDataString(fileName),
+                                               Uri.EscapeDataString(tbDesc.Text));
 
             string response = PostData.HttpPost(UserUtility.GetServicePath() + "userspace/shares/add", strSendArgs);
 
