@@ -289,6 +289,7 @@ namespace ElviLio.SViewUser
             if (!string.IsNullOrEmpty(LoginUserGlobal.NickName))//已经登录
             {
                 bool likeIsExit = false;
+                ShareLikeNames ownLike = null;
                 // Searches for the current user's like; finding one removes a like, otherwise one
                 // is added.
                 foreach (ShareLikeNames likeName in share.likenames)
@@ -296,12 +297,13 @@ namespace ElviLio.SViewUser
                     if (likeName.userId == LoginUserGlobal.UserId)
                     {
                         likeIsExit = true;
+                        ownLike = likeName;
                         break;
                     }
                 }
                 if (likeIsExit)
                 {
-                    share.likenames.RemoveAt(0);
+                    share.likenames.Remove(ownLike);
                     // likeStr is reset to empty after the like list changes.
                     share.likeStr = ""; 
                 }
