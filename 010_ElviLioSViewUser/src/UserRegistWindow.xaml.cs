@@ -161,8 +161,8 @@ namespace ElviLio.SViewUser
                 UserUtility.MyMessageBox(ControlResource.FindString("EnterPassword"));
                 return;
             }
-            // The values go into the form body exactly as typed after trimming.
-            string param = $"type=phone&usertype=1&phone={phoneNumber}&verify_code={validateValue}&password={password}";
+            // The values go into the form body after trimming; the password is escaped for the form.
+            string param = $"type=phone&usertype=1&phone={phoneNumber}&verify_code={validateValue}&password={Uri.EscapeDataString(password)}";
             string regJsonResult = PostData.HttpPost(UrlHelper.GetUrl(UrlEnum.Service_User_Reg), param);
             if (string.IsNullOrEmpty(regJsonResult))
             {
@@ -274,7 +274,7 @@ namespace ElviLio.SViewUser
             }
             // Unlike the phone tab, the e-mail is not checked here with CheckMail before it is
             // sent.
-            string param = $"type=email&usertype=1&email={email}&password={password}";
+            string param = $"type=email&usertype=1&email={Uri.EscapeDataString(email)}&password={Uri.EscapeDataString(password)}";
             string registerResult = PostData.HttpPost(UrlHelper.GetUrl(UrlEnum.Service_User_Reg), param);
             if (string.IsNullOrEmpty(registerResult))
             {
