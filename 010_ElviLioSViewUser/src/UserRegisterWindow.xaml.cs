@@ -71,7 +71,7 @@ namespace ElviLio.SViewUser
                 return;
             }
 
-            string dataString = string.Format("type=phone&usertype=1&phone={0}&verify_code={1}&password={2}", PhoneNum, PhoneCode, Password);
+            string dataString = string.Format("type=phone&usertype=1&phone={0}&verify_code={1}&password={2}", Uri.EscapeDataString(PhoneNum), Uri.EscapeDataString(PhoneCode), Uri.EscapeDataString(Password));
             string resMess = PostData.HttpPost(UserUtility.GetServicePath() + "user/reg",dataString);
             // An empty or null reply ends the handler without any message here.
             if (string.IsNullOrEmpty(resMess))
@@ -122,7 +122,7 @@ namespace ElviLio.SViewUser
 
             // Same form body as phone sign-up, with type=email and the address in place of the
             // number.
-            string dataString = string.Format("type=email&usertype=1&email={0}&verify_code={1}&password={2}",Email, EmailCode,Password);
+            string dataString = string.Format("type=email&usertype=1&email={0}&verify_code={1}&password={2}",Uri.EscapeDataString(Email), Uri.EscapeDataString(EmailCode),Uri.EscapeDataString(Password));
             string resMess = PostData.HttpPost(UserUtility.GetServicePath() + "user/reg",dataString);
             if (string.IsNullOrEmpty(resMess))
             {
@@ -210,7 +210,7 @@ namespace ElviLio.SViewUser
             string Email = textBoxEmail.Text.Trim();
             if (CheckMail(Email))
             {
-                string dataString = string.Format("type=verifyCode&phone={0}", Email);
+                string dataString = string.Format("type=verifyCode&phone={0}", Uri.EscapeDataString(Email));
                 string resMess = PostData.HttpPost(UserUtility.GetServicePath() + "user/reqvcode", dataString);
                 if (string.IsNullOrEmpty(resMess))
                 {
