@@ -24,8 +24,8 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
         private static string OnlineId => LoginUserGlobal.OnlineId;
 
         /// <summary>
-        /// Static, so the depth counter is shared by every instance and keeps its value when the
-        /// view is loaded again.
+        /// Static, so the depth counter is shared by every instance; each load sets it back to
+        /// zero.
         /// </summary>
         private static int folderNum = 0;
         private String ModelType;
@@ -56,8 +56,8 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
         public void Window_Loaded(object sender, RoutedEventArgs e)
         {
             currentFolderId = "0";
-            // Insert rather than assignment, so after a second load folderNum can already be above
-            // zero and the id goes to that position.
+            // Loading starts again at the root, so the shared depth counter goes back to zero.
+            folderNum = 0;
             folderArrayList.Insert(folderNum, "0");
             MySpaceRequestData("0");
             this.SpacelistBox.Visibility = Visibility.Collapsed;
