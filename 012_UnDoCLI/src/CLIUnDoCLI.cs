@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using UnDo;
 
 namespace UnDoCLI
@@ -13,6 +15,18 @@ namespace UnDoCLI
         private CLIUnDoManager m_pCLIUnDoManager;
         
         private unsafe UnDoRecorder* m_pUnDoRecorder;
+
+        private static long s_nNextObjectKey = 0;
+        private static readonly ConditionalWeakTable<object, object> s_objectKeys = new ConditionalWeakTable<object, object>();
+
+        private static unsafe void* GetObjectKey(object pObject)
+        {
+            if (pObject == null)
+            {
+                return (void*)Interlocked.Increment(ref s_nNextObjectKey);
+            }
+            return (void*)(long)s_objectKeys.GetValue(pObject, k => Interlocked.Increment(ref s_nNextObjectKey));
+        }
 
         private unsafe UnDoRecorder* GetUnDoRecord()
         {
@@ -63,11 +77,11 @@ namespace UnDoCLI
             // added.
             if (GetUnDoRecord()->IsRecording())
             {
-                // The key is the hash code of a fresh Guid cast to a pointer, not an object
-                // address. Every call yields an unrelated key, so the same object recorded twice
-                // gets two separate map entries, each with its own count.
-                void* pObjectGuid = (void*)(long)Guid.NewGuid().GetHashCode();
-                void* pParentObjectGuid = (void*)(long)Guid.NewGuid().GetHashCode();
+                // The key is a unique number per object cast to a pointer, not an object
+                // address. The same object always yields the same key, so recording it twice
+                // raises the count of one map entry.
+                void* pObjectGuid = GetObjectKey(pObject);
+                void* pParentObjectGuid = GetObjectKey(pParentObject);
 
                 // Null and false go to the native recorder unchanged. The keys handed over here
                 // are the ones that later come back through the native operation's m_pObject and
@@ -91,8 +105,8 @@ namespace UnDoCLI
             // object key and one for the parent key.
             if (GetUnDoRecord()->IsRecording())
             {
-                void* pObjectGuid = (void*)(long)Guid.NewGuid().GetHashCode();
-                void* pParentObjectGuid = (void*)(long)Guid.NewGuid().GetHashCode();
+                void* pObjectGuid = GetObjectKey(pObject);
+                void* pParentObjectGuid = GetObjectKey(pParentObject);
 
                 GetUnDoRecord()->DeleteObject(pObjectGuid, (global::UnDo.ObjectType)ObjectType, pParentObjectGuid, (global::UnDo.ObjectType)ParentObjectType, null, false);
 
@@ -111,10 +125,10 @@ namespace UnDoCLI
         {
             if (GetUnDoRecord()->IsRecording())
             {
-                // Keys as in CreateObject. The pre-edit property values are mapped under their own
-                // key; at EndRecord they are replaced by the changed values.
-                void* pObjectGuid = (void*)(long)Guid.NewGuid().GetHashCode();
-                void* pPropertyValuesGuid = (void*)(long)Guid.NewGuid().GetHashCode();
+                // Keys as in CreateObject. The pre-edit property values are mapped under a fresh
+                // key of their own; at EndRecord they are replaced by the changed values.
+                void* pObjectGuid = GetObjectKey(pObject);
+                void* pPropertyValuesGuid = GetObjectKey(null);
 
                 CLIUnDoObject pCLIUnDoObject = pObject as CLIUnDoObject;
                 Dictionary<string, string> prePropertyValues = pCLIUnDoObject != null ? pCLIUnDoObject.UnDoRecordPrePropertyValues() : null;
