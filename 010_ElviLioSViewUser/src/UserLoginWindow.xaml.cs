@@ -180,19 +180,19 @@ namespace ElviLio.SViewUser
                     bool isEmail = CheckMail();
                     if (isPhone)
                     {
-                        ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Phone), userName, passWord, computerInf, langName);
+                        ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Phone), Uri.EscapeDataString(userName), Uri.EscapeDataString(passWord), computerInf, langName);
                     }
                     else if (isEmail)
                     {
-                        ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Email), userName, passWord, computerInf, langName);
+                        ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Email), Uri.EscapeDataString(userName), Uri.EscapeDataString(passWord), computerInf, langName);
                     }
                     else
                     {
-                        ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Account), userName, passWord, computerInf, langName);
+                        ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Account), Uri.EscapeDataString(userName), Uri.EscapeDataString(passWord), computerInf, langName);
                     }
                     break;
                 case ProductType.HybirdWebEmbedEnterprise:
-                    ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Custom), userName, passWord, computerInf, curIP, langName);
+                    ps = string.Format(UrlHelper.GetUrl(UrlEnum.Service_User_Login_ParmeterFormat_Custom), Uri.EscapeDataString(userName), Uri.EscapeDataString(passWord), computerInf, curIP, langName);
                     break;
             }
             string strResponse = PostData.HttpPost(UrlHelper.GetUrl(UrlEnum.Service_User_Login), ps);
