@@ -118,8 +118,7 @@ namespace ElviLio.Base.HotSpot
 
         /// <summary>
         /// A press counts as a click only when it starts with one touch and is released without
-        /// moving too far. Movement counts as a drag only when both X and Y reach the limit
-        /// distance.
+        /// moving too far. Movement counts as a drag once X or Y reaches the limit distance.
         /// </summary>
         protected bool IsSingleClick(SMotionEvent e)
         {
@@ -139,7 +138,7 @@ namespace ElviLio.Base.HotSpot
                 case SMotionEvent.TOUCH_MASK.TOUCH_MOVE:
                     {
                         uint limitDist = SParameters.GetLimitDistance();
-                        if (!(Math.Abs(e.X - _previousX) < limitDist) && !(Math.Abs(e.Y - _previousY) < limitDist))
+                        if (!(Math.Abs(e.X - _previousX) < limitDist) || !(Math.Abs(e.Y - _previousY) < limitDist))
                         {
                             _clickflag = false;
                         }
