@@ -938,8 +938,9 @@ namespace ElviLio.Frame.Actions
 
         #region EditAnnotationFillColor
         /// <summary>
-        /// Unlike the frame-colour command, this method has no try/catch. A bad id, a short colour
-        /// array or an unknown annotation throws out of Do, and the close event is not raised.
+        /// Unlike the frame-colour command, this method has no try/catch. A bad id or a short colour
+        /// array throws out of Do, and the close event is not raised; an unknown annotation is
+        /// left alone.
         /// </summary>
         private void EditAnnotationFillColor()
         {
@@ -959,6 +960,8 @@ namespace ElviLio.Frame.Actions
                         if (_id != null)
                         {
                             SAnnotation annotation = sviewFrame.viewControl.GetNoteManager().GetNoteById(UInt64.Parse(_id));
+                            if (annotation == null)
+                                return;
                             annotation.SetFillColor(fillColor);
                             sviewFrame.viewControl?.GetUnDoRecorder().EditAnnotation(annotation);
                         }
