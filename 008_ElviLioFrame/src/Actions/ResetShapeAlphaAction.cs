@@ -29,10 +29,12 @@ namespace ElviLio.Frame.Actions
         /// <returns></returns>
         private bool ResetShapeAlpha()
         {
-            // Always true; any failure in lookup or cast surfaces as an exception instead.
+            // False when the path names no model.
             bool result = true;
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
-            SModel model = (SModel)shape;
+            SModel model = shape as SModel;
+            if (model == null)
+                return false;
             // RestoreAlpha undoes transparency set by SetShapeAlphaAction.
             model.RestoreAlpha();
             return result;

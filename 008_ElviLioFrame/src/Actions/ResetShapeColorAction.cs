@@ -29,9 +29,10 @@ namespace ElviLio.Frame.Actions
         /// <returns></returns>
         private bool ResetShapeColor()
         {
-            // The cast on the next line expects the path to name an SModel.
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
-            SModel model = (SModel)shape;
+            SModel model = shape as SModel;
+            if (model == null)
+                return false;
             // RestoreColor undoes colors set by SetShapeColorAction on this model.
             model.RestoreColor();
             return true;

@@ -12,8 +12,8 @@ namespace ElviLio.Frame.Actions
     public class SetShapeVisibleAction : ActionsJson
     {
         /// <summary>
-        /// Path handed to GetShapBySVLPath to find the shape; the result is cast straight to
-        /// SModel, so the path must resolve to a model.
+        /// Path handed to GetShapBySVLPath to find the shape; a path that names no model makes the
+        /// action fail.
         /// </summary>
         public string PlcPath { set; get; }
 
@@ -39,7 +39,9 @@ namespace ElviLio.Frame.Actions
         private bool SetShapeVisible()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(this.PlcPath);
-            SModel model = (SModel)shape;
+            SModel model = shape as SModel;
+            if (model == null)
+                return false;
             // Changes visibility only; selection, color and transparency of the shape are left as
             // they are.
             model.SetVisible(Visible);
