@@ -593,9 +593,9 @@ namespace ElviLio.Frame
                         {
                             //通知Socket消息出去
                             OcxHelper.OperationChangedEndEvent(guId, "Gesture", "Remove", true);
-                            // A missing GUID returns from the whole handler, so the remaining
-                            // selected shapes are not deleted.
-                            if (string.IsNullOrEmpty(guId)) return;
+                            // A missing GUID skips only this shape's macro; the remaining
+                            // selected shapes are still deleted.
+                            if (string.IsNullOrEmpty(guId)) continue;
                             if (mainwin.GetMeetingUserManager().IsRecord())
                             {
                                 TeamWorkCLI.CLICGestureNoteMacro deleteMacro = TeamWorkCLI.CLICGestureNoteMacro.CreateDeleteGestureNote(guId);
@@ -611,7 +611,7 @@ namespace ElviLio.Frame
                         OcxHelper.OperationChangedEndEvent(sNote.GetCreateID().ToString(), "Note", "Remove", true);
                         annoManager.DeleteAnnotation(sNote.GetCreateID());
                         guId = sNote.GetGUID();
-                        if (string.IsNullOrEmpty(guId)) return;
+                        if (string.IsNullOrEmpty(guId)) continue;
                         if (mainwin.GetMeetingUserManager().IsRecord())//4.0新增 记录文字注释
                         {
                             TeamWorkCLI.CLICTextNoteMacro deleteMacro = TeamWorkCLI.CLICTextNoteMacro.CreateDeleteTextNote(guId);

@@ -564,10 +564,10 @@ namespace ElviLio.Frame.Command
                     selector.RemoveShape(shape);
                     nativeManager.Remove(measure);
                     string guid = measure.GetGUID();
-                    // A measure with no GUID ends the whole loop, so later selected measures are
-                    // not removed.
+                    // A measure with no GUID gets no delete macro; later selected measures are
+                    // still removed.
                     if (String.IsNullOrEmpty(guid))
-                        return;
+                        continue;
                     if (sviewFrame.GetMeetingUserManager().IsRecord())
                     {
                         // The macro is built with the distance type for every measure kind and is
