@@ -115,13 +115,14 @@ namespace ElviLio.Frame
                     confRecordData.strName = meeting.info.theme;
                     confRecordData.strHost = meeting.info.host;
                     confRecordData.strStartTime = meeting.info.starttime;
-                    if (!string.IsNullOrEmpty(meeting.info.starttime))
-                        confRecordData.StartTime = DateTime.Parse(meeting.info.starttime);      //排序用
+                    DateTime startTime;
+                    if (DateTime.TryParse(meeting.info.starttime, out startTime))
+                        confRecordData.StartTime = startTime;      //排序用
                   
                     listView.Items.Add(confRecordData);
                     meetingList.Add(meeting);
-                    // Sorting newest first needs the DateTime field; rows with no start time keep
-                    // the default value and sort last.
+                    // Sorting newest first needs the DateTime field; rows with no readable start
+                    // time keep the default value and sort last.
                     listView.Items.SortDescriptions.Clear();
                     listView.Items.SortDescriptions.Add(
                         new SortDescription("StartTime", ListSortDirection.Descending));
