@@ -83,7 +83,7 @@ namespace ElviLio.Base.Loader
 
         /// <summary>
         /// Packs the folder into a new archive at the destination path. Any failure is shown as a
-        /// toast and is not rethrown, so callers never learn that the zip failed.
+        /// toast and then rethrown, so callers can detect a failed zip.
         /// </summary>
         public void ZipFile(string srcZipFileDir, string DestZipFileAssress, string pass = null)
         {
@@ -109,6 +109,7 @@ namespace ElviLio.Base.Loader
             catch (Exception e)
             {
                 UIHelper.ShowError(sViewControl, "Error", "ZipFile Error..." + e.Message.ToString(), ToasterPosition.ApplicationBottomRight, ToasterAnimation.SlideInFromRight, 10);
+                throw;
             }     
         }
 
