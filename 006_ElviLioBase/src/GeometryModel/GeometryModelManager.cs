@@ -581,7 +581,8 @@ namespace ElviLio.Base.GeometryModel
                     }
                     else if ((int)((SBaseGeoData)data).GetType() == 501)
                     {
-                        ret = RemoveGeoDataByID(((SGeoGroup)data), id);
+                        if (RemoveGeoDataByID(((SGeoGroup)data), id))
+                            return true;
                     }
                 }
             }
