@@ -502,10 +502,7 @@ namespace ElviLio.Frame
                             {
                                 continue;
                             }
-                            // AddFile throws when an entry with the same name already exists. Such
-                            // an error ends the loop through the catch below, and the zip is then
-                            // not saved.
-                            zip.AddFile(imagePath, "./ViewImages");
+                            zip.UpdateFile(imagePath, "./ViewImages");
                         }
                     }
 

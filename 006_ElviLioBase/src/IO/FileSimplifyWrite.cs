@@ -103,7 +103,7 @@ namespace ElviLio.Base.IO
                             string imagePath = tempPath + "\\View_" + view.GetID() + ".png";
                             if (System.IO.File.Exists(imagePath))
                             {
-                                zipFile.AddFile(imagePath, "./ViewImages");
+                                zipFile.UpdateFile(imagePath, "./ViewImages");
                             }
                         }
                     }
@@ -129,7 +129,7 @@ namespace ElviLio.Base.IO
                             string imagePath = tempPath + "\\View_" + view.GetID() + ".png";
                             if (System.IO.File.Exists(imagePath))
                             {
-                                zipFile.AddFile(imagePath, "./ViewImages");
+                                zipFile.UpdateFile(imagePath, "./ViewImages");
                             }
                         }
                     }
