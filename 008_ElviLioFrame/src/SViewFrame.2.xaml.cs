@@ -785,8 +785,8 @@ namespace ElviLio.Frame
                 toolWalkthrough.SetRecord(false);
                 toolWalkthrough.comboboxWalkthroughAngle.SelectedIndex = 5;
                 toolWalkthrough.comboboxWalkthroughUpward.SelectedIndex = 2;
-                viewControl.SetCameraFov(2.0f);
-                viewControl.SetDefaultModelDirection(70);
+                viewControl.SetCameraFov(70.0f);
+                viewControl.SetDefaultModelDirection(2);
                 toolbarBottom.buttonWalkthrough.IsChecked = false;
                 if (toolWalkthrough.command != null)
                 {
