@@ -194,9 +194,9 @@ namespace ElviLio.Frame
                 if (exnetsion.ToLower().Equals(".svp"))
                 {
                     // The cache folder is named after the whole package file name, extension
-                    // included, e.g. CacheDirectory + "house.svp". The same name always reuses the
-                    // same folder.
-                    string saveFilePath = SViewUtility.CacheDirectory + fileInfo.Name;
+                    // included, e.g. CacheDirectory + "house.svp", and the package's key. A changed
+                    // or different file with the same name gets its own folder.
+                    string saveFilePath = SViewUtility.CacheDirectory + fileInfo.Name + "_" + SViewFrame.GetSvpCacheKey(fileInfo);
                     //判断目录是否存在
                     if (!Directory.Exists(saveFilePath))
                     {

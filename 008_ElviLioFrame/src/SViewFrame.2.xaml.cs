@@ -148,7 +148,7 @@ namespace ElviLio.Frame
         }
 
 
-        private static string GetSvpCacheKey(FileInfo info)
+        internal static string GetSvpCacheKey(FileInfo info)
         {
             using (var md5 = MD5.Create())
             {
