@@ -262,7 +262,6 @@ namespace ElviLio.Frame
             }
             if (mainwin == null)
                 return;
-            this.Hide();
 
             MeetingData meetingData = listView.SelectedItems[0] as MeetingData;
 
@@ -280,6 +279,7 @@ namespace ElviLio.Frame
 
                 strPw = meetingData.strPwd;
             }
+            this.Hide();
 
             string strUserName = mainwin.GetMeetingUserManager().GetCTeamWorkCLIApi().GetWebAccessUserName();
             JoinConfAction(meetingData.strId, strPw, strUserName);
