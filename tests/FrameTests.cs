@@ -20,7 +20,7 @@ namespace ElviLio.Tests
             string documents = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             // MeetingUserManager.GetConfJson combines the documents folder with WorkDirectory.
             Assert.StartsWith(documents, Path.Combine(documents, SViewUtility.WorkDirectory + @"conference\ConfSetting.json"));
-            // An .svp package unpacks into CacheDirectory + its file name.
+            // An .svp package unpacks into a folder of CacheDirectory named after its file name and key.
             foreach (string folder in new[] { SViewUtility.CacheDirectory, SViewUtility.DownloadDirectory, SViewUtility.HistoryDirectory, SViewUtility.DumpDirectory })
             {
                 Assert.StartsWith(Path.Combine(documents, SViewUtility.WorkDirectory), folder);
@@ -36,6 +36,17 @@ namespace ElviLio.Tests
             Assert.Equal(ImageFormat.Jpeg, SViewUtility.GetImageFormat("view.JPG"));
             Assert.Equal(ImageFormat.Bmp, SViewUtility.GetImageFormat("view.bmp"));
             Assert.Equal(ImageFormat.Png, SViewUtility.GetImageFormat("operation"));
+        }
+
+        [Fact]
+        public void AMissingFolderIsNeitherFolderNorFileAndListsNothing()
+        {
+            // The folder browser lists its folders through ExplorerHelper, internal to the frame.
+            Type explorer = typeof(SViewUtility).Assembly.GetType("ElviLio.Frame.Helpers.ExplorerHelper", true);
+            string missing = Path.Combine(Path.GetTempPath(), "explorer" + Guid.NewGuid().ToString("N"));
+            Assert.Null(explorer.GetMethod("IsDir").Invoke(null, new object[] { missing }));
+            Assert.Empty((System.Collections.IEnumerable)explorer.GetMethod("GetDirectoryChildrenItems").Invoke(null, new object[] { missing, true, true, true }));
+            Assert.Equal(true, explorer.GetMethod("IsDir").Invoke(null, new object[] { Path.GetTempPath() }));
         }
 
         [Fact]

@@ -81,6 +81,11 @@ namespace ElviLio.Tests
             child.SetModelRotation(new SyriNex.Quaternion(90, new SyriNex.Vector3(0, 0, 1)));
             AssertAt(child.GetPlcMatrix().Multiply(Translation(1, 0, 0)).Translation(), 2, 4, 0);
             AssertAt(child.GetWorldPosition(), 22, 3, 0);
+
+            // a child taken off its parent no longer composes the parent's placement
+            parent.RemoveChild(child);
+            Assert.Null(child.GetParent());
+            AssertAt(child.GetOrigWldMartirx().Translation(), 0, 2, 0);
         }
 
         [Fact]

@@ -84,6 +84,10 @@ namespace ElviLio.Tests
             update.DetailList.Add(new SMaterialCategroyDeatilData { DetailName = "rough", DetailCategroyList = { "iron" } });
             update.DetailList.Add(new SMaterialCategroyDeatilData { DetailName = "polished", DetailCategroyList = { "chrome" } });
             manager.UpdateMaterialCategroyData(update);
+            // an update lacking a stored sub-category leaves that one's list as it was
+            SMaterialCategroyData polishedOnly = new SMaterialCategroyData { Name = "metal" };
+            polishedOnly.DetailList.Add(new SMaterialCategroyDeatilData { DetailName = "polished", DetailCategroyList = { "gold" } });
+            manager.UpdateMaterialCategroyData(polishedOnly);
             manager.RemoveCatogryDetailData("metal", "polished");
             manager.RemoveCatogryData("wood");
             Assert.True(manager.Write());

@@ -263,10 +263,15 @@ namespace ElviLio.Tests
 
             string package = NewPackage();
             var writer = new SUserDefinedAttributeWriter(package);
-            writer.WriteFile();
+            Assert.Equal(0, writer.WriteFile());
             writer.WriteFile();
             Assert.Equal(new[] { "m.bom", "m.attribute" }, Entries(package));
             Assert.False(File.Exists(Path.ChangeExtension(package, ".attribute")));
+
+            // a package that can't be updated is reported, not taken as written
+            string broken = NewPackage();
+            File.WriteAllText(broken, "not a zip");
+            Assert.Equal(-1, new SUserDefinedAttributeWriter(broken).WriteFile());
 
             // Insert mode keeps the store and shifts the read ids by the engine's id offset.
             attributes.Clear();
