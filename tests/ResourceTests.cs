@@ -30,7 +30,7 @@ namespace ElviLio.Tests
         public void EveryImageAndLayoutTheCodeNamesIsAResourceOfItsAssembly()
         {
             var named = new List<Tuple<string, string>>();
-            foreach (string part in new[] { "006_ElviLioBase", "008_ElviLioFrame", "010_ElviLioSViewUser", "002_ElviLio" })
+            foreach (string part in new[] { "ElviLio.Base", "ElviLio.Frame", "ElviLio.SViewUser", "ElviLio" })
             {
                 foreach (string file in Directory.GetFiles(Path.Combine(SViewBaseCommandTests.RepoDir(), part, "src"), "*.*", SearchOption.AllDirectories)
                     .Where(f => (f.EndsWith(".cs") || f.EndsWith(".xaml")) && !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar)))

@@ -97,7 +97,7 @@ namespace ElviLio.Tests
         [Fact]
         public void LanguageDictionariesHoldEveryKeyEachPartLooksUp()
         {
-            foreach (string part in new[] { "006_ElviLioBase", "008_ElviLioFrame", "010_ElviLioSViewUser", "002_ElviLio" })
+            foreach (string part in new[] { "ElviLio.Base", "ElviLio.Frame", "ElviLio.SViewUser", "ElviLio" })
             {
                 string baseDir = Path.Combine(RepoDir(), part);
                 var used = new HashSet<string>();

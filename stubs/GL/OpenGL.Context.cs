@@ -1,5 +1,5 @@
 // Stand-in for the GL layer under SViewControl (a SharpGL-like OpenGL wrapper): the part of the partial
-// class OpenGL beside the delegate part in 006_ElviLioBase/src/OpenGL.cs. A renderer is not rebuilt:
+// class OpenGL beside the delegate part in ElviLio.Base/src/OpenGL.cs. A renderer is not rebuilt:
 // the context keeps its version, stereo type and render context provider (sizes and a blank frame
 // buffer); the state calls draw nothing, as the M3D engine stand-in draws nothing.
 using System;
