@@ -291,20 +291,20 @@ namespace ElviLio.Frame
         {
             mainwin.borderDes.Visibility = System.Windows.Visibility.Visible;
             mainwin.colDescription.Content = strDesc;
-            System.Threading.Thread th = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(f));
+            System.Threading.Thread th = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(HideDescLater));
             th.Start();
         }
 
-        private delegate void df(Object o);
+        private delegate void DelayedHideHandler(Object o);
 
-        public void f(Object o)
+        public void HideDescLater(Object o)
         {
             System.Threading.Thread.Sleep(1000);
 
             //在子线程调用，需要用到，当子线程访问主线程中的控件时。、
             if (this.CheckAccess())  //判断是否有访问当前界面的权限
             {
-                this.Dispatcher.Invoke(new df(f), new object[] { o });
+                this.Dispatcher.Invoke(new DelayedHideHandler(HideDescLater), new object[] { o });
 
             }
             else

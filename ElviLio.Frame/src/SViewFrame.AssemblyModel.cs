@@ -50,7 +50,7 @@ namespace ElviLio.Frame
 		/// <summary>
 		/// Hides the progress bar if one has been created. It does nothing when none exists.
 		/// </summary>
-		private void cc()
+		private void HideReadProgress()
 		{
 			if (poressBarControl != null)
 			{
@@ -197,6 +197,6 @@ namespace ElviLio.Frame
 
 		public delegate void OptionsChangeEvent();
 
-		private delegate void df(object o);
+		private delegate void DelayedHideHandler(object o);
 	}
 }

@@ -518,16 +518,16 @@ namespace ElviLio.Frame
             borderDes.Visibility = Visibility.Visible;
             colDescription.Content = strDesc;
             //开启线程，改变属性
-            Thread thrd = new Thread(new ParameterizedThreadStart(f));
+            Thread thrd = new Thread(new ParameterizedThreadStart(HideDescMessageLater));
             thrd.Start();
         }
 
-        public void f(object o)
+        public void HideDescMessageLater(object o)
         {
             Thread.Sleep(2000);
             if (this.CheckAccess())
             {
-                this.Dispatcher.Invoke(new df(f), o);
+                this.Dispatcher.Invoke(new DelayedHideHandler(HideDescMessageLater), o);
             }
             else
             {
