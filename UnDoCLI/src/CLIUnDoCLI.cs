@@ -80,19 +80,19 @@ namespace UnDoCLI
                 // The key is a unique number per object cast to a pointer, not an object
                 // address. The same object always yields the same key, so recording it twice
                 // raises the count of one map entry.
-                void* pObjectGuid = GetObjectKey(pObject);
-                void* pParentObjectGuid = GetObjectKey(pParentObject);
+                void* pObjectKey = GetObjectKey(pObject);
+                void* pParentObjectKey = GetObjectKey(pParentObject);
 
                 // Null and false go to the native recorder unchanged. The keys handed over here
                 // are the ones that later come back through the native operation's m_pObject and
                 // m_pParentObject.
-                GetUnDoRecord()->CreateObject(pObjectGuid, (global::UnDo.ObjectType)ObjectType, pParentObjectGuid, (global::UnDo.ObjectType)ParentObjectType, null, false);
+                GetUnDoRecord()->CreateObject(pObjectKey, (global::UnDo.ObjectType)ObjectType, pParentObjectKey, (global::UnDo.ObjectType)ParentObjectType, null, false);
 
                 // Both keys gain one reference each, even when pParentObject is null.
                 // DeleteOperationed takes both back when the native create or delete operation is
                 // dropped.
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectGuid, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pParentObjectGuid, pParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pParentObjectKey, pParentObject);
             }
         }
         public void CreateObject(object pObject, object pParentObject)
@@ -105,13 +105,13 @@ namespace UnDoCLI
             // object key and one for the parent key.
             if (GetUnDoRecord()->IsRecording())
             {
-                void* pObjectGuid = GetObjectKey(pObject);
-                void* pParentObjectGuid = GetObjectKey(pParentObject);
+                void* pObjectKey = GetObjectKey(pObject);
+                void* pParentObjectKey = GetObjectKey(pParentObject);
 
-                GetUnDoRecord()->DeleteObject(pObjectGuid, (global::UnDo.ObjectType)ObjectType, pParentObjectGuid, (global::UnDo.ObjectType)ParentObjectType, null, false);
+                GetUnDoRecord()->DeleteObject(pObjectKey, (global::UnDo.ObjectType)ObjectType, pParentObjectKey, (global::UnDo.ObjectType)ParentObjectType, null, false);
 
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectGuid, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pParentObjectGuid, pParentObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pParentObjectKey, pParentObject);
             }
         }
         public void DeleteObject(object pObject, object pParentObject)
@@ -127,16 +127,16 @@ namespace UnDoCLI
             {
                 // Keys as in CreateObject. The pre-edit property values are mapped under a fresh
                 // key of their own; at EndRecord they are replaced by the changed values.
-                void* pObjectGuid = GetObjectKey(pObject);
-                void* pPropertyValuesGuid = GetObjectKey(null);
+                void* pObjectKey = GetObjectKey(pObject);
+                void* pPropertyValuesKey = GetObjectKey(null);
 
                 CLIUnDoObject pCLIUnDoObject = pObject as CLIUnDoObject;
                 Dictionary<string, string> prePropertyValues = pCLIUnDoObject != null ? pCLIUnDoObject.UnDoRecordPrePropertyValues() : null;
 
-                GetUnDoRecord()->EditObject(pObjectGuid, (global::UnDo.ObjectType)ObjectType, pPropertyValuesGuid);
+                GetUnDoRecord()->EditObject(pObjectKey, (global::UnDo.ObjectType)ObjectType, pPropertyValuesKey);
 
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectGuid, pObject);
-                m_pCLIUnDoManager.AddObject2CliObjectItem(pPropertyValuesGuid, prePropertyValues);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pObjectKey, pObject);
+                m_pCLIUnDoManager.AddObject2CliObjectItem(pPropertyValuesKey, prePropertyValues);
             }
         }
         public void EditObject(object pObject)
