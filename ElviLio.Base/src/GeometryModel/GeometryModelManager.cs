@@ -153,7 +153,7 @@ namespace ElviLio.Base.GeometryModel
             else if (data is SBaseGeoData)
             {
                 var baseData = (SBaseGeoData)data;
-                if (501 == (int)baseData.GetType())
+                if (ShapeType.VIRTUAL_GROUP == baseData.GetType())
                 {             
                     // Groups are inserted at the index after the last group child, so groups stay
                     // at the front and other shapes follow. With children [G, G, P, L], the index
@@ -192,7 +192,7 @@ namespace ElviLio.Base.GeometryModel
         {
             if (data is SBaseGeoData)
             {
-                if ((int)((SBaseGeoData)data).GetType() == 501)
+                if (((SBaseGeoData)data).GetType() == ShapeType.VIRTUAL_GROUP)
                     RemoveTreeData((SGeoGroup)data);
                 this.RemoveGeoDataByID(geoRoot, ((SBaseGeoData)data).GetID());
                 this.RemoveGeoData(data as SBaseGeoData);
@@ -338,7 +338,7 @@ namespace ElviLio.Base.GeometryModel
                     // inside it. Only groups that do not match are descended into.
                     if (types == (int)((SBaseGeoData)data).GetType())
                         list.Add(data);
-                    else if ((int)((SBaseGeoData)data).GetType() == 501)
+                    else if (((SBaseGeoData)data).GetType() == ShapeType.VIRTUAL_GROUP)
                         GetGeoData((SGeoGroup)data, ref list, types);
                 }
             }
@@ -454,7 +454,7 @@ namespace ElviLio.Base.GeometryModel
                             ret = data;
                             break;
                         }
-                        else if ((int)((SBaseGeoData)data).GetType() == 501)
+                        else if (((SBaseGeoData)data).GetType() == ShapeType.VIRTUAL_GROUP)
                         {
                             ret = GetGeoDataByID(((SGeoGroup)data), id);
                             if (ret != null)
@@ -517,7 +517,7 @@ namespace ElviLio.Base.GeometryModel
                 {
                     SBaseGeoData _data = data as SBaseGeoData;
                     _data.SetParentID(parentId);
-                    if (501 == (int)_data.GetType())
+                    if (ShapeType.VIRTUAL_GROUP == _data.GetType())
                     {
                         parent.insertChildren(getGroupCount(parent), _data);
                     }
@@ -537,7 +537,7 @@ namespace ElviLio.Base.GeometryModel
                 {
                     if (o is SBaseGeoData)
                     {
-                        if ((int)((SBaseGeoData)o).GetType() == 501)
+                        if (((SBaseGeoData)o).GetType() == ShapeType.VIRTUAL_GROUP)
                         {
                             if (AddGeoDataByID(((SGeoGroup)o), parentId, data))
                                 return true;
@@ -579,7 +579,7 @@ namespace ElviLio.Base.GeometryModel
                         dirData = data;
                         break;
                     }
-                    else if ((int)((SBaseGeoData)data).GetType() == 501)
+                    else if (((SBaseGeoData)data).GetType() == ShapeType.VIRTUAL_GROUP)
                     {
                         if (RemoveGeoDataByID(((SGeoGroup)data), id))
                             return true;
@@ -621,7 +621,7 @@ namespace ElviLio.Base.GeometryModel
                 {
                     SBaseGeoData baseGeoData = (SBaseGeoData)list[i];
                     // A group's children are released before the group itself.
-                    if ((int)baseGeoData.GetType() == 501)
+                    if (baseGeoData.GetType() == ShapeType.VIRTUAL_GROUP)
                         RemoveTreeData((SGeoGroup)baseGeoData);
                     RemoveGeoData(baseGeoData);
                 }
@@ -657,7 +657,7 @@ namespace ElviLio.Base.GeometryModel
                 {
                     // A group is recursed into; the group itself matches none of the shape types
                     // below, so it gets no visibility call of its own.
-                    if ((int)((SBaseGeoData)data).GetType() == 501) /*GROUP*/
+                    if (((SBaseGeoData)data).GetType() == ShapeType.VIRTUAL_GROUP)
                     {
                         SetGeoDataVisible((SGeoGroup)data, visible);
                     }
@@ -685,7 +685,7 @@ namespace ElviLio.Base.GeometryModel
             {
                 if (data is SBaseGeoData)
                 {
-                    if ((int)((SBaseGeoData)data).GetType() == 501) /*GROUP*/
+                    if (((SBaseGeoData)data).GetType() == ShapeType.VIRTUAL_GROUP)
                     {
                         SetScanBodyVisible((SGeoGroup)data, visible);
                     }
@@ -710,7 +710,7 @@ namespace ElviLio.Base.GeometryModel
             {
                 if (arrayList[i] is SBaseGeoData)
                 {
-                    if ((int)((SBaseGeoData)arrayList[i]).GetType() == 501) /*GROUP*/
+                    if (((SBaseGeoData)arrayList[i]).GetType() == ShapeType.VIRTUAL_GROUP)
                     {
                         count = i + 1;
                     }
