@@ -88,9 +88,8 @@ namespace ElviLio.Frame.Actions
             {
                 return false;
             }
-            // Casting through object throws if the shape is not an SModel; a missing shape makes
-            // the action fail.
-            SModel smodel = (SModel)(object)shape;
+            // The cast throws if the shape is not an SModel; a missing shape makes the action fail.
+            SModel smodel = (SModel)shape;
             smodel.SetName(Name);
             return true;
         }
@@ -132,12 +131,12 @@ namespace ElviLio.Frame.Actions
         private bool SetModelParent()
         {
             SShape shape = sviewFrame.GetViewControl().GetShapBySVLPath(PlcPath);
-            SModel smodel = (SModel)(object)shape;
+            SModel smodel = (SModel)shape;
             // A missing shape is skipped, yet the method still returns true.
             if (shape != null)
             {
                 // A negative ParentID wraps to a huge ulong; -1 becomes 18446744073709551615.
-                SModel parent = (SModel)(object)sviewFrame.viewControl.NativeShapeManager.GetShape((ulong)ParentID);
+                SModel parent = (SModel)sviewFrame.viewControl.NativeShapeManager.GetShape((ulong)ParentID);
                 smodel.SetParent(parent);
             }
             return true;
@@ -184,7 +183,7 @@ namespace ElviLio.Frame.Actions
             {
                 return false;
             }
-            SModel smodel = (SModel)(object)shape;
+            SModel smodel = (SModel)shape;
             Vector3 v3 = new Vector3();
             // With a null Position the model goes to the default vector; z is never set from
             // Position.
