@@ -177,7 +177,7 @@ namespace M3DCLI
             M3D.Model* pM = body.GetNativeModel();
             if ((void*)pM != null)
             {
-                M3DCLI.Module1.hzq(pM);
+                M3DCLI.Module1.ClearDrawData(pM);
             }
         }
 

@@ -27,14 +27,14 @@ namespace M3DCLI {
 	{
 	    if (m_pController != null)
 	    {
-	        Module1.hma(m_pController);
+	        Module1.Play(m_pController);
 	    }
 	}
 
 	private unsafe void ResumeThreadFun(){
         if (m_pController != null)
         {
-                Module1.hmc(m_pController);
+                Module1.Resume(m_pController);
         }
 
 
@@ -67,7 +67,7 @@ namespace M3DCLI {
 		if (pointer != null)
 		{
 			pAnimationControlParser = pointer;
-			Module1.hlq(pAnimationControlParser);
+			Module1.DestroyParser(pAnimationControlParser);
 			Module1.delete(pAnimationControlParser);
 			this.m_pParser = null;
 		}
@@ -75,7 +75,7 @@ namespace M3DCLI {
 		if (pointer2 != null)
 		{
 			intPtr = pointer2;
-			Module1.hly(intPtr);
+			Module1.DestroyController(intPtr);
 			Module1.delete(intPtr);
 			this.m_pController = null;
 		}
@@ -94,7 +94,7 @@ namespace M3DCLI {
 		if ((IntPtr)value != (IntPtr)0L)
 		{
 			*(int*)value = 0;
-			Module1.hmd(m_pController);
+			Module1.Reset(m_pController);
 		}
 	}
 

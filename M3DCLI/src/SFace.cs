@@ -235,13 +235,13 @@ namespace M3DCLI
             {
                 M3D.GeometryAttribute* nativeGeoAttribute;
                 // A face without a geometry attribute returns UNKNOWN at once.
-                nativeGeoAttribute = M3DCLI.Module1.hxn(nativeFace, true);
+                nativeGeoAttribute = M3DCLI.Module1.GetGeometryAttribute(nativeFace, true);
                 if (nativeGeoAttribute == null)
                 {
                     n_faceType = FaceTypeEnum.M3D_FACE_TYPE_UNKNOWN;
                     return n_faceType;
                 }
-                M3D.GeoAttrTypeEnum geoType = M3DCLI.Module1.hwm(nativeGeoAttribute);
+                M3D.GeoAttrTypeEnum geoType = M3DCLI.Module1.GetGeometryAttributeType(nativeGeoAttribute);
                 // Mapping: planar to PLANE, spun to REVOLUTION, swept to CYLINDER, conical to
                 // CONICAL.
                 if (geoType != M3D.GeoAttrTypeEnum.M3D_GEOM_ATTRIB_PLANAR_SRF)

@@ -148,9 +148,9 @@ namespace M3DCLI{
             bool result;
             if (nativeModel != null)
             {
-                // hzj is overloaded: with one argument it is used to read the flag, with three
+                // Selectable is overloaded: with one argument it is used to read the flag, with three
                 // arguments to set it.
-                result = M3DCLI.Module1.hzj(nativeModel);
+                result = M3DCLI.Module1.Selectable(nativeModel);
             }
             else
             {
@@ -169,7 +169,7 @@ namespace M3DCLI{
             M3D.Model* nativeModel = this.nativeModel;
             if (nativeModel != null)
             {
-                M3DCLI.Module1.hzj(nativeModel, selectable, resub);
+                M3DCLI.Module1.Selectable(nativeModel, selectable, resub);
             }
         }
 
@@ -211,7 +211,7 @@ namespace M3DCLI{
                 M3D.Model* native = nativeModel;
                 // rotation must not be null.
                 M3D.Quaternion* address = rotation.Address();
-                M3DCLI.Module1.hzl(native, address);
+                M3DCLI.Module1.SetWorldRotation(native, address);
             }
         }
 
@@ -223,7 +223,7 @@ namespace M3DCLI{
             M3D.Model* nativeModel = this.nativeModel;
             if (nativeModel != null)
             {
-                M3DCLI.Module1.hzq(nativeModel);
+                M3DCLI.Module1.ClearDrawData(nativeModel);
             }
         }
 
@@ -238,9 +238,9 @@ namespace M3DCLI{
             M3D.Model* nativeModel = this.nativeModel;
             if (nativeModel != null)
             {
-                M3D.Matrix3x4* worldTransform = M3DCLI.Module1.hwu(nativeModel);
+                M3D.Matrix3x4* worldTransform = M3DCLI.Module1.GetWorldTransform(nativeModel);
                 matrix3x = new SyriNex.Matrix3x4();
-                matrix3x.FillByAddress(M3DCLI.Module1.hyq(worldTransform));
+                matrix3x.FillByAddress(M3DCLI.Module1.GetMatrixAddress(worldTransform));
             }
             return matrix3x;
         }
@@ -254,7 +254,7 @@ namespace M3DCLI{
             if (this.nativeModel != null)
             {
                 M3D.Matrix3x4* matrix2 = matrix.Address();
-                M3DCLI.Module1.hzi(this.nativeModel, matrix2);
+                M3DCLI.Module1.SetWorldTransform(this.nativeModel, matrix2);
             }
         }
 
@@ -268,7 +268,7 @@ namespace M3DCLI{
             if (this.nativeModel != null)
             {
                 // view must not be null. A view whose native pointer is null is still passed on.
-                M3DCLI.Module1.hzo(this.nativeModel, iIndex, view.GetModelView());
+                M3DCLI.Module1.InsertModelView(this.nativeModel, iIndex, view.GetModelView());
             }
         }
 
@@ -282,7 +282,7 @@ namespace M3DCLI{
             M3D.Model* nativeModel = this.nativeModel;
             if (nativeModel != null)
             {
-                M3DCLI.Module1.hzp(nativeModel, viewId, preViewId);
+                M3DCLI.Module1.MoveModelView(nativeModel, viewId, preViewId);
             }
         }
 
@@ -296,7 +296,7 @@ namespace M3DCLI{
             int result;
             if (nativeModel != null)
             {
-                result = M3DCLI.Module1.hzy(nativeModel);
+                result = M3DCLI.Module1.GetBodiesCount(nativeModel);
             }
             else
             {
@@ -437,7 +437,7 @@ namespace M3DCLI{
 				M3D.BaseMaterial* nativeMaterial = material.GetNatvie();
 				if (nativeMaterial != null)
 				{
-					M3DCLI.Module1.hzk(this.nativeModel, nativeMaterial, resub);
+					M3DCLI.Module1.SetMaterial(this.nativeModel, nativeMaterial, resub);
 				}
 			}
 		}
@@ -453,7 +453,7 @@ namespace M3DCLI{
 			bool result;
 			if (nativeModel != null)
 			{
-				result = M3DCLI.Module1.hzw(nativeModel, force ? true : false);
+				result = M3DCLI.Module1.GenTextureCoords(nativeModel, force ? true : false);
 			}
 			else
 			{
@@ -472,9 +472,9 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                M3D.Matrix3x4* origPlcMatrix = M3DCLI.Module1.hzu(nativeModel);
+                M3D.Matrix3x4* origPlcMatrix = M3DCLI.Module1.GetOrigPlcMatrix(nativeModel);
                 matrix3x = new SyriNex.Matrix3x4();
-                matrix3x.FillByAddress(M3DCLI.Module1.hyq(origPlcMatrix));
+                matrix3x.FillByAddress(M3DCLI.Module1.GetMatrixAddress(origPlcMatrix));
 			}
             return matrix3x;
 		}
@@ -488,7 +488,7 @@ namespace M3DCLI{
 			if (this.nativeModel != null)
 			{
 				M3D.Matrix3x4* matrix = origPlcMatrix.Address();
-				M3DCLI.Module1.hzv(this.nativeModel, matrix);
+				M3DCLI.Module1.SetOrigPlcMatrix(this.nativeModel, matrix);
 			}
 		}
 
@@ -508,9 +508,9 @@ namespace M3DCLI{
 				M3D.Model* nativeModel1 = this.nativeModel;
 				if (nativeModel1 != null)
 				{
-                    M3D.Matrix3x4* origPlcMatrix = M3DCLI.Module1.hzu(nativeModel1);
+                    M3D.Matrix3x4* origPlcMatrix = M3DCLI.Module1.GetOrigPlcMatrix(nativeModel1);
                     matrix3x1 = new SyriNex.Matrix3x4();
-                    matrix3x1.FillByAddress(M3DCLI.Module1.hyq(origPlcMatrix));
+                    matrix3x1.FillByAddress(M3DCLI.Module1.GetMatrixAddress(origPlcMatrix));
 				}
 				// Recursion depth equals the number of ancestors.
 				return parentModel1.GetOrigWldMartirx().Multiply(matrix3x1);
@@ -520,9 +520,9 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                M3D.Matrix3x4* origPlcMatrix = M3DCLI.Module1.hzu(nativeModel);
+                M3D.Matrix3x4* origPlcMatrix = M3DCLI.Module1.GetOrigPlcMatrix(nativeModel);
                 matrix3x = new SyriNex.Matrix3x4();
-                matrix3x.FillByAddress(M3DCLI.Module1.hyq(origPlcMatrix));
+                matrix3x.FillByAddress(M3DCLI.Module1.GetMatrixAddress(origPlcMatrix));
 			}
             return matrix3x;
 		}
@@ -536,7 +536,7 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                M3DCLI.Module1.hzz(nativeModel, val ? true : false);
+                M3DCLI.Module1.SetNeedClip(nativeModel, val ? true : false);
 			}
 		}
 
@@ -551,7 +551,7 @@ namespace M3DCLI{
 			{
 				M3D.Model* native = nativeModel;
 				M3D.Quaternion* address = rotation.Address();
-				M3DCLI.Module1.iaj(native, address);
+				M3DCLI.Module1.SetModelRotation(native, address);
 			}
 		}
 
@@ -564,7 +564,7 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-				M3DCLI.Module1.iaa(nativeModel, fTrans);
+				M3DCLI.Module1.SetOriginTransparency(nativeModel, fTrans);
 			}
 		}
 
@@ -578,7 +578,7 @@ namespace M3DCLI{
 			float transparent;
 			if (nativeModel != null)
 			{
-				transparent = M3DCLI.Module1.iab(nativeModel);
+				transparent = M3DCLI.Module1.GetOriginTransparency(nativeModel);
 			}
 			else
 			{
@@ -598,7 +598,7 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-				M3DCLI.Module1.iac(nativeModel, iType, (relSub ? true : false));
+				M3DCLI.Module1.SetDrawMode(nativeModel, iType, (relSub ? true : false));
 			}
 		}
 
@@ -612,7 +612,7 @@ namespace M3DCLI{
 			int result;
 			if (nativeModel != null)
 			{
-				result = M3DCLI.Module1.iad(nativeModel);
+				result = M3DCLI.Module1.GetDrawMode(nativeModel);
 			}
 			else
 			{
@@ -631,7 +631,7 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-				M3DCLI.Module1.iae(nativeModel, PMIID);
+				M3DCLI.Module1.RemoveModelPMI(nativeModel, PMIID);
 			}
 		}
 
@@ -646,20 +646,20 @@ namespace M3DCLI{
 			if (nativeModel1 != null)
 			{
                 // Without a LOD container the result is an empty list, not null.
-                if (M3DCLI.Module1.hzt(nativeModel1) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel1) != null)
 				{
-                    M3D.CLods* lods = M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel));
+                    M3D.CLods* lods = M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel));
 					if (lods != null)
 					{
                         // Exactly one entry is visible: the one whose level equals the value
                         // GetActLevel reports. Example: 3 levels with GetActLevel at 1 give levels
                         // 0, 1 and 2 with visibility false, true, false.
-                        for (int i = 0; i < M3DCLI.Module1.hza(lods); i++)
+                        for (int i = 0; i < M3DCLI.Module1.GetLodCount(lods); i++)
                         {
                             SLodData sLodDatum = new SLodData();
 
                             sLodDatum.SetLevel(i);
-                            if (i == M3DCLI.Module1.hyz(lods))
+                            if (i == M3DCLI.Module1.GetActLevel(lods))
                             {
 								sLodDatum.SetVisible(true);
 							}
@@ -684,11 +684,11 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    M3D.CLods* lods = M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel));
+                    M3D.CLods* lods = M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel));
 					// True only when the container exists and holds at least one level.
-					if (lods != null && M3DCLI.Module1.hza(lods) > 0)
+					if (lods != null && M3DCLI.Module1.GetLodCount(lods) > 0)
 					{
 						return true;
 					}
@@ -706,9 +706,9 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    M3DCLI.Module1.hzd(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)), level);
+                    M3DCLI.Module1.LockAt(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)), level);
 				}
 			}
 		}
@@ -721,10 +721,10 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    M3DCLI.Module1.hzc(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)));
-                    M3DCLI.Module1.hyx(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)));
+                    M3DCLI.Module1.UnLock(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)));
+                    M3DCLI.Module1.UpdateLods(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)));
 				}
 			}
 		}
@@ -739,9 +739,9 @@ namespace M3DCLI{
 			bool result;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    result = M3DCLI.Module1.hze(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)));
+                    result = M3DCLI.Module1.IsLocked(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)));
 					return result;
 				}
 			}
@@ -760,9 +760,9 @@ namespace M3DCLI{
 			int result;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    result = M3DCLI.Module1.hyz(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)));
+                    result = M3DCLI.Module1.GetActLevel(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)));
 					return result;
 				}
 			}
@@ -781,9 +781,9 @@ namespace M3DCLI{
 			int result;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    result = M3DCLI.Module1.hzf(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)));
+                    result = M3DCLI.Module1.GetLockLevel(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)));
 					return result;
 				}
 			}
@@ -801,9 +801,9 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    M3DCLI.Module1.hyy(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)), level);
+                    M3DCLI.Module1.DeleteLod(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)), level);
 				}
 			}
 		}
@@ -814,22 +814,22 @@ namespace M3DCLI{
 		/// <returns>The lod.</returns>
 		public unsafe SLodData AddLod()
 		{
-			// Stays null when there is no native model or iag returns null.
+			// Stays null when there is no native model or Module1.AddLod returns null.
 			SLodData sLodDatum = null; ;
             M3D.CLods* lods;
 
             M3D.Model* nativeModel = this.nativeModel;
             if (nativeModel != null)
             {
-                if (M3DCLI.Module1.iag(nativeModel) != null)
+                if (M3DCLI.Module1.AddLod(nativeModel) != null)
                 {
                     sLodDatum = new SLodData();
-                    lods = M3DCLI.Module1.iaf(this.nativeModel);
+                    lods = M3DCLI.Module1.GetModelLods(this.nativeModel);
                     // The new entry is taken to be the last level. With 4 levels after the call,
                     // it is level 3.
-                    int num = M3DCLI.Module1.hza(lods) - 1;
+                    int num = M3DCLI.Module1.GetLodCount(lods) - 1;
                     sLodDatum.SetLevel(num);
-                    if (num == M3DCLI.Module1.hyz(lods))
+                    if (num == M3DCLI.Module1.GetActLevel(lods))
                     {
                         sLodDatum.SetVisible(true);
                     }
@@ -854,15 +854,15 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                // Null result when iah returns null.
-                if (M3DCLI.Module1.iah(nativeModel, iLevel) != null)
+                // Null result when Module1.InsertLod returns null.
+                if (M3DCLI.Module1.InsertLod(nativeModel, iLevel) != null)
 				{
 					sLodDatum = new SLodData();
-                    M3D.CLods* lods = M3DCLI.Module1.iaf(this.nativeModel);
+                    M3D.CLods* lods = M3DCLI.Module1.GetModelLods(this.nativeModel);
                     // The level is the requested iLevel as passed, not read back from the native
                     // side.
                     sLodDatum.SetLevel(iLevel);
-                    if (iLevel == M3DCLI.Module1.hyz(lods))
+                    if (iLevel == M3DCLI.Module1.GetActLevel(lods))
                     {
 						sLodDatum.SetVisible(true);
 					}
@@ -904,9 +904,9 @@ namespace M3DCLI{
 			M3D.Model* nativeModel = this.nativeModel;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    M3DCLI.Module1.hzb(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)), srcID, desID);
+                    M3DCLI.Module1.MoveTo(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)), srcID, desID);
 				}
 			}
 		}
@@ -921,9 +921,9 @@ namespace M3DCLI{
 			int result;
 			if (nativeModel != null)
 			{
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
 				{
-                    result = M3DCLI.Module1.hza(M3DCLI.Module1.ian(M3DCLI.Module1.hzt(this.nativeModel)));
+                    result = M3DCLI.Module1.GetLodCount(M3DCLI.Module1.GetLods(M3DCLI.Module1.GetLodGroup(this.nativeModel)));
 					return result;
 				}
 			}
@@ -941,11 +941,11 @@ namespace M3DCLI{
             M3D.Model* nativeModel = this.nativeModel;
             if (nativeModel != null)
             {
-                if (M3DCLI.Module1.hzt(nativeModel) != null)
+                if (M3DCLI.Module1.GetLodGroup(nativeModel) != null)
                 {
                     // Guarded by the LOD container check, but the level is cleared through the
                     // model itself.
-                    M3DCLI.Module1.iai(this.nativeModel, iLevel);
+                    M3DCLI.Module1.ClearLodData(this.nativeModel, iLevel);
                 }
             }
         }

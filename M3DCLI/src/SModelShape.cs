@@ -371,7 +371,7 @@ namespace M3DCLI{
             if (this.bodies == null && nativeModel != null)
             {
                 this.bodies = new ArrayList();
-                int count = M3DCLI.Module1.hzy(nativeModel);
+                int count = M3DCLI.Module1.GetBodiesCount(nativeModel);
                 for (int i = 0; i < count; i++)
                 {
                     this.bodies.Add(new SBody(NativeMethods.model_getbody(nativeModel, i)));
@@ -455,7 +455,7 @@ namespace M3DCLI{
             {
                 M3D.Matrix3x4* plcMatrix = NativeMethods.model_getplcmatrix(nativeModel);
                 matrix3x = new SyriNex.Matrix3x4();
-                matrix3x.FillByAddress(M3DCLI.Module1.hyq(plcMatrix));
+                matrix3x.FillByAddress(M3DCLI.Module1.GetMatrixAddress(plcMatrix));
             }
             return matrix3x;
         }

@@ -71,7 +71,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null && camera != null)
             {
-                M3D.Model* cameraNode = (M3D.Model*)M3DCLI.Module1.ibz(nativeModelView);
+                M3D.Model* cameraNode = (M3D.Model*)M3DCLI.Module1.GetCamera(nativeModelView);
                 foreach (KeyValuePair<string, string> pair in camera)
                 {
                     NativeMethods.model_setproperty(cameraNode, pair.Key, pair.Value);
@@ -89,7 +89,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3D.Model* cameraNode = (M3D.Model*)M3DCLI.Module1.ibz(nativeModelView);
+                M3D.Model* cameraNode = (M3D.Model*)M3DCLI.Module1.GetCamera(nativeModelView);
                 int count = NativeMethods.model_getpropertycount(cameraNode);
                 for (int i = 0; i < count; i++)
                 {
@@ -189,7 +189,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.ibp(nativeModelView, id);
+                M3DCLI.Module1.SetID(nativeModelView, id);
             }
         }
 
@@ -199,7 +199,7 @@ namespace M3DCLI
             int result;
             if (nativeModelView != null)
             {
-                result = M3DCLI.Module1.ibx(nativeModelView);
+                result = M3DCLI.Module1.GetID(nativeModelView);
             }
             else
             {
@@ -222,7 +222,7 @@ namespace M3DCLI
                 {
                     // The id must be read here, before the pointer is cleared below. Once it is
                     // null there is nothing to read it from.
-                    this.cliViewer.GetTopModel().RemoveModelView(M3DCLI.Module1.ibx(nativeModelView));
+                    this.cliViewer.GetTopModel().RemoveModelView(M3DCLI.Module1.GetID(nativeModelView));
                 }
                 // Without a viewer only the pointer is dropped, and the top model is not told.
                 this.nativeModelView = (M3D.ModelView*)((void*)0);
@@ -247,7 +247,7 @@ namespace M3DCLI
             {
                 // The int is cast to ViewTypeEnum without a range check, so values outside the
                 // enum pass through to the native side.
-                M3DCLI.Module1.iav(nativeModelView, (M3D.ModelView.ViewTypeEnum)type);
+                M3DCLI.Module1.SetViewType(nativeModelView, (M3D.ModelView.ViewTypeEnum)type);
             }
         }
 
@@ -257,7 +257,7 @@ namespace M3DCLI
             int result;
             if (nativeModelView != null)
             {
-                result = (int)M3DCLI.Module1.iaw(nativeModelView);
+                result = (int)M3DCLI.Module1.GetViewType(nativeModelView);
             }
             else
             {
@@ -271,7 +271,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.iax(nativeModelView, (int)type);
+                M3DCLI.Module1.SetSvlUseType(nativeModelView, (int)type);
             }
         }
 
@@ -281,7 +281,7 @@ namespace M3DCLI
             SModelViewSvlUseType result;
             if (nativeModelView != null)
             {
-                result = (SModelViewSvlUseType)M3DCLI.Module1.iay(nativeModelView);
+                result = (SModelViewSvlUseType)M3DCLI.Module1.GetSvlUseType(nativeModelView);
             }
             else
             {
@@ -297,7 +297,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.ibu(nativeModelView, id);
+                M3DCLI.Module1.AddNoteId(nativeModelView, id);
             }
         }
 
@@ -306,12 +306,12 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.ibs(nativeModelView, id);
+                M3DCLI.Module1.AddPMIId(nativeModelView, id);
             }
         }
 
         /// <summary>
-        /// Returns 0 when iar returns true and 1 otherwise. A missing view also yields 0, so 0
+        /// Returns 0 when IsOrthographic returns true and 1 otherwise. A missing view also yields 0, so 0
         /// alone does not show that a view exists.
         /// </summary>
         public unsafe int GetCameraProjectionType()
@@ -321,7 +321,7 @@ namespace M3DCLI
             if (nativeModelView != null)
             {
                 int num;
-                if (M3DCLI.Module1.iar(M3DCLI.Module1.ibz(nativeModelView)))
+                if (M3DCLI.Module1.IsOrthographic(M3DCLI.Module1.GetCamera(nativeModelView)))
                 {
                     num = 0;
                 }
@@ -339,7 +339,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.iaz(nativeModelView, bInit);
+                M3DCLI.Module1.SetIsInitView(nativeModelView, bInit);
             }
         }
 
@@ -349,7 +349,7 @@ namespace M3DCLI
             bool result;
             if (nativeModelView != null)
             {
-                result = M3DCLI.Module1.iba(nativeModelView);
+                result = M3DCLI.Module1.IsInitView(nativeModelView);
             }
             else
             {
@@ -364,7 +364,7 @@ namespace M3DCLI
             bool result;
             if (nativeModelView != null)
             {
-                result = M3DCLI.Module1.ice(nativeModelView);
+                result = M3DCLI.Module1.GetUpDataModelState(nativeModelView);
             }
             else
             {
@@ -378,7 +378,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.icd(nativeModelView, state);
+                M3DCLI.Module1.SetUpDataModel(nativeModelView, state);
             }
         }
 
@@ -387,7 +387,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.icb(nativeModelView, state);
+                M3DCLI.Module1.SetUpDataCamera(nativeModelView, state);
             }
         }
 
@@ -397,7 +397,7 @@ namespace M3DCLI
             bool result;
             if (nativeModelView != null)
             {
-                result = M3DCLI.Module1.icc(nativeModelView);
+                result = M3DCLI.Module1.GetUpDataCameraState(nativeModelView);
             }
             else
             {
@@ -411,7 +411,7 @@ namespace M3DCLI
             M3D.ModelView* nativeModelView = this.nativeModelView;
             if (nativeModelView != null)
             {
-                M3DCLI.Module1.ibv(nativeModelView, id);
+                M3DCLI.Module1.AddSignId(nativeModelView, id);
             }
         }
 

@@ -16,13 +16,13 @@ namespace M3DCLI
 
         // Scene graph and display state
 
-        public static bool hzj(Model* model)
+        public static bool Selectable(Model* model)
         {
             ModelState m = M(model);
             return m != null && m.Selectable;
         }
 
-        public static void hzj(Model* model, bool selectable, bool resub)
+        public static void Selectable(Model* model, bool selectable, bool resub)
         {
             ModelState m = M(model);
             if (m == null)
@@ -40,7 +40,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hzk(Model* model, BaseMaterial* material, bool resub)
+        public static void SetMaterial(Model* model, BaseMaterial* material, bool resub)
         {
             ModelState m = M(model);
             if (m == null)
@@ -59,13 +59,13 @@ namespace M3DCLI
             }
         }
 
-        public static bool hzw(Model* model, bool force)
+        public static bool GenTextureCoords(Model* model, bool force)
         {
             ModelState m = M(model);
             return m != null && m.GenTextureCoords(force);
         }
 
-        public static void hzq(Model* model)
+        public static void ClearDrawData(Model* model)
         {
             ModelState m = M(model);
             if (m != null)
@@ -77,7 +77,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hzz(Model* model, bool needClip)
+        public static void SetNeedClip(Model* model, bool needClip)
         {
             ModelState m = M(model);
             if (m != null)
@@ -86,7 +86,7 @@ namespace M3DCLI
             }
         }
 
-        public static void iaa(Model* model, float transparency)
+        public static void SetOriginTransparency(Model* model, float transparency)
         {
             ModelState m = M(model);
             if (m != null)
@@ -95,13 +95,13 @@ namespace M3DCLI
             }
         }
 
-        public static float iab(Model* model)
+        public static float GetOriginTransparency(Model* model)
         {
             ModelState m = M(model);
             return m != null ? m.OrigTransparency : 1f;
         }
 
-        public static void iac(Model* model, int drawMode, bool resub)
+        public static void SetDrawMode(Model* model, int drawMode, bool resub)
         {
             ModelState m = M(model);
             if (m == null)
@@ -119,13 +119,13 @@ namespace M3DCLI
             }
         }
 
-        public static int iad(Model* model)
+        public static int GetDrawMode(Model* model)
         {
             ModelState m = M(model);
             return m != null ? m.DrawMode : 0;
         }
 
-        public static void iae(Model* model, int pmiId)
+        public static void RemoveModelPMI(Model* model, int pmiId)
         {
             ModelState m = M(model);
             if (m != null)
@@ -134,13 +134,13 @@ namespace M3DCLI
             }
         }
 
-        public static int hzy(Model* model)
+        public static int GetBodiesCount(Model* model)
         {
             ModelState m = M(model);
             return m != null ? m.Bodies.Count : 0;
         }
 
-        public static void hzo(Model* model, int index, ModelView* view)
+        public static void InsertModelView(Model* model, int index, ModelView* view)
         {
             ModelState m = M(model);
             ModelViewState v = ModelViewState.Of(view);
@@ -153,7 +153,7 @@ namespace M3DCLI
         }
 
         /// <summary>Moves the view with id viewId to just after the view preViewId (to the front when there is none).</summary>
-        public static void hzp(Model* model, int viewId, int preViewId)
+        public static void MoveModelView(Model* model, int viewId, int preViewId)
         {
             ModelState m = M(model);
             if (m == null)
@@ -172,7 +172,7 @@ namespace M3DCLI
 
         // Transforms
 
-        public static Matrix3x4* hwu(Model* model)
+        public static Matrix3x4* GetWorldTransform(Model* model)
         {
             ModelState m = M(model);
             if (m == null)
@@ -183,7 +183,7 @@ namespace M3DCLI
             return m.WorldBlock;
         }
 
-        public static void hzi(Model* model, Matrix3x4* world)
+        public static void SetWorldTransform(Model* model, Matrix3x4* world)
         {
             ModelState m = M(model);
             if (m != null && world != null)
@@ -192,13 +192,13 @@ namespace M3DCLI
             }
         }
 
-        public static Matrix3x4* hzu(Model* model)
+        public static Matrix3x4* GetOrigPlcMatrix(Model* model)
         {
             ModelState m = M(model);
             return m != null ? m.OrigPlc : null;
         }
 
-        public static void hzv(Model* model, Matrix3x4* placement)
+        public static void SetOrigPlcMatrix(Model* model, Matrix3x4* placement)
         {
             ModelState m = M(model);
             if (m != null && placement != null)
@@ -207,7 +207,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hzl(Model* model, Quaternion* rotation)
+        public static void SetWorldRotation(Model* model, Quaternion* rotation)
         {
             ModelState m = M(model);
             if (m != null && rotation != null)
@@ -216,7 +216,7 @@ namespace M3DCLI
             }
         }
 
-        public static void iaj(Model* model, Quaternion* rotation)
+        public static void SetModelRotation(Model* model, Quaternion* rotation)
         {
             ModelState m = M(model);
             if (m != null && rotation != null)
@@ -225,20 +225,20 @@ namespace M3DCLI
             }
         }
 
-        public static ulong hyq(Matrix3x4* matrix)
+        public static ulong GetMatrixAddress(Matrix3x4* matrix)
         {
             return (ulong)matrix;
         }
 
         // LOD levels
 
-        public static LodGroup* hzt(Model* model)
+        public static LodGroup* GetLodGroup(Model* model)
         {
             ModelState m = M(model);
             return m != null && m.Lod != null ? (LodGroup*)m.Lod.Address : null;
         }
 
-        public static CLods* ian(LodGroup* lodGroup)
+        public static CLods* GetLods(LodGroup* lodGroup)
         {
             LodGroupState g = NativeHeap.Get<LodGroupState>(lodGroup);
             return g != null ? (CLods*)g.Lods.Address : null;
@@ -253,13 +253,13 @@ namespace M3DCLI
             return m.Lod.Lods;
         }
 
-        public static CLods* iaf(Model* model)
+        public static CLods* GetModelLods(Model* model)
         {
             ModelState m = M(model);
             return m != null ? (CLods*)LodsOf(m).Address : null;
         }
 
-        public static LodLevel* iag(Model* model)
+        public static LodLevel* AddLod(Model* model)
         {
             ModelState m = M(model);
             if (m == null)
@@ -271,7 +271,7 @@ namespace M3DCLI
             return level != null ? (LodLevel*)level.Address : null;
         }
 
-        public static LodLevel* iah(Model* model, int index)
+        public static LodLevel* InsertLod(Model* model, int index)
         {
             ModelState m = M(model);
             if (m == null)
@@ -282,7 +282,7 @@ namespace M3DCLI
             return level != null ? (LodLevel*)level.Address : null;
         }
 
-        public static void iai(Model* model, int index)
+        public static void ClearLodData(Model* model, int index)
         {
             ModelState m = M(model);
             if (m != null && m.Lod != null && index >= 0 && index < m.Lod.Lods.Levels.Count)
@@ -291,32 +291,32 @@ namespace M3DCLI
             }
         }
 
-        public static int hza(CLods* lods)
+        public static int GetLodCount(CLods* lods)
         {
             LodsState l = LodsState.Of(lods);
             return l != null ? l.Levels.Count : 0;
         }
 
-        public static int hyz(CLods* lods)
+        public static int GetActLevel(CLods* lods)
         {
             LodsState l = LodsState.Of(lods);
             return l != null ? l.Active : -1;
         }
 
-        public static int hzf(CLods* lods)
+        public static int GetLockLevel(CLods* lods)
         {
             LodsState l = LodsState.Of(lods);
             return l != null && l.Locked ? l.LockLevel : -1;
         }
 
-        public static bool hze(CLods* lods)
+        public static bool IsLocked(CLods* lods)
         {
             LodsState l = LodsState.Of(lods);
             return l != null && l.Locked;
         }
 
         /// <summary>Locks the shown level at level; an index outside the list is ignored.</summary>
-        public static void hzd(CLods* lods, int level)
+        public static void LockAt(CLods* lods, int level)
         {
             LodsState l = LodsState.Of(lods);
             if (l != null && level >= 0 && level < l.Levels.Count)
@@ -327,7 +327,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hzc(CLods* lods)
+        public static void UnLock(CLods* lods)
         {
             LodsState l = LodsState.Of(lods);
             if (l != null)
@@ -337,7 +337,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hyx(CLods* lods)
+        public static void UpdateLods(CLods* lods)
         {
             LodsState l = LodsState.Of(lods);
             if (l != null)
@@ -346,7 +346,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hyy(CLods* lods, int level)
+        public static void DeleteLod(CLods* lods, int level)
         {
             LodsState l = LodsState.Of(lods);
             if (l != null)
@@ -355,7 +355,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hzb(CLods* lods, int src, int dst)
+        public static void MoveTo(CLods* lods, int src, int dst)
         {
             LodsState l = LodsState.Of(lods);
             if (l != null)
@@ -371,7 +371,7 @@ namespace M3DCLI
             return ModelViewState.Of(p);
         }
 
-        public static void ibp(ModelView* view, int id)
+        public static void SetID(ModelView* view, int id)
         {
             ModelViewState v = V(view);
             if (v != null)
@@ -380,13 +380,13 @@ namespace M3DCLI
             }
         }
 
-        public static int ibx(ModelView* view)
+        public static int GetID(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null ? v.Id : 0;
         }
 
-        public static void iav(ModelView* view, ModelView.ViewTypeEnum type)
+        public static void SetViewType(ModelView* view, ModelView.ViewTypeEnum type)
         {
             ModelViewState v = V(view);
             if (v != null)
@@ -395,13 +395,13 @@ namespace M3DCLI
             }
         }
 
-        public static ModelView.ViewTypeEnum iaw(ModelView* view)
+        public static ModelView.ViewTypeEnum GetViewType(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null ? v.Type : ModelView.ViewTypeEnum.VIEW_TYPE_UNKNOWN;
         }
 
-        public static void iax(ModelView* view, int svlUseType)
+        public static void SetSvlUseType(ModelView* view, int svlUseType)
         {
             ModelViewState v = V(view);
             if (v != null)
@@ -410,13 +410,13 @@ namespace M3DCLI
             }
         }
 
-        public static int iay(ModelView* view)
+        public static int GetSvlUseType(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null ? v.SvlUseType : 0;
         }
 
-        public static void ibu(ModelView* view, int noteId)
+        public static void AddNoteId(ModelView* view, int noteId)
         {
             ModelViewState v = V(view);
             if (v != null && !v.NoteIds.Contains(noteId))
@@ -425,7 +425,7 @@ namespace M3DCLI
             }
         }
 
-        public static void ibs(ModelView* view, int pmiId)
+        public static void AddPMIId(ModelView* view, int pmiId)
         {
             ModelViewState v = V(view);
             if (v != null && !v.PmiIds.Contains(pmiId))
@@ -434,7 +434,7 @@ namespace M3DCLI
             }
         }
 
-        public static void ibv(ModelView* view, int signId)
+        public static void AddSignId(ModelView* view, int signId)
         {
             ModelViewState v = V(view);
             if (v != null && !v.SignIds.Contains(signId))
@@ -443,20 +443,20 @@ namespace M3DCLI
             }
         }
 
-        public static CameraNode* ibz(ModelView* view)
+        public static CameraNode* GetCamera(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null ? (CameraNode*)v.Camera.Address : null;
         }
 
         /// <summary>True when the camera projects orthographically.</summary>
-        public static bool iar(CameraNode* camera)
+        public static bool IsOrthographic(CameraNode* camera)
         {
             ModelState c = ModelState.Of(camera);
             return c != null && c.Orthographic;
         }
 
-        public static void iaz(ModelView* view, bool initView)
+        public static void SetIsInitView(ModelView* view, bool initView)
         {
             ModelViewState v = V(view);
             if (v != null)
@@ -465,13 +465,13 @@ namespace M3DCLI
             }
         }
 
-        public static bool iba(ModelView* view)
+        public static bool IsInitView(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null && v.InitView;
         }
 
-        public static void icd(ModelView* view, bool state)
+        public static void SetUpDataModel(ModelView* view, bool state)
         {
             ModelViewState v = V(view);
             if (v != null)
@@ -480,13 +480,13 @@ namespace M3DCLI
             }
         }
 
-        public static bool ice(ModelView* view)
+        public static bool GetUpDataModelState(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null && v.UpDataModel;
         }
 
-        public static void icb(ModelView* view, bool state)
+        public static void SetUpDataCamera(ModelView* view, bool state)
         {
             ModelViewState v = V(view);
             if (v != null)
@@ -495,7 +495,7 @@ namespace M3DCLI
             }
         }
 
-        public static bool icc(ModelView* view)
+        public static bool GetUpDataCameraState(ModelView* view)
         {
             ModelViewState v = V(view);
             return v != null && v.UpDataCamera;
@@ -503,7 +503,7 @@ namespace M3DCLI
 
         // Faces
 
-        public static GeometryAttribute* hxn(Face* face, bool create)
+        public static GeometryAttribute* GetGeometryAttribute(Face* face, bool create)
         {
             FaceState f = NativeHeap.Get<FaceState>(face);
             if (f == null)
@@ -513,7 +513,7 @@ namespace M3DCLI
             return f.Attribute != null ? (GeometryAttribute*)f.Attribute.Address : null;
         }
 
-        public static GeoAttrTypeEnum hwm(GeometryAttribute* attribute)
+        public static GeoAttrTypeEnum GetGeometryAttributeType(GeometryAttribute* attribute)
         {
             GeometryAttributeState a = NativeHeap.Get<GeometryAttributeState>(attribute);
             return a != null ? a.Type : GeoAttrTypeEnum.M3D_GEOM_ATTRIB_UNKNOWN;
@@ -521,7 +521,7 @@ namespace M3DCLI
 
         // Animation controller
 
-        public static void hma(AnimationController* controller)
+        public static void Play(AnimationController* controller)
         {
             if (controller != null)
             {
@@ -529,7 +529,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hmc(AnimationController* controller)
+        public static void Resume(AnimationController* controller)
         {
             if (controller != null)
             {
@@ -537,7 +537,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hmd(AnimationController* controller)
+        public static void Reset(AnimationController* controller)
         {
             if (controller != null)
             {
@@ -545,7 +545,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hly(AnimationController* controller)
+        public static void DestroyController(AnimationController* controller)
         {
             if (controller != null)
             {
@@ -553,7 +553,7 @@ namespace M3DCLI
             }
         }
 
-        public static void hlq(AnimationControlParser* parser)
+        public static void DestroyParser(AnimationControlParser* parser)
         {
         }
 

@@ -40,7 +40,7 @@ namespace M3D
         }
     }
 
-    /// <summary>The LOD data of a model (what hzt hands out).</summary>
+    /// <summary>The LOD data of a model (what GetLodGroup hands out).</summary>
     public struct LodGroup { }
 
     /// <summary>The LOD level list of a model.</summary>

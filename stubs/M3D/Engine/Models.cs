@@ -13,9 +13,9 @@ namespace M3D
         internal ModelState Parent;
         internal readonly List<ModelState> Children = new List<ModelState>();
         internal Matrix3x4 Local = M3DMath.Identity3x4();
-        /// <summary>The placement the model was loaded with, in unmanaged memory (read through hzu).</summary>
+        /// <summary>The placement the model was loaded with, in unmanaged memory (read through GetOrigPlcMatrix).</summary>
         internal readonly Matrix3x4* OrigPlc;
-        /// <summary>Scratch block the world transform is computed into (read through hwu).</summary>
+        /// <summary>Scratch block the world transform is computed into (read through GetWorldTransform).</summary>
         internal readonly Matrix3x4* WorldBlock;
         /// <summary>Scratch block the world bounding box is computed into.</summary>
         internal readonly M3DPINVOKE.NativeBox* BoxBlock;
@@ -289,7 +289,7 @@ namespace M3D
         }
     }
 
-    /// <summary>The LOD data of a model: the owner object hzt hands out, holding the level list.</summary>
+    /// <summary>The LOD data of a model: the owner object GetLodGroup hands out, holding the level list.</summary>
     internal class LodGroupState : NativeObject
     {
         internal readonly LodsState Lods;
