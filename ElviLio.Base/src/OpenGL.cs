@@ -66,8 +66,9 @@ namespace ElviLio.Base
         private delegate int wglChoosePixelFormatARB(IntPtr hdc, int[] piAttribIList, float[] pfAttribFList, int nMaxFormats, ref int piFormats, ref uint nNumFormats);
         private delegate IntPtr wglCreateContextAttribsARB(IntPtr hDC, IntPtr hShareContext, int[] attribList);
         /// <summary>
-        /// The native call returns a char pointer, marshalled here as a managed string.
+        /// The native call returns a char pointer that the driver owns, so it is taken as a pointer
+        /// (read with Marshal.PtrToStringAnsi) and never freed here.
         /// </summary>
-        private delegate string wglGetExtensionsStringARB(IntPtr hdc);
+        private delegate IntPtr wglGetExtensionsStringARB(IntPtr hdc);
     }
 }
