@@ -282,9 +282,8 @@ namespace ElviLio.Frame
                 int index = strPngPath.LastIndexOf(@"\");
                 if (index == -1) return "";
                 name1 = strPngPath.Substring(index + 1, strPngPath.Length - index - 1);
-                // The length argument uses the file-name length, not the index, so this prefix
-                // equals the directory only when both happen to match.
-                string name3 = strPngPath.Substring(0, strPngPath.Length - index - 1);
+                // The prefix is the directory of strPngPath.
+                string name3 = strPngPath.Substring(0, index);
                 name1 = name.Replace(':', '-');
                 name2 = name3 + "." + name1 + ".png";
             }
