@@ -416,7 +416,6 @@ namespace ElviLio.Frame
                 }
                 if (model != null)
                 {
-                    model = sviewFrame.viewControl.GetTopModel();
                     SyriNex.Matrix3x4 matrix3x4 = model.GetPlcMatrix();
                     SyriNex.Vector3 translation = matrix3x4.Translation();
                     SyriNex.Vector3 scale = matrix3x4.Scale();
@@ -2153,9 +2152,9 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
             {
                 string[] dArray = System.Text.RegularExpressions.Regex.Split(modelPaths, ";", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 Queue<string> arrPaths = new Queue<string>();
-                // Any path containing "PATH|0" restores the whole top model and ignores the other
-                // entries.
-                if (modelPaths.Contains("PATH|0"))
+                // An entry that is the root path itself ("PATH|0") restores the whole top model and
+                // ignores the other entries.
+                if (Array.Exists(dArray, p => p == "PATH|0" || p == "M3D|MAIN|PATH|0"))
                 {
                     SModel topModel = sViewFrame.viewControl.GetTopModel();
                     if (topModel != null)
