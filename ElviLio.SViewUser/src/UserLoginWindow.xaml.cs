@@ -197,7 +197,11 @@ namespace ElviLio.SViewUser
             }
             string strResponse = PostData.HttpPost(UrlHelper.GetUrl(UrlEnum.Service_User_Login), ps);
             if (string.IsNullOrEmpty(strResponse))
+            {
+                LoadingForm.Visibility = Visibility.Hidden;
+                UserUtility.MyMessageBox(ControlResource.FindString("ErrorServierURL"));
                 return;
+            }
             InterfaceLoginResult result = null;
             switch (UrlHelper.CurType)
             {
@@ -484,6 +488,7 @@ namespace ElviLio.SViewUser
             string strResponse = PostData.HttpPost(UrlHelper.GetUrl(UrlEnum.Service_User_Login), ps);
             if (string.IsNullOrEmpty(strResponse))
             {
+                LoadingForm.Visibility = Visibility.Hidden;
                 UserUtility.MyMessageBox(ControlResource.FindString("ErrorServierURL"));
                 return;
             }
