@@ -56,9 +56,9 @@ namespace ElviLio.Frame.Lisener
                     {
                         // The hotspot comes from the last shape in the selection, which need not
                         // be the shape just added.
-                        if (shapes.Last() is M3DCLI.SImage)
+                        SHotSpot hotspot = shapes.Last() is M3DCLI.SImage ? GetHotspot((M3DCLI.SImage)shapes.Last()) : null;
+                        if (hotspot != null)
                         {
-                            SHotSpot hotspot = GetHotspot((M3DCLI.SImage)shapes.Last());
                             string nums = hotspot.ID.ToString();
                             string describe = hotspot.describe;
 
