@@ -382,7 +382,6 @@ namespace ElviLio.Frame
                 {
                     return;
                 }
-                ConfObj.ClearMemberList();
             }else
             {
                 return;
@@ -407,6 +406,7 @@ namespace ElviLio.Frame
             {
                 SaveNewMeetingJson(ConfObj, strJson);
             }
+            ConfObj.ClearMemberList();
             // The in-memory record is emptied after each save so the next save does not write the
             // same operations twice.
             mainwin.MarcoProcessor.meetingRec.info.attenders.Clear();
