@@ -289,9 +289,8 @@ namespace ElviLio.Frame
 
                 if (viewControl.GetParameters().IsUseLoadOnDemand)
                 {
-                    // This aliases the panelLoadList field instead of copying it, so "ModelView" is
-                    // inserted into the field on every refresh and entries build up across calls.
-                    loadList = panelLoadList;
+                    // A copy of the panelLoadList field, so each refresh queues "ModelView" once.
+                    loadList = new List<string>(panelLoadList);
                     // Inserted at position 0 so the model view loads ahead of "InstanceName",
                     // which is appended further down.
                     loadList.Insert(0, "ModelView");
