@@ -163,7 +163,7 @@ namespace ElviLio.Frame.UI
                     break;
             }
 
-            measureUnitClass.ConvertVolume = Math.Round(sVolume / convert, 2);
+            measureUnitClass.ConvertVolume = Math.Round(sVolume / convert, 3);
             measureUnitClass.UnitStyle = style;
 
             return measureUnitClass;
