@@ -1,6 +1,7 @@
 using System;
 using ElviLio.Frame.Actions;
 using System.Collections;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
@@ -1494,8 +1495,7 @@ namespace ElviLio.Frame.Actions
             if (parObj["position"] != null)
             {
                 JArray jarr = (JArray)parObj["position"];
-                action.Position[0] = (float)jarr[0];
-                action.Position[1] = (float)jarr[1];
+                action.Position = jarr.ToObject<List<float>>();
             }
 
             return action;
@@ -1511,8 +1511,7 @@ namespace ElviLio.Frame.Actions
             if (parObj["position"] != null)
             {
                 JArray jarr = (JArray)parObj["position"];
-                action.Position[0] = (float)jarr[0];
-                action.Position[1] = (float)jarr[1];
+                action.Position = jarr.ToObject<List<float>>();
             }
 
             return action;
@@ -1588,12 +1587,10 @@ namespace ElviLio.Frame.Actions
             SetModelWorldPositionAction action = new SetModelWorldPositionAction(sviewFrame);
             if (parObj["plcPath"] != null)
                 action.PlcPath = (string)parObj["plcPath"];
-            // Two values are read, so any third coordinate in the JSON is ignored.
             if (parObj["position"] != null)
             {
                 JArray jarr = (JArray)parObj["position"];
-                action.Position[0] = (float)jarr[0];
-                action.Position[1] = (float)jarr[1];
+                action.Position = jarr.ToObject<List<float>>();
             }
 
             return action;

@@ -145,7 +145,7 @@ namespace ElviLio.Frame.Actions
     }
 
     /// <summary>
-    /// Moves the model at PlcPath to a world position; only x and y are copied.
+    /// Moves the model at PlcPath to a world position (x, y, z).
     /// </summary>
     public class SetModelWorldPositionAction : ActionsJson
     {
@@ -185,12 +185,12 @@ namespace ElviLio.Frame.Actions
             }
             SModel smodel = (SModel)shape;
             Vector3 v3 = new Vector3();
-            // With a null Position the model goes to the default vector; z is never set from
-            // Position.
+            // With a null Position the model goes to the default vector.
             if (Position != null)
             {
                 v3.m_x = Position[0];
                 v3.m_y = Position[1];
+                v3.m_z = Position[2];
             }
             smodel.SetWorldPosition(v3);
             return true;
