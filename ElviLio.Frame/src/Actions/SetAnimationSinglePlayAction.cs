@@ -1,8 +1,7 @@
 namespace ElviLio.Frame.Actions
 {
     /// <summary>
-    /// Value is not read here; executing this starts playback through AnimationControl whatever
-    /// Value holds.
+    /// A true Value starts one play through AnimationControl; false starts nothing.
     /// </summary>
     public class SetAnimationSinglePlayAction : ActionsJson
     {
@@ -30,8 +29,11 @@ namespace ElviLio.Frame.Actions
 
         private bool SetAnimationSinglePlay()
         {
-            AnimationControl animationControl = new AnimationControl(sviewFrame);
-            animationControl.Play();
+            if (Value)
+            {
+                AnimationControl animationControl = new AnimationControl(sviewFrame);
+                animationControl.Play();
+            }
             return true;
         }
         #endregion
