@@ -83,7 +83,7 @@ namespace ElviLio.Frame.UI
         /// <summary>
         /// Before the settings panel exists, the first density entry is used; with no entry (no
         /// service and no custom density) no weight is shown. After that, the current combo
-        /// selections are used.
+        /// selections are used, and with no material selected no weight is shown.
         /// </summary>
         private void getWeightAndBox()
         {
@@ -100,6 +100,11 @@ namespace ElviLio.Frame.UI
             }
             else
             {
+                if (volumeWeightSet.cbxDensityChild.SelectedValue == null)
+                {
+                    tbWeight.Text = tbBoxWeight.Text = "";
+                    return;
+                }
                 string strDensityId = volumeWeightSet.cbxDensityChild.SelectedValue.ToString();
                 sDensityName = listVolumeWeightChild.Where(a => a.DensityChildId == strDensityId).LastOrDefault().DensityChildName;
                 densityValue = double.Parse(volumeWeightSet.cbxDensityValue.SelectedValue.ToString());
