@@ -82,8 +82,8 @@ namespace ElviLio.SViewUser
 
         private bool CheckMobile(string PhoneNum)
         {
-            // Accepts exactly 11 digits starting with 1 and then 3, 5 or 8, e.g. "13812345678".
-            Regex reg = new Regex("^[1][358]\\d{9}$");
+            // Accepts exactly 11 digits starting with 1 and then 3 to 9, e.g. "13812345678".
+            Regex reg = new Regex("^[1][3-9]\\d{9}$");
             if (string.IsNullOrEmpty(PhoneNum))
             {
                 return false;

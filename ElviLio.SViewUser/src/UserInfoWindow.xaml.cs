@@ -97,9 +97,9 @@ namespace ElviLio.SViewUser
         /// <returns></returns>
         private bool CheckMobile(string PhoneNum)
         {
-            // Matches 11 digits starting with 1 then 3, 5 or 8. For example, "13812345678" passes
-            // and "17812345678" fails.
-            Regex regex = new Regex(@"^[1][358]\d{9}$");
+            // Matches 11 digits starting with 1 then 3 to 9. For example, "17812345678" passes
+            // and "12812345678" fails.
+            Regex regex = new Regex(@"^[1][3-9]\d{9}$");
             if (string.IsNullOrEmpty(PhoneNum))
                 return false;
             if (regex.IsMatch(PhoneNum))

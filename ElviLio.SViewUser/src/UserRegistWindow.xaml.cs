@@ -197,8 +197,8 @@ namespace ElviLio.SViewUser
         private bool CheckMobile(string PhoneNum)
         {
             //定义正则表达式
-            //1开头，第2位是3、5、8其中一个，后面是9位数字
-            Regex reg = new Regex(@"^[1][358]\d{9}$");
+            //1开头，第2位是3到9其中一个，后面是9位数字
+            Regex reg = new Regex(@"^[1][3-9]\d{9}$");
             //检查参数是否为空，如果为空，则返回不是手机号码
             if (string.IsNullOrEmpty(PhoneNum))
             {

@@ -180,10 +180,10 @@ namespace ElviLio.SViewUser
         /// </summary>
         private bool  CheckMobile(string PhoneNum)
         {
-             // Accepts exactly 11 digits starting with 1 and then 3, 5 or 8: "13812345678" passes,
-             // while "17012345678", "+8613812345678" or a number with inner spaces fails, since
+             // Accepts exactly 11 digits starting with 1 and then 3 to 9: "17012345678" passes,
+             // while "12012345678", "+8613812345678" or a number with inner spaces fails, since
              // Trim only strips the ends.
-             Regex reg = new Regex("^[1][358]\\d{9}$");
+             Regex reg = new Regex("^[1][3-9]\\d{9}$");
              string value = PhoneNum;
              if (string.IsNullOrEmpty(value))
              {
