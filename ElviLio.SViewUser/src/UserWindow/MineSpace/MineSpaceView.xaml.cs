@@ -156,6 +156,7 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
                 this.titleFolderList.Add(fileModel);
                 this.SpacelistView.Items.Clear();
                 MySpaceRequestData(fileModel.folderid);
+                UpdateFolderTitle();
 
             }
         }
@@ -191,11 +192,12 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
             UpdateFolderTitle();
         }
         /// <summary>
-        /// Builds one TextBlock per breadcrumb entry; every entry except the last gets a hyperlink
-        /// tagged with its folder id.
+        /// Rebuilds the breadcrumb panel with one TextBlock per entry; every entry except the last
+        /// gets a hyperlink tagged with its folder id, followed by a ">" label.
         /// </summary>
         private void UpdateFolderTitle()
         {
+            FolderTitlePanel.Children.Clear();
             if (titleFolderList.Count > 0)
             {
                 for (int i = 0; i < titleFolderList.Count; i++)
@@ -205,6 +207,7 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
                     block.Height = 20;
                     block.Margin = new Thickness(5, 3, 0, 0);
                     block.FontSize = 14;
+                    FolderTitlePanel.Children.Add(block);
                     if (i != titleFolderList.Count - 1)
                     {
 
@@ -225,6 +228,7 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
                         label.Margin = new Thickness(2, -1, 0, 0);
                         label.FontSize = 14;
                         label.Content = ">";
+                        FolderTitlePanel.Children.Add(label);
                     }
                     else
                     {
@@ -281,6 +285,7 @@ namespace ElviLio.SViewUser.UserWindow.MineSpace
             currentFolderId = "0";
             MySpaceRequestData("0");
             titleFolderList.Clear();
+            UpdateFolderTitle();
         }
 
         /// <summary>
