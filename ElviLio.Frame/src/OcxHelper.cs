@@ -162,10 +162,11 @@ namespace ElviLio.Frame
                         foreach (string id in dArrayID)
                         {
                             M3DCLI.SModel model = sViewFrame.viewControl.GetModelBySVLPath(id);
-                            // GetModelBySVLPath can return null for an unknown ID, which would
-                            // throw here. Unlike SetAlpha and Highlight, empty entries are not
-                            // skipped.
-                            model.Restore();
+                            // An unknown ID gives no model and is skipped, as in SetAlpha.
+                            if (model != null)
+                            {
+                                model.Restore();
+                            }
                         }
                     }
                 }
@@ -623,18 +624,18 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
                     SyriNex.Vector3 M3Dposition = new SyriNex.Vector3();
                     SyriNex.Vector3 M3Dzoom = new SyriNex.Vector3();
                     SyriNex.Quaternion M3DRotate = new SyriNex.Quaternion();
-                    // The incoming camera fields are split on single spaces, so each value must
-                    // look like "1 2 3" ("x y z w" for rotate). With fewer parts, the index
-                    // exception is caught and shown in a message box.
-                    string[] dArrayPosition = System.Text.RegularExpressions.Regex.Split(cameraPosition, " ");
+                    // The incoming camera fields are split on ";;", as GetCameraStates writes them,
+                    // so each value must look like "1;;2;;3" ("x;;y;;z;;w" for rotate). With fewer
+                    // parts, the index exception is caught and shown in a message box.
+                    string[] dArrayPosition = System.Text.RegularExpressions.Regex.Split(cameraPosition, ";;");
                     M3Dposition.m_x = (float)Convert.ToDouble(dArrayPosition[0]);
                     M3Dposition.m_y = (float)Convert.ToDouble(dArrayPosition[1]);
                     M3Dposition.m_z = (float)Convert.ToDouble(dArrayPosition[2]);
-                    string[] dArrayZoom = System.Text.RegularExpressions.Regex.Split(cameraZoom, " ");
+                    string[] dArrayZoom = System.Text.RegularExpressions.Regex.Split(cameraZoom, ";;");
                     M3Dzoom.m_x = (float)Convert.ToDouble(dArrayZoom[0]);
                     M3Dzoom.m_y = (float)Convert.ToDouble(dArrayZoom[1]);
                     M3Dzoom.m_z = (float)Convert.ToDouble(dArrayZoom[2]);
-                    string[] dArrayRotate = System.Text.RegularExpressions.Regex.Split(cameraRotate, " ");
+                    string[] dArrayRotate = System.Text.RegularExpressions.Regex.Split(cameraRotate, ";;");
                     M3DRotate.m_x = (float)Convert.ToDouble(dArrayRotate[0]);
                     M3DRotate.m_y = (float)Convert.ToDouble(dArrayRotate[1]);
                     M3DRotate.m_z = (float)Convert.ToDouble(dArrayRotate[2]);
@@ -1254,37 +1255,36 @@ public static string ModelGetParent(int viewID, string shapeId, SViewFrame sView
                 try
                 {
                     JObject jParams = JObject.Parse(paramJson);
-                    // SelectToken returns null for a missing key, so ToString throws before the
-                    // null check. Every key from ShowBox to modelSelectedColor must be present, or
-                    // the remaining settings are skipped without notice.
-                    string showBox = jParams.SelectToken("ShowBox").ToString();
+                    // SelectToken returns null for a missing key, and that setting is left as it
+                    // was.
+                    string showBox = jParams.SelectToken("ShowBox")?.ToString();
                     if (showBox != null)
                     {
                         // When the key is present, ShowBox switches the draw mode to the white
                         // model, whatever its value. A present DrawMode key then overrides this.
                         sViewFrame.viewControl.SetDrawMode((int)SViewToolStates.whiteModel);
                     }
-                    string multiSelect = jParams.SelectToken("MultiSelect").ToString();
+                    string multiSelect = jParams.SelectToken("MultiSelect")?.ToString();
                     if (multiSelect != null)
                     {
                         sViewFrame.viewControl.IsMultiSelect = Convert.ToBoolean(multiSelect);
                     }
-                    string upDirection = jParams.SelectToken("UpDirection").ToString();
+                    string upDirection = jParams.SelectToken("UpDirection")?.ToString();
                     if (upDirection != null)
                     {
                         sViewFrame.viewControl.SetDefaultModelDirection(Convert.ToInt32(upDirection));
                     }
-                    string autoSelectRotateCenter = jParams.SelectToken("AutoSelectRotateCenter").ToString();
+                    string autoSelectRotateCenter = jParams.SelectToken("AutoSelectRotateCenter")?.ToString();
                     if (autoSelectRotateCenter != null)
                     {
                         sViewFrame.viewControl.IsDesignatedRotation = Convert.ToBoolean(autoSelectRotateCenter);
                     }
-                    string drawMode = jParams.SelectToken("DrawMode").ToString();
+                    string drawMode = jParams.SelectToken("DrawMode")?.ToString();
                     if (drawMode != null)
                     {
                         sViewFrame.viewControl.SetDrawMode(Convert.ToInt32(drawMode));
                     }
-                    string modelSelectedColor = jParams.SelectToken("modelSelectedColor").ToString();
+                    string modelSelectedColor = jParams.SelectToken("modelSelectedColor")?.ToString();
                     sViewFrame.viewControl.Refresh();
                 }
                 catch (System.Exception)
