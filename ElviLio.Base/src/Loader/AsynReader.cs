@@ -186,6 +186,8 @@ namespace ElviLio.Base.Loader
                 }
                 string strTitle = ControlResource.FindString("Warning");
                 UIHelper.ShowWarning(ViewControl, (string)Application.Current.FindResource("Memory_Warning_stop_Fill_model"), strTitle);
+                // A read or add that failed part way hands back no model.
+                readModel = null;
             }
             return readModel;
         }
