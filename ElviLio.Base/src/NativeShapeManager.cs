@@ -218,14 +218,14 @@ namespace ElviLio.Base
         }
 
         /// <summary>
-        /// Matching lowercases only the model name, so the search text must already be lowercase to
-        /// match. A matching model is added without descending into its children.
+        /// Matching ignores case: the model name and the search text are both lowercased. A matching
+        /// model is added without descending into its children.
         /// </summary>
         private void SearchModelByFuzzyName(SModel model, List<SShape> shapes, string name)
         {
             if (model != null)
             {
-                if (model.GetName() != null&&model.GetName().ToLower().Contains(name))
+                if (model.GetName() != null&&model.GetName().ToLower().Contains(name.ToLower()))
                 {
                     shapes.Add(model);
                     return;
