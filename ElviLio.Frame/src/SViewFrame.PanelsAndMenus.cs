@@ -238,9 +238,8 @@ namespace ElviLio.Frame
             }
             else
             {
-                // Hiding keeps all four tab bits, so it only drops flags outside them and leaves
-                // every panel as it was.
-                SviewFrameParameter.ShowMode = SviewFrameParameter.ShowMode & (ShowMode.TabControl_tabItem1_Index_0 | ShowMode.TabControl_tabItem2_Index_1 | ShowMode.TabControl_tabItem3_Index_2 | ShowMode.TabControl_tabItem4_Index_3);
+                // Hiding clears the assembly and group tab bits and keeps the other two.
+                SviewFrameParameter.ShowMode = SviewFrameParameter.ShowMode & (ShowMode.TabControl_tabItem2_Index_1 | ShowMode.TabControl_tabItem3_Index_2);
             }
             RefreshPanel();
         }
@@ -584,6 +583,7 @@ namespace ElviLio.Frame
 
         private void buttonNofullwindow_Click(object sender, RoutedEventArgs e)
         {
+            viewControl.FullScreen(false);
             SetFullScreen(false);
             buttonNofullwindow.Visibility = Visibility.Hidden; 
         }
@@ -858,9 +858,11 @@ namespace ElviLio.Frame
         //动画列表双击事件
         private void listViewAnimationTasks_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // Assumes an item is selected; the play control is found only when it is the first
-            // child of gridControl.
+            // With no item selected nothing plays; the play control is found only when it is the
+            // first child of gridControl.
             AnimationTaskInfo info = listViewAnimationTasks.SelectedItem as AnimationTaskInfo;
+            if (info == null)
+                return;
             viewControl.GetAnimationPlayerManager().Play(info.Index);
             float percent = viewControl.GetAnimationPlayerManager().GetPercent(info.Index);
             
