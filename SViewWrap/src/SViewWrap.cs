@@ -737,7 +737,7 @@ partial class SViewWrap:IDisposable
         SViewFrame ctrl = this.sviewFrameControl;
         if (null != ctrl)
         {
-            ctrl.Snapshot(0, "", 0);
+            ctrl.GetViewControl().ClearRemoteModel();
             sviewFrameControl.GetViewControl().Refresh();
         }
     }
