@@ -40,6 +40,11 @@ namespace ElviLio.Frame.UI
 
         private void btnEdit_Click(object sender, RoutedEventArgs e)
         {
+            // An empty custom category has no material to edit.
+            if (cbxDensityChild.SelectedValue == null)
+            {
+                return;
+            }
             VolumeWeightAdd_Initialize();
             volumeWeightAdd.tbTitle.Text = "编辑自定义密度";
             volumeWeightAdd.Visibility = Visibility.Visible;
@@ -54,6 +59,10 @@ namespace ElviLio.Frame.UI
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
+            if (cbxDensityChild.SelectedValue == null)
+            {
+                return;
+            }
             if (SViewMessageBox.Show("确定删除该材质密度吗?", ElviLio.Base.Utils.ControlResource.FindString("MsgTip"), SViewMessageBox.MessageBoxButton.YesNo) ==
            SViewMessageBox.MessageBoxResult.Yes)
             {
